@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BaseController  
+{
+	public MonoBehaviour mMono;
+
+}

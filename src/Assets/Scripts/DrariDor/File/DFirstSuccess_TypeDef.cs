@@ -1,0 +1,5 @@
+public class rFirstSuccessType
+{
+    public ushort ID;
+	public ushort WarID;
+}

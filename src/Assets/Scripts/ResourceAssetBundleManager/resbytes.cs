@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ResBytes
+{
+	public ResBytes()
+	{
+	}
+	
+	public byte[] data{get;set;}
+}

@@ -1,0 +1,7 @@
+namespace WelbeTec.DesignPattern
+{
+    public interface IState
+    {
+        void Handle(Context context);
+    }
+}

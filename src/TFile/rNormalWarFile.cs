@@ -1,0 +1,186 @@
+/// <summary>
+/// rXXXXXType為該資料表中每筆資料結構描述
+/// TXXXXXXXFile：各個檔案的主體
+/// </summary>
+//====================================================
+public class rNormalWarType
+{
+	//---------主體ID------------
+	public ushort ID;		//関卡編號
+    
+    //-----------狀態--------------
+    public byte StaminaCost;	//体力
+    public byte TotalRoundNum;	//总回合数
+    public ushort NeedMark;		//前提
+    public ushort DoneMark;		//達成前提後的結果
+        
+    //------------------------------
+    public ushort ClearGemPrize;
+    public string BattleName;	//关卡名字
+    public ushort MainStageIdx;	//正面表示按下去的指標
+    public string MainStageName;//名称
+    public byte SceneID;
+    public byte WarKind;		//不回覆型
+    public ushort EggBonusDropRate;
+    public ushort MoneyBonusDropRate;
+    public ushort StaminaDivRate;
+    public byte SpBonusWeekDay;
+    public double SpBonusStartTime;
+    public double SpBonusEndTime;
+    public ushort ActGroup;
+    public byte FirstSuccess;
+    public ushort Bosspetid;
+    public byte FastClearKind;
+    public byte StageKind;
+}
+//---------------------------------------------------------------------
+// 檔案主體
+public class TNormalWarFile : TLoadFile<rNormalWarType>
+{
+    private rNormalWarType mData;
+    private int mNum;
+    //---------------------------------------------------------------------
+    public int GetMainStageNum()
+    {
+        int iPreID = 0;
+        mNum = 0;
+        for (int iIdx = 0; iIdx < this.GetRecordAmount(); iIdx++)
+        {
+            mData = this.GetRecordByIndex(iIdx);
+            if (mData.MainStageIdx > iPreID)
+            {
+                iPreID = mData.MainStageIdx;
+                mNum++;
+            }
+        }
+        return mNum;
+    }
+    //---------------------------------------------------------------------
+    public int GetSecondStageNum(int StageIdx)
+    {
+        mNum = 0;
+        for (int iIdx = 0; iIdx < this.GetRecordAmount(); iIdx++)
+        {
+            mData = this.GetRecordByIndex(iIdx);
+            if (mData.MainStageIdx == StageIdx) mNum++;
+        }
+        return mNum;
+    }
+
+    //---------------------------------------------------------------------
+    public int GetSecondStageIdx(int StageIdx)
+    {
+        int iIdx;
+        int iReturn = 0;
+
+        for (iIdx = 0; iIdx < this.GetRecordAmount(); iIdx++)
+        {
+            mData = this.GetRecordByIndex(iIdx);
+            if (mData.MainStageIdx == StageIdx)
+            {
+                iReturn = iIdx;
+                break;
+            }
+        }
+        return iReturn;
+    }
+    //---------------------------------------------------------------------
+    public string GetMainStageName(int StageIdx)
+    {
+        int iIdx;
+        string sReturn = string.Empty;
+
+        for (iIdx = 0; iIdx < this.GetRecordAmount(); iIdx++)
+        {
+            mData = this.GetRecordByIndex(iIdx);
+            if (mData.MainStageIdx == StageIdx)
+            {
+                sReturn = mData.MainStageName;
+                break;
+            }
+        }
+        return sReturn;
+    }
+    //---------------------------------------------------------------------
+    public ushort GetSecondStageID(int iMainIdx, int iSecondIdx)
+    {
+        int iIdx;
+        ushort iIdx2 = 0;	//MainIdx之下，順位為iID，的ID
+        int iReturn = 0;	//mData.MainStageIdx == iMainIdx的個數
+
+        iIdx = GetSecondStageIdx(iMainIdx);
+
+        for (iIdx = 0; iIdx < this.GetRecordAmount(); iIdx++)
+        {
+            mData = this.GetRecordByIndex(iIdx);
+            if (mData.MainStageIdx == iMainIdx)
+            {
+                iReturn++;
+                if (iReturn == iSecondIdx)
+                {
+                    iIdx2 = mData.ID;
+                    break;
+                }
+            }
+        }
+        return iIdx2;
+    }
+    //---------------------------------------------------------------------
+    public string GetSecondStageName(ushort iID)
+    {
+        string sReturn = string.Empty;
+
+        mData = this.GetRecordByID(iID);
+        if (mData != null)
+        {
+            sReturn = mData.BattleName;
+        }
+        return sReturn;
+    }
+    //---------------------------------------------------------------------
+    public rNormalWarType GetRecordByMainStage(ushort iStageID)
+    {
+        rNormalWarType returndata = null;
+        for (int i = 0; i < this.GetRecordAmount(); i++)
+        {
+            mData = this.GetRecordByIndex(i);
+            if (mData.MainStageIdx == iStageID)
+            {
+                returndata = mData;
+                break;
+            }
+        }
+        return returndata;
+    }
+    //---------------------------------------------------------------------
+    //取得完成關卡後會得的鑽石
+    public bool GetGemPrize(int iStageID)
+    {
+        mData = this.GetRecordByID(iStageID);
+        if (mData != null && !GMark.Is(GGameEngine.GameMgr.mBaseType.CommonSF, mData.DoneMark) && mData.ClearGemPrize > 0)
+        {
+            return true;
+        }
+        return false;
+    }
+    //---------------------------------------------------------------------
+    public ushort GetDoneMark(int iStageID)
+    {
+        mData = this.GetRecordByID(iStageID);
+        if (mData != null)
+        {
+            return mData.DoneMark;
+        }
+        return 0;
+    }
+    //---------------------------------------------------------------------
+    public byte GetFastClearKind(int iStageID)
+    {
+        mData = this.GetRecordByID(iStageID);
+        if (mData != null)
+        {
+            return mData.FastClearKind;
+        }
+        return 0;
+    }
+}
