@@ -273,23 +273,23 @@ public static class GFightStageUI
 
 		
 		mOrganizePanelObj = mOrganizeObj.FindChild("MainPanel").gameObject;
-		((MonoBehaviour)mOrganizePanelObj).LocalPostion(new Vector3(1000f,0f,0f));
+		(mOrganizePanelObj).LocalPostion(new Vector3(1000f,0f,0f));
 		mOrganizePanelObj.GetComponent<UIPanel>().clipping = UIDrawCall.Clipping.AlphaClip;
 		mOrganizePanelObj.GetComponent<UIPanel>().clipRange = new Vector4(27f,0f,851.5f, 640f);
 		mOrganizeDragPanel = mOrganizePanelObj.AddComponent<UIDraggablePanel>();
 		mOrganizeDragPanel.scale = new Vector3(1f,0f,0f);
 		
 		mOrganizeTitleObj = mOrganizeObj.FindChild("But_title").gameObject;
-		((MonoBehaviour)mOrganizeTitleObj).LocalPostion(new Vector3(-1006.68866f, -10.5873f, 0f));
+		(mOrganizeTitleObj).LocalPostion(new Vector3(-1006.68866f, -10.5873f, 0f));
 		((UILabel) mOrganizeTitleObj.FindChild("wrod_Bigtitle").GetComponent<UILabel>()).text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mBtnTitle[0][2]);
 		
 		mOrganIzeOtherPanel = mOrganizeObj.FindChild("OtherPanel").gameObject;
-		((MonoBehaviour)mOrganIzeOtherPanel).LocalPostion(new Vector3(1000f,0f,0f));
+		(mOrganIzeOtherPanel).LocalPostion(new Vector3(1000f,0f,0f));
 		
 		mOrg_MainStageLabel = ((UILabel) mOrganizeObj.FindChild("OtherPanel/word_war2").GetComponent<UILabel>());
 		
 		mBossFrameObj = mOrganizeObj.FindChild("boss_frame").gameObject;
-		((MonoBehaviour)mBossFrameObj).LocalPostion(new Vector3(1000f, 55f, 0f));
+		(mBossFrameObj).LocalPostion(new Vector3(1000f, 55f, 0f));
 		mBossNameLabel = ((UILabel) mBossFrameObj.FindChild("word_boss_frame").GetComponent<UILabel>());
 		mBossNameLabel.font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
 		mBossNameLabel.text = string.Empty;
@@ -308,7 +308,7 @@ public static class GFightStageUI
 		/*******************FriendHelp********************/
 		mFriendHelpObj = mUI.FindChild(mObjName[1][3]).gameObject;
 		mFriendTitleObj = mUI.FindChild(mObjName[0][5]).gameObject;
-		((MonoBehaviour)mFriendTitleObj).LocalPostion(new Vector3(-1000f, -10.5873f, 0f));
+		(mFriendTitleObj).LocalPostion(new Vector3(-1000f, -10.5873f, 0f));
 		mRuleLabel = mFriendTitleObj.FindChild("word_List_hp").GetComponent<UILabel>();
 		mRuleLabel.font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
 		mRuleLabel.pivot = UIWidget.Pivot.Left;

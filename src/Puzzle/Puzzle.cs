@@ -462,7 +462,7 @@ public partial class Puzzle : MonoBehaviour {
     int aAtk = PuzzleConst.GetPvPAtk( aTotal, iEleCnt );
     int aFind = -1;
     for ( int i = 0 ; i < iHum.Length ; i++ ) {
-      aFind = this.FindHealWho( iHum );
+      aFind = FindHealWho( iHum );
       if ( aFind == -1 ) { break; }
 
       int aDmg = Mathf.Min( aAtk, iHum[ aFind ].mMaxHp - iHum[ aFind ].mHp );
@@ -682,7 +682,7 @@ public partial class Puzzle : MonoBehaviour {
           aPositionEffect.SetActive( true );
 
           StartCoroutine( mPetBtn[mBuffer[i].Index].mEmenyHit[j].PlayHitNum(
-            aDest, aDest, aAtkData.AtkBefore[j], aAtkData.AtkAfter[j], aAtkData.Relation[j]
+            aDest, aDest, aAtkData.AtkBefore[j], aAtkData.AtkAfter[j], aAtkData.Relation[j], 0.3f
           ) );
           iTween.ShakePosition(
             Self.mEnemy[mEnemyNum - 1 - j].m2DPos.FindChild( "EnemyPic" ).gameObject,

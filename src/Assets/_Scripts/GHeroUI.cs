@@ -75,7 +75,7 @@ public static partial class GHeroUI
     private static UISlider mMixOracleExpSlider = null;
     private static float mGetExpT = 0f;
     private static bool mIsShowMixEffect = false;
-    private static ushort[] mOtherMixPetIcon;
+    private static TActor[] mOtherMixPetIcon;
     private static PetAttr[] mOtherMixPetAttr;
     private static ushort[] mMixPetIdxData;
     private static ushort[] mTempMixPetIdxData;

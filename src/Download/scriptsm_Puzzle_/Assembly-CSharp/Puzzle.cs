@@ -411,7 +411,7 @@ public partial class Puzzle : MonoBehaviour
 
 	public IEnumerator DoCounter(int iIndex, int iAtk)
 	{
-		TAtkData aAtkData = null;
+		TAtkData aAtkData = default;
 		for (int i = 0; i < PuzzleConst.MaxPet + 1; i++)
 		{
 			int aCounterAtk = this.mPetBtn[i].GetLeaderCounter(iAtk);

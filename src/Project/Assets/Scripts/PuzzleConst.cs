@@ -30,7 +30,7 @@ public static class PuzzleConst
         Heart,          //Jewelry_heart_01a        
         Rand,           //Q                         
         CantUse,
-        DispelFlag = 255,
+        DispelFlag = 255,Empty=0,Blue=1,
     }
     public static byte[] ExcelElementTable = new byte[] { 2, 3, 1, 5, 4, 6 }; // 火   水   绿   光   暗   心
     public static int MaxElement = 6;           //除掉无属性的珠子的种类

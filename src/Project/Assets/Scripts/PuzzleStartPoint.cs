@@ -62,7 +62,7 @@ public partial class Puzzle : MonoBehaviour
         Drop,
         StageFinish,
         ShowEnding,
-        Prize,
+        Prize,MonsterMove,
     }
 
     private void YesBuy(object iObject)

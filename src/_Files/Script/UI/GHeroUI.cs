@@ -590,7 +590,7 @@ public static partial class GHeroUI
 		uint num = GGameEngine.GameMgr.mBaseType.GoldMoney.Fake + GGameEngine.GameMgr.mBaseType.GoldMoney.Real;
 		if (num < 30)
 		{
-			GMessageBoxUI.CloseMessageBox();
+			GMessageBoxUI.CloseMessageBox(null);
 			GGameEngine.Mono.StartCoroutine(GMessageBoxUI.OpenMessageBox(string.Empty, GLoadFileMgr.pStringsFile.GetTextByID(90), GNewMainUI.GotoBuyStone));
 		}
 		else

@@ -1028,7 +1028,7 @@ public class TGameMgr : BaseObject
             {
                 return;
             }
-            pSocketMgr.RetryConnect();
+            pSocketMgr.RetryConnect(null);
             pSocketMgr.mTempPacket = null;
         }
     }
@@ -1685,7 +1685,7 @@ public class TGameMgr : BaseObject
             GFightStageUI.SetHideForRaids();
             GNewMainUI.SetHideForRaids();
         }
-        GNewMainUI.UpdateFriendAppearTime(GFightStageUI.mStrangeData.FriendManID);
+        GNewMainUI.UpdateFriendAppearTime((int)GFightStageUI.mStrangeData.FriendManID);
     }
     /// <summary>
     /// 設定場景FOG 
@@ -1960,7 +1960,7 @@ public class TGameMgr : BaseObject
         //如果是死亡 跳出回到房子去
         if (DefineProgram.mLanguageID == 3 && Puzzle.Self != null && Puzzle.Self.mState == Puzzle.eState.PlayerDie && Puzzle.Self.IsPlayerDie() == true)
         {
-            Puzzle.Self.CheckContinue();
+            Puzzle.Self.CheckContinue(null);
         }
     }
 

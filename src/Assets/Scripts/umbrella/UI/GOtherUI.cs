@@ -665,7 +665,7 @@ public static class GOtherUI
 
         mWord_Service.font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
 
-        mWord_Service.text = "[a5ff74]" + GLoadFileMgr.pStringsFile.GetTextByID(292) + ":" + ConvertToN(GGameEngine.GameMgr.mBaseType.ManID - 100000000, 36);
+        mWord_Service.text = "[a5ff74]" + GLoadFileMgr.pStringsFile.GetTextByID(292) + ":" + ConvertToN((int)GGameEngine.GameMgr.mBaseType.ManID - 100000000, 36);
 
         mWord_prize = Extension.FindChild(mCouponMoveObj, "word_prize").GetComponent<UILabel>();
 
@@ -683,7 +683,7 @@ public static class GOtherUI
 
         mPlayerCode.font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
 
-        mPlayerCode.text = "[fb8930]"+GLoadFileMgr.pStringsFile.GetTextByID(331)+":" + ConvertToN(GGameEngine.GameMgr.mBaseType.ManID - 100000000, 36);
+        mPlayerCode.text = "[fb8930]"+GLoadFileMgr.pStringsFile.GetTextByID(331)+":" + ConvertToN((int)GGameEngine.GameMgr.mBaseType.ManID - 100000000, 36);
 
         mFriendCode = Extension.FindChild(mEnterCodeObj, "CodeInput/Label").gameObject.GetComponent<UILabel>();
         

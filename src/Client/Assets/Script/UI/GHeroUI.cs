@@ -4,8 +4,6 @@ using System;
 public static partial class GHeroUI
 {
     #region New
-    static GameObject mNewPetNumSprite = null;
-    static UILabel mNewPetNumLabel = null;
     #endregion
 
     public static void ConfirmBtnClick(System.Object iObject)

@@ -204,7 +204,7 @@ public class PvPEnemy : PvPHum {
 		if(!gameObject.activeSelf) {
 			return;
 		}
-		StartCoroutine(PlayJumpHit(GetAtk(mAtk, mElementNum, aCombo), 0));
+		StartCoroutine(PlayJumpHit(GetAtk(mAtk, mElementNum, aCombo, 1), 0));
 		StartCoroutine(UsePvPSkill(aCombo - 1));			        
 	}
 	public void AddAtkSkill(int aCombo, float iRate) {

@@ -332,7 +332,7 @@ public static partial class GHeroUI
 							rItemType rItemType = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(num6 - 1)];
 							if (rItemType.ItemID > 0)
 							{
-								GHeroUI.mPetSelectAttr[(int)num7].SetNpcAttr((float)(-245 + j % (int)GHeroUI.mPageOfIconNum % 5 * GHeroUI.mSpacingPosX), GHeroUI.mIconDefaultPosX - (float)(j % (int)GHeroUI.mPageOfIconNum / 5 * GHeroUI.mSpacingPosY), (int)rItemType.ItemID, (byte)rItemType.ItemLV, (int)rItemType.HP_PlusValue, (int)rItemType.ATK_PlusValue, (int)rItemType.REV_PlusValue, null);
+								GHeroUI.mPetSelectAttr[(int)num7].SetNpcAttr((float)(-245 + j % (int)GHeroUI.mPageOfIconNum % 5 * GHeroUI.mSpacingPosX), GHeroUI.mIconDefaultPosX - (float)(j % (int)GHeroUI.mPageOfIconNum / 5 * GHeroUI.mSpacingPosY), rItemType.ItemID, (byte)rItemType.ItemLV, rItemType.HP_PlusValue, rItemType.ATK_PlusValue, rItemType.REV_PlusValue, null);
 								GHeroUI.mPetSelectAttr[(int)num7].SetPlusAttr(rItemType.HP_AttrPlusValue, rItemType.ATK_AttrPlusValue, rItemType.REV_AttrPlusValue);
 								GHeroUI.CheckPetState(num6, (ushort)num7);
 							}
@@ -403,7 +403,7 @@ public static partial class GHeroUI
 							rItemType rItemType2 = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(num9 - 1)];
 							if (rItemType2.ItemID > 0)
 							{
-								GHeroUI.mPetSelectAttr[(int)num10].SetNpcAttr((float)(-245 + l % (int)GHeroUI.mPageOfIconNum % 5 * GHeroUI.mSpacingPosX), GHeroUI.mIconDefaultPosX - (float)(l % (int)GHeroUI.mPageOfIconNum / 5 * GHeroUI.mSpacingPosY), (int)rItemType2.ItemID, (byte)rItemType2.ItemLV, (int)rItemType2.HP_PlusValue, (int)rItemType2.ATK_PlusValue, (int)rItemType2.REV_PlusValue, null);
+								GHeroUI.mPetSelectAttr[(int)num10].SetNpcAttr((float)(-245 + l % (int)GHeroUI.mPageOfIconNum % 5 * GHeroUI.mSpacingPosX), GHeroUI.mIconDefaultPosX - (float)(l % (int)GHeroUI.mPageOfIconNum / 5 * GHeroUI.mSpacingPosY), rItemType2.ItemID, (byte)rItemType2.ItemLV, rItemType2.HP_PlusValue, rItemType2.ATK_PlusValue, rItemType2.REV_PlusValue, null);
 								GHeroUI.mPetSelectAttr[(int)num10].SetPlusAttr(rItemType2.HP_AttrPlusValue, rItemType2.ATK_AttrPlusValue, rItemType2.REV_AttrPlusValue);
 								GHeroUI.CheckPetState(num9, (ushort)num10);
 							}
@@ -730,7 +730,7 @@ public static partial class GHeroUI
 			{
 				rItemType rItemType = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(GHeroUI.mPetIdxdata[i] - 1)];
 				Vector3 localPosition = GHeroUI.mPetSelectIcon[i].m_GameObject.transform.localPosition;
-				GHeroUI.mPetSelectAttr[i].SetNpcAttr(localPosition.x, localPosition.y, (int)rItemType.ItemID, (byte)rItemType.ItemLV, (int)rItemType.HP_PlusValue, (int)rItemType.ATK_PlusValue, (int)rItemType.REV_PlusValue, null);
+				GHeroUI.mPetSelectAttr[i].SetNpcAttr(localPosition.x, localPosition.y, rItemType.ItemID, (byte)rItemType.ItemLV, rItemType.HP_PlusValue, rItemType.ATK_PlusValue, rItemType.REV_PlusValue, null);
 				GHeroUI.mPetSelectAttr[i].SetPlusAttr(rItemType.HP_AttrPlusValue, rItemType.ATK_AttrPlusValue, rItemType.REV_AttrPlusValue);
 				GHeroUI.mPetSelectIcon[i].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(GHeroUI.GetPetOpenConfirm), (ushort)(i + 1 - (int)GHeroUI.mBuckleIdx));
 				switch (GHeroUI.mOrderKind)

@@ -384,7 +384,7 @@ public enum eLotteryKind
 
 public enum ePetShowKind
 {
-    None,
+    None,Lv=0,
     HP,
     Atk,
     Rec,

@@ -1,0 +1,664 @@
+// Stand-in of the game server: the requests of TSocketMgr (Send_K_S_*) and the replies the client's handlers read.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class GameServer
+{
+    private const int BAG_SIZE = 100, FRIEND_SIZE = 50, TEAM_NUM = 5;
+
+    private static double Now()
+    {
+        return DateTime.Now.ToOADate();
+    }
+
+    private TRole FindRole(int iManID)
+    {
+        return mRoles.Find(r => r.Base.ManID == (uint)iManID);
+    }
+
+    private void Handle(TConn c, byte iKind, byte iSub, ref ByteArray b)
+    {
+        Console.WriteLine("GameServer: " + iKind + "_" + iSub + (c.mRole != null ? " from " + c.mRole.Base.ManID : string.Empty));
+        TRole r = c.mRole;
+        if (iKind == TSocketMgr.CLI_LOGIN)
+        {
+            if (r == null && iSub != 71 && iSub != 72)
+                return;
+            switch (iSub)
+            {
+                case 71:    // 版本, 帳號, 密碼, 登入種類, FB token, 平台, OS版本
+                    mReader.GetBufToStr(ref b);
+                    c.mAccount = mReader.GetBufToStr(ref b);
+                    r = mRoles.Find(x => x.mAccount == c.mAccount);
+                    if (r == null)
+                        Reply(c, 1, 71, (byte)1);    // 還沒有角色
+                    else
+                        Login(c, r, 71);
+                    break;
+                case 72:    // TCreateRole
+                    TCreateRole aCreate = new TCreateRole();
+                    mReader.GetBufToJSON(ref b, ref aCreate);
+                    if (c.mAccount != null)
+                        Login(c, mRoles.Find(x => x.mAccount == c.mAccount) ?? NewRole(c.mAccount, aCreate.Name, aCreate.PlayerKind), 72);
+                    break;
+                case 5:     // 重新設定角色
+                    mRoles.Remove(r);
+                    c.mRole = null;
+                    Reply(c, 1, 5, (byte)0);
+                    break;
+                case 80:
+                    Reply(c, 1, 80, r.Base.GoldMoney.Real, r.Base.GoldMoney.Fake);
+                    break;
+                case 155:
+                    GMark.Is(ref r.Base.CommonSF, 3993, true);
+                    Reply(c, 1, 155, (byte)1);
+                    break;
+            }
+            return;
+        }
+        if (r == null)
+            return;
+        switch (iKind * 1000 + iSub)
+        {
+            case 32001: // 關卡, 助手, 隊伍, 種類(0 戰鬥 / 1 掃蕩), 助手寵物
+                ushort aMission = mReader.GetBufToWord(ref b);
+                uint aSupport = mReader.GetBufToDWord(ref b);
+                r.mMRS = MakeMRS(aMission, mReader.GetBufToByte(ref b), aSupport);
+                Reply(c, 32, 1, r.mMRS);
+                break;
+            case 32002: // 0 勝利 / 1 失敗, 關卡
+                if (mReader.GetBufToByte(ref b) == 0)
+                    FightWin(c, r, (ushort)mReader.GetBufToDWord(ref b));
+                else
+                    Reply(c, 32, 2, (byte)1, 0, 0, (byte)0);
+                break;
+            case 32005:
+                Reply(c, 32, 5);
+                break;
+            case 33001: // 主隊伍, 每隊5個背包位置
+                r.Base.MainTeamIdx = mReader.GetBufToByte(ref b);
+                r.Base.TeamMemIdxAy = new rHeroTeamMemIdx[(b.Size - b.Index) / 10];
+                for (int i = 0; i < r.Base.TeamMemIdxAy.Length; i++)
+                {
+                    r.Base.TeamMemIdxAy[i].MemberIdxAy = new ushort[5];
+                    for (int j = 0; j < 5; j++)
+                        r.Base.TeamMemIdxAy[i].MemberIdxAy[j] = mReader.GetBufToWord(ref b);
+                }
+                Reply(c, 33, 1, r.Base.MainTeamIdx, (byte)r.Base.TeamMemIdxAy.Length, r.Base.TeamMemIdxAy.Select(t => t.MemberIdxAy));
+                break;
+            case 34003: // 種類, 對象, [回覆]
+                byte aKind = mReader.GetBufToByte(ref b);
+                int aID = mReader.GetBufToInt(ref b);
+                Friend(c, r, aKind, FindRole(aID), aID, aKind == (byte)ERoleDataFriend.GAME_CLI_SERVER_FRIEND ? mReader.GetBufToByte(ref b) : (byte)0);
+                break;
+            case 34004: // rMailFromClientInfo
+                rMailFromClientInfo aMail = new rMailFromClientInfo();
+                mReader.GetBufToJSON(ref b, ref aMail);
+                TRole aTo = FindRole(aMail.ToID);
+                if (aTo != null)
+                {
+                    rMailInfo aInfo = new rMailInfo { FromID = (int)r.Base.ManID, ToID = aMail.ToID, Context = aMail.Context, SendDate = Now(), Name = r.Base.Name, LV = r.Base.LV, LeaderInfo = Leader(r), NewLetter = 1 };
+                    if (aTo.mConn != null)
+                        Reply(aTo.mConn, 34, 4, (byte)rAC_FriendMsgResult.RC_Associate_Get_Letter, (byte)1, aInfo);
+                    else
+                        aTo.mMails.Add(aInfo);
+                }
+                Reply(c, 34, 4, (byte)rAC_FriendMsgResult.RC_UA_Friend_Back);
+                break;
+            case 34005: // 陌生人(助手)
+                List<object[]> aStrangers = mRoles.Where(x => x != r && !IsFriend(r, x)).Take(20).Select(FriendEntry).ToList();
+                Reply(c, 34, 5, (byte)aStrangers.Count, aStrangers);
+                break;
+            case 34006: // 好友
+                List<object[]> aFriends = mRoles.Where(x => IsFriend(r, x)).Select(FriendEntry).ToList();
+                Reply(c, 34, 6, (ushort)aFriends.Count, aFriends);
+                break;
+            case 34007: // 領取獎勵(PrizeFlagID)
+                ushort aMark = mReader.GetBufToWord(ref b);
+                rPrizeDataType aPrize = Missions().FirstOrDefault(p => p.PrizeFlagID == aMark);
+                if (aPrize.ReceiveFlagID == 0)
+                    SetFlag(c, r, aMark);
+                else
+                {
+                    r.Base.Money += aPrize.PrizeInfoAy[0].PrizeNumbers;
+                    Reply(c, 34, 1, (byte)2, r.Base.Money);
+                    SetFlag(c, r, aPrize.ReceiveFlagID);
+                }
+                break;
+            case 34009: // 種類, 數量, 6個背包位置, 第二種類
+                InterfaceBuy(c, r, mReader.GetBufToByte(ref b), mReader.GetBufToInt(ref b), ReadWords(ref b, 6));
+                break;
+            case 34010:
+                r.Base.Name = mReader.GetBufToStr(ref b);
+                Reply(c, 34, 10, (byte)rAC_ChangeName.RC_Success, (string)r.Base.Name);
+                break;
+            case 34011:
+                Reply(c, 34, 11, (byte)rSC_SetInvitationMsg.Succeed, (byte)rAC_GetInvitationCode.RC_GetSuccessfully, r.Base.InvitationNums);
+                break;
+            case 34012: // 序號/加值：沒有可用的序號
+                Reply(c, 34, 12, (ushort)0, (byte)1, 0);
+                break;
+            case 34014: // 粉絲碼, 旗標
+                mReader.GetBufToStr(ref b);
+                SetFlag(c, r, mReader.GetBufToWord(ref b));
+                Reply(c, 34, 14, (byte)rAC_POSTMsgResult.PMR_Success);
+                break;
+            case 34015: // 教學完成
+                SetFlag(c, r, 3997);
+                break;
+            case 34016: // 道具背包位置, 種類, 6個背包位置
+                UseItem(c, r, mReader.GetBufToWord(ref b), mReader.GetBufToByte(ref b), ReadWords(ref b, 6));
+                break;
+            case 34020: // 標記數, 標記
+                ushort[] aMarks = ReadWords(ref b, Math.Min(mReader.GetBufToByte(ref b), (b.Size - b.Index) / 2));
+                foreach (ushort aOne in aMarks)
+                    SetFlag(c, r, aOne);
+                Reply(c, 34, 20, (byte)aMarks.Length, aMarks.Select(m => new object[] { m, (byte)rSC_FinalMRSData.RC_Success }));
+                break;
+            case 34030: // 1 活動獎勵 / 2 任務 / 3 鑽石特價
+                byte aType = mReader.GetBufToByte(ref b);
+                List<rPrizeDataType> aList = aType == 2 ? Missions() : new List<rPrizeDataType>();
+                Reply(c, 34, 30, aType, (byte)aList.Count, aList);
+                break;
+            case 35001: // 數量, 背包位置
+                byte aNum = mReader.GetBufToByte(ref b);
+                ushort[] aSell = ReadWords(ref b, aNum);
+                foreach (ushort aIdx in aSell)
+                {
+                    rPetType aPet = mPetFile.GetRecordByID(r.Base.HeroBag[aIdx - 1].ItemID);
+                    r.Base.Money += (aPet != null ? aPet.SellingUnit : 10) * Math.Max(1, (int)r.Base.HeroBag[aIdx - 1].ItemLV);
+                }
+                RemovePets(c, r, aSell);
+                Reply(c, 35, 1, r.Base.Money);
+                break;
+            case 35002: // 1 合成 / 2 轉生, 背包位置
+                byte aMixKind = mReader.GetBufToByte(ref b);
+                ushort[] aMix = ReadWords(ref b, (b.Size - b.Index) / 2);
+                if (aMixKind == 1)
+                    Mix(c, r, aMix);
+                else
+                    Evolve(c, r, aMix[0]);
+                break;
+            case 36001: // 對手, 排名
+            case 36005: // 好友對手
+                PvP(c, r, FindRole(mReader.GetBufToInt(ref b)), (byte)(iSub == 5 ? 1 : 0));
+                break;
+            case 36003:
+                List<TRole> aRanks = mRoles.OrderBy(x => x.mRank).ToList();
+                List<object[]> aTop = aRanks.Where(x => x.mRank <= 10).Select(PvPEntry).ToList();
+                Reply(c, 36, 3, (byte)aTop.Count, aTop, r.mRank, Leader(r), Fighting(r), (byte)Math.Min(20, aRanks.Count), aRanks.Take(20).Select(PvPEntry));
+                break;
+            case 36004:
+                List<object[]> aPvPFriends = mRoles.Where(x => IsFriend(r, x)).Select(PvPEntry).ToList();
+                Reply(c, 36, 4, (byte)aPvPFriends.Count, aPvPFriends, r.mRank, Leader(r), Fighting(r));
+                break;
+            case 36011: // 兌換的獎品(rPvPShop.ID)
+                rPvPShop aShop = mPvPShop.GetRecordByID(mReader.GetBufToWord(ref b));
+                if (aShop != null && r.Base.Integration >= aShop.IntegrationCost)
+                {
+                    r.Base.Integration -= aShop.IntegrationCost;
+                    Reply(c, 34, 1, (byte)26, r.Base.Integration);
+                    GainThing(c, r, aShop.ItemID, aShop.ItemNums);
+                }
+                else
+                    Reply(c, 34, 1, (byte)26, r.Base.Integration);
+                break;
+            case 36012:
+                Reply(c, 36, 12, (byte)r.mHistory.Count, r.mHistory);
+                break;
+            case 36013:
+                List<TRole> aFamous = mRoles.OrderByDescending(x => x.Base.Renown).Take(20).ToList();
+                Reply(c, 36, 13, PvPEntry(r), r.Base.Renown, (byte)aFamous.Count, aFamous.Select(x => new object[] { PvPEntry(x), x.Base.Renown }));
+                break;
+        }
+    }
+
+    private ushort[] ReadWords(ref ByteArray b, int iNum)
+    {
+        ushort[] aWords = new ushort[iNum];
+        for (int i = 0; i < iNum; i++)
+            aWords[i] = mReader.GetBufToWord(ref b);
+        return aWords;
+    }
+
+    //---------------------------------------------------------------------
+    // 角色
+    private TRole NewRole(string iAccount, string iName, byte iKind)
+    {
+        TRole r = new TRole { mAccount = iAccount, mRank = mRoles.Count + 1 };
+        rPersonalType aLv = mPersonalFile.GetRecordByID(1);
+        r.Base.Account = iAccount;
+        r.Base.ManID = mNextManID++;
+        r.Base.Name = iName;
+        r.Base.GoldMoney.Real = 100;
+        r.Base.HeroBag = new rItemType[BAG_SIZE];
+        r.Base.MainTeamIdx = 1;
+        r.Base.TeamMemIdxAy = new rHeroTeamMemIdx[TEAM_NUM];
+        for (int i = 0; i < TEAM_NUM; i++)
+            r.Base.TeamMemIdxAy[i].MemberIdxAy = new ushort[5];
+        r.Base.LV = 1;
+        r.Base.Money = 1000;
+        r.Base.Stamina = aLv != null ? aLv.CurrStamina : (ushort)20;
+        r.Base.StaminaUpdateTime = Now();
+        r.Base.FriendList = new rHeroFriendTypeAy[FRIEND_SIZE];
+        r.Base.FriendlyValue = 100;
+        r.Base.HeroHandBookSF = new byte[128];
+        r.Base.CommonSF = new byte[512];
+        r.Base.BronTime = Now();
+        r.Base.ExtraItemBag = new rExtraItem[20];
+        r.Base.FastClearTimes = aLv != null ? aLv.FastClearTimes : (byte)3;
+        r.Base.PvpChallengeTime = 5;
+        r.Base.SelPlayerKind = iKind;
+        r.Base.DynaFlag = new rUnitDynaFlagType[10];
+        // 選的寵物(1-3)當隊長，再加上另外兩隻與幾隻其他的寵物
+        List<ushort> aPets = new List<ushort> { (ushort)Math.Clamp((int)iKind, 1, 3) };
+        for (int i = 1; i <= 3; i++)
+            if (!aPets.Contains((ushort)i)) aPets.Add((ushort)i);
+        for (int i = 0; i < mPetFile.GetRecordAmount() && aPets.Count < 6; i++)
+            if (!aPets.Contains(mPetFile.GetRecordByIndex(i).ID)) aPets.Add(mPetFile.GetRecordByIndex(i).ID);
+        for (int i = 0; i < aPets.Count; i++)
+        {
+            ushort aIdx = AddPet(r, aPets[i]);
+            if (i < 3) r.Base.TeamMemIdxAy[0].MemberIdxAy[i] = aIdx;
+        }
+        if (mRoles.Count > 0)
+            r.Base.FriendList[0].FriendManID = (int)mRoles[0].Base.ManID;
+        mRoles.Add(r);
+        return r;
+    }
+
+    private void Login(TConn c, TRole r, byte iSub)
+    {
+        if (r.mConn != null && r.mConn != c)
+            r.mConn.mRole = null;
+        r.mConn = c;
+        c.mRole = r;
+        r.Base.LogoutTime = Now();
+        Reply(c, 1, iSub, (byte)0, r.Base, Now(), "1", "1",
+            Notice("Welcome to the game server stand-in."), Notice("Stand-in server on 127.0.0.1"), Notice("No news."), Notice("Good luck!"),
+            new rSwitchInfo { FanKey = 1, SerialCode = 1 });
+        if (r.mAsks.Count > 0)
+        {
+            List<rMsgLeaderInfoType> aAsks = r.mAsks.Select(m => FindRole((int)m)).Where(x => x != null).Select(LeaderInfo).ToList();
+            Reply(c, 34, 3, (byte)1, (byte)6, (byte)aAsks.Count, aAsks);
+        }
+        if (r.mMails.Count > 0)
+            Reply(c, 34, 4, (byte)rAC_FriendMsgResult.RC_Associate_Get_Letter, (byte)r.mMails.Count, r.mMails);
+        r.mMails.Clear();
+    }
+
+    private static object[] Notice(string iText)
+    {
+        return new object[] { (byte)1, iText };
+    }
+
+    private void SetFlag(TConn c, TRole r, ushort iID, byte iType = 0)
+    {
+        if (iType == 0)
+            GMark.Is(ref r.Base.CommonSF, iID, true);
+        else
+            GMark.Is(ref r.Base.HeroHandBookSF, iID, true);
+        Reply(c, 34, 1, (byte)7, iType, iID, (byte)1);
+    }
+
+    private rItemType Leader(TRole r)
+    {
+        ushort aIdx = r.Base.TeamMemIdxAy[Math.Max(0, r.Base.MainTeamIdx - 1)].MemberIdxAy[0];
+        return aIdx > 0 ? r.Base.HeroBag[aIdx - 1] : new rItemType();
+    }
+
+    private rMsgLeaderInfoType LeaderInfo(TRole r)
+    {
+        return new rMsgLeaderInfoType { Name = r.Base.Name, ManID = (int)r.Base.ManID, LV = r.Base.LV, LoginTime = r.Base.LogoutTime, LeaderInfo = Leader(r),
+            CurrFrdNums = (byte)r.Base.FriendList.Count(f => f.FriendManID != 0), MaxFrdNums = FRIEND_SIZE };
+    }
+
+    private object[] FriendEntry(TRole r)
+    {
+        return new object[] { r.Base.ManID, (string)r.Base.Name, r.Base.LogoutTime, r.Base.LV, Leader(r) };
+    }
+
+    private static bool IsFriend(TRole r, TRole iOther)
+    {
+        return r.Base.FriendList.Any(f => f.FriendManID == (int)iOther.Base.ManID);
+    }
+
+    private static ushort AddFriend(TRole r, TRole iOther)
+    {
+        int aPos = Array.FindIndex(r.Base.FriendList, f => f.FriendManID == 0 || f.FriendManID == (int)iOther.Base.ManID);
+        if (aPos < 0)
+            return 0;
+        r.Base.FriendList[aPos].FriendManID = (int)iOther.Base.ManID;
+        return (ushort)(aPos + 1);
+    }
+
+    private void Friend(TConn c, TRole r, byte iKind, TRole t, int iID, byte iAnswer)
+    {
+        switch (iKind)
+        {
+            case 1: // 邀請
+                if (t == null || t == r)
+                {
+                    Reply(c, 34, 3, (byte)1, (byte)2);
+                    break;
+                }
+                if (!t.mAsks.Contains(r.Base.ManID))
+                    t.mAsks.Add(r.Base.ManID);
+                Reply(c, 34, 3, (byte)1, (byte)1, (byte)1);
+                Reply(t.mConn, 34, 3, (byte)1, (byte)1, (byte)0, LeaderInfo(r));
+                break;
+            case 2: // 刪除
+                if (t != null)
+                    t.Base.FriendList = t.Base.FriendList.Select(f => f.FriendManID == (int)r.Base.ManID ? new rHeroFriendTypeAy() : f).ToArray();
+                r.Base.FriendList = r.Base.FriendList.Select(f => f.FriendManID == iID ? new rHeroFriendTypeAy() : f).ToArray();
+                Reply(c, 34, 3, (byte)rSC_Common.RC_AddFriendList, (byte)1, iID);
+                break;
+            case 3: // 回覆邀請：1 同意 / 2 拒絕
+                r.mAsks.Remove((uint)iID);
+                if (iAnswer == 1 && t != null)
+                {
+                    Reply(c, 34, 3, (byte)rSC_Common.RC_FriendReply, (byte)3, iID, AddFriend(r, t));
+                    Reply(t.mConn, 34, 3, (byte)rSC_Common.RC_FriendReply, (byte)3, (int)r.Base.ManID, AddFriend(t, r));
+                }
+                else
+                    Reply(c, 34, 3, (byte)rSC_Common.RC_FriendReply, (byte)4, iID);
+                break;
+            case 4: // 搜尋
+                if (t != null)
+                    Reply(c, 34, 3, (byte)rSC_Common.RC_SearchFriend, (byte)1, LeaderInfo(t));
+                else
+                    Reply(c, 34, 3, (byte)rSC_Common.RC_SearchFriend, (byte)2);
+                break;
+        }
+    }
+
+    private List<rPrizeDataType> Missions()
+    {
+        rNormalWarType aFirst = mNormalWarFile.GetRecordByIndex(0);
+        return new List<rPrizeDataType> { new rPrizeDataType {
+            ID = 1, PrizeKind = 1, PrizeFlagID = aFirst != null ? aFirst.DoneMark : (ushort)1, ReceiveFlagID = 3001,
+            PrizeTitle = "Clear the first stage", prizeinfor = "100 coins", StartTime = 0, EndTime = Now() + 365,
+            PartitionInfoAy = new rPartitionInfo[2], PrizeInfoAy = new[] { new rPrizeInfo { PrizeKind = 1, PrizeNumbers = 100 } } } };
+    }
+
+    //---------------------------------------------------------------------
+    // 寵物與道具
+    private ushort AddPet(TRole r, ushort iPetID)
+    {
+        int aIdx = Array.FindIndex(r.Base.HeroBag, p => p.ItemID == 0);
+        if (aIdx < 0)
+            return 0;
+        r.Base.HeroBag[aIdx] = new rItemType { ItemID = iPetID, ItemLV = 1, SkillLV = 1, UnqID = mNextUnqID++ };
+        GMark.Is(ref r.Base.HeroHandBookSF, iPetID, true);
+        return (ushort)(aIdx + 1);
+    }
+
+    /// <summary>得到寵物：圖鑑旗標 34.1(7)，新寵物 34.2(1)</summary>
+    private List<ushort> GainPets(TConn c, TRole r, IEnumerable<ushort> iPetIDs)
+    {
+        List<ushort> aIdxs = new List<ushort>();
+        foreach (ushort aPetID in iPetIDs)
+        {
+            ushort aIdx = AddPet(r, aPetID);
+            if (aIdx == 0)
+                continue;
+            aIdxs.Add(aIdx);
+            SetFlag(c, r, aPetID, 1);
+        }
+        if (aIdxs.Count > 0)
+            Reply(c, 34, 2, (byte)1, (byte)aIdxs.Count, aIdxs.Select(i => new object[] { i, r.Base.HeroBag[i - 1] }));
+        return aIdxs;
+    }
+
+    private void RemovePets(TConn c, TRole r, ushort[] iIdxs)
+    {
+        List<ushort> aIdxs = iIdxs.Where(i => i > 0 && i <= BAG_SIZE && r.Base.HeroBag[i - 1].ItemID > 0).Distinct().ToList();
+        foreach (ushort aIdx in aIdxs)
+            r.Base.HeroBag[aIdx - 1] = new rItemType();
+        if (aIdxs.Count > 0)
+            Reply(c, 34, 2, (byte)0, (byte)aIdxs.Count, aIdxs);
+    }
+
+    private void GainThing(TConn c, TRole r, ushort iItemID, int iNum)
+    {
+        if (iItemID <= 20000)
+            GainPets(c, r, Enumerable.Repeat(iItemID, iNum));
+        else
+        {
+            int aIdx = Array.FindIndex(r.Base.ExtraItemBag, e => e.ItemID == iItemID || e.ItemID == 0);
+            if (aIdx < 0 || mThingFile.GetRecordByID(iItemID) == null)
+                return;
+            r.Base.ExtraItemBag[aIdx].ItemID = iItemID;
+            r.Base.ExtraItemBag[aIdx].Quant = (byte)Math.Min(255, r.Base.ExtraItemBag[aIdx].Quant + iNum);
+            Reply(c, 34, 1, (byte)16, (byte)1, (byte)(aIdx + 1), r.Base.ExtraItemBag[aIdx]);
+        }
+        Reply(c, 34, 15, iItemID, (ushort)iNum);
+    }
+
+    private void Mix(TConn c, TRole r, ushort[] iIdxs)
+    {
+        ushort aMain = iIdxs[0];
+        ushort[] aStuff = iIdxs.Skip(1).Where(i => i != aMain).ToArray();
+        rPetType aPet = mPetFile.GetRecordByID(r.Base.HeroBag[aMain - 1].ItemID);
+        int aCount = aStuff.Count(i => i > 0 && r.Base.HeroBag[i - 1].ItemID > 0);
+        RemovePets(c, r, aStuff);
+        r.Base.HeroBag[aMain - 1].ItemLV = (ushort)Math.Min(aPet != null && aPet.MaxLV > 0 ? aPet.MaxLV : 99, r.Base.HeroBag[aMain - 1].ItemLV + aCount);
+        r.Base.HeroBag[aMain - 1].CurrExp += (uint)(100 * aCount);
+        UpdatePet(c, r, aMain, 1);
+    }
+
+    private void Evolve(TConn c, TRole r, ushort iIdx)
+    {
+        rPetType aPet = mPetFile.GetRecordByID(r.Base.HeroBag[iIdx - 1].ItemID);
+        if (aPet != null)
+        {
+            List<ushort> aUsed = new List<ushort>();
+            foreach (ushort aStuffID in new[] { aPet.EvolutionMaterial_ID1, aPet.EvolutionMaterial_ID2, aPet.EvolutionMaterial_ID3, aPet.EvolutionMaterial_ID4, aPet.EvolutionMaterial_ID5 })
+            {
+                int aStuff = Array.FindIndex(r.Base.HeroBag, p => aStuffID > 0 && p.ItemID == aStuffID);
+                while (aStuff >= 0 && (aStuff + 1 == iIdx || aUsed.Contains((ushort)(aStuff + 1))))
+                    aStuff = Array.FindIndex(r.Base.HeroBag, aStuff + 1, p => p.ItemID == aStuffID);
+                if (aStuff >= 0)
+                    aUsed.Add((ushort)(aStuff + 1));
+            }
+            RemovePets(c, r, aUsed.ToArray());
+            if (aPet.EvolveToID > 0)
+            {
+                r.Base.HeroBag[iIdx - 1].ItemID = aPet.EvolveToID;
+                r.Base.HeroBag[iIdx - 1].ItemLV = 1;
+                SetFlag(c, r, aPet.EvolveToID, 1);
+            }
+        }
+        UpdatePet(c, r, iIdx, 2);
+    }
+
+    /// <summary>合成的主寵物 34.1(4)，然後 35.2 種類、成功等級</summary>
+    private void UpdatePet(TConn c, TRole r, ushort iIdx, byte iMixKind)
+    {
+        Reply(c, 34, 1, (byte)4, iIdx, r.Base.HeroBag[iIdx - 1]);
+        Reply(c, 35, 2, iMixKind, (byte)1);
+    }
+
+    private void InterfaceBuy(TConn c, TRole r, byte iKind, int iNum, ushort[] iIdxs)
+    {
+        rPersonalType aLv = mPersonalFile.GetRecordByID(r.Base.LV);
+        switch (iKind)
+        {
+            case (byte)rAC_MallResult.RC_RestoreStamina:
+                r.Base.Stamina = aLv != null ? aLv.CurrStamina : (ushort)20;
+                Reply(c, 34, 1, (byte)3, r.Base.Stamina);
+                break;
+            case (byte)rAC_MallResult.RC_BuyHeroBag:
+                r.Base.BuyHeroBagTimes = (byte)Math.Min((BAG_SIZE - 20) / 5, r.Base.BuyHeroBagTimes + 1);
+                Reply(c, 34, 1, (byte)14, r.Base.BuyHeroBagTimes);
+                break;
+            case (byte)rAC_MallResult.RC_BuyFriend:
+                r.Base.BuyFriendTimes++;
+                Reply(c, 34, 1, (byte)15, r.Base.BuyFriendTimes);
+                break;
+            case 5: // 抽獎：鑽石 / 友情點數
+            case 6:
+                List<ushort> aPets = new List<ushort>();
+                for (int i = 0; i < Math.Clamp(iNum, 1, 10) && mPetFile.GetRecordAmount() > 0; i++)
+                    aPets.Add(mPetFile.GetRecordByIndex(mRandom.Next(mPetFile.GetRecordAmount())).ID);
+                List<ushort> aNew = GainPets(c, r, aPets);
+                Reply(c, 34, 8, (byte)aNew.Count, aNew.Select(i => r.Base.HeroBag[i - 1]));
+                return;
+            case 7: // 用鑽石合成
+                Mix(c, r, iIdxs);
+                return;
+            case 8: // 強化(iNum = 背包位置)
+                r.Base.HeroBag[iNum - 1].HP_AttrPlusValue++;
+                r.Base.HeroBag[iNum - 1].ATK_AttrPlusValue++;
+                r.Base.HeroBag[iNum - 1].REV_AttrPlusValue++;
+                UpdatePet(c, r, (ushort)iNum, 3);
+                return;
+            case (byte)eBuyInterFaceKind.RaidsRefill:
+                r.Base.FastClearTimes = aLv != null ? aLv.FastClearTimes : (byte)3;
+                Reply(c, 34, 1, (byte)23, r.Base.FastClearTimes);
+                break;
+            case (byte)koInterface.Interface_PvP:
+                r.Base.PvpChallengeTime = 5;
+                Reply(c, 34, 1, (byte)28, r.Base.PvpChallengeTime);
+                break;
+        }
+        Reply(c, 34, 9, iKind, (byte)1);
+    }
+
+    private void UseItem(TConn c, TRole r, ushort iBagIdx, byte iKind, ushort[] iIdxs)
+    {
+        if (iBagIdx > 0 && iBagIdx <= r.Base.ExtraItemBag.Length)
+        {
+            if (r.Base.ExtraItemBag[iBagIdx - 1].Quant > 0)
+                r.Base.ExtraItemBag[iBagIdx - 1].Quant--;
+            Reply(c, 34, 1, (byte)16, (byte)1, (byte)iBagIdx, r.Base.ExtraItemBag[iBagIdx - 1]);
+        }
+        if (iKind == (byte)eUSEITEMKIND.CureDevil)
+            InterfaceBuy(c, r, (byte)rAC_MallResult.RC_RestoreStamina, 1, iIdxs);
+        else if (iKind == 5)
+            InterfaceBuy(c, r, (byte)koInterface.Interface_PvP, 1, iIdxs);
+        else if (iKind == 9)
+            Mix(c, r, iIdxs);
+    }
+
+    //---------------------------------------------------------------------
+    // 戰鬥
+    private void GetStage(ushort iID, out byte oRounds, out ushort oBoss, out ushort oDoneMark)
+    {
+        oRounds = 3; oBoss = 0; oDoneMark = 0;
+        rNormalWarType aNormal = mNormalWarFile.GetRecordByID(iID);
+        rStoryWarType aStory = mStoryWarFile.GetRecordByID(iID);
+        rWeekWarType aWeek = mWeekWarFile.GetRecordByID(iID);
+        if (aNormal != null) { oRounds = aNormal.TotalRoundNum; oBoss = aNormal.Bosspetid; oDoneMark = aNormal.DoneMark; }
+        else if (aStory != null) { oRounds = aStory.TotalRoundNum; oBoss = aStory.Bosspetid; oDoneMark = aStory.DoneMark; }
+        else if (aWeek != null) { oRounds = aWeek.TotalRoundNum; oBoss = aWeek.Bosspetid; oDoneMark = aWeek.DoneMark; }
+        oRounds = Math.Max((byte)1, oRounds);
+    }
+
+    /// <summary>本關的怪物：每回合兩隻(依 Monster 表的順序)，最後一回合是魔王(Monster.PetID == 關卡的 Bosspetid)</summary>
+    private rMissonResultSave MakeMRS(ushort iMission, byte iTeam, uint iSupport)
+    {
+        GetStage(iMission, out byte aRounds, out ushort aBossPet, out ushort aDone);
+        List<rMonsterType> aMonsters = Enumerable.Range(0, mMonsterFile.GetRecordAmount()).Select(mMonsterFile.GetRecordByIndex).ToList();
+        rMonsterType aBoss = aMonsters.Find(m => aBossPet > 0 && m.PetID == aBossPet);
+        if (aBoss != null && aMonsters.Count > 1)
+            aMonsters.Remove(aBoss);
+        rMissonResultSave aMRS = new rMissonResultSave { FightSceneID = iMission, TeamIdx = iTeam, SupportorManID = (int)iSupport, RoundNums = aRounds, FightSceneRoundData = new rRoundData[aRounds] };
+        for (int i = 0; i < aRounds; i++)
+        {
+            List<rMonsterType> aRound = i == aRounds - 1 && aBoss != null ? new List<rMonsterType> { aBoss }
+                : aMonsters.Count == 0 ? new List<rMonsterType>() : new List<rMonsterType> { aMonsters[(i * 2) % aMonsters.Count], aMonsters[(i * 2 + 1) % aMonsters.Count] };
+            aMRS.FightSceneRoundData[i].MonsterNums = (byte)aRound.Count;
+            aMRS.FightSceneRoundData[i].MonsterData = aRound.Select(m => new rRoundMonster { Mon_ID = m.ID, DropMoney_Self = 10, DropEXP = m.Exp }).ToArray();
+        }
+        return aMRS;
+    }
+
+    /// <summary>勝利：金錢、經驗(升級)、關卡完成旗標、最後一隻怪物的寵物蛋，然後 32.2</summary>
+    private void FightWin(TConn c, TRole r, ushort iMission)
+    {
+        rRoundMonster[] aAll = (r.mMRS.FightSceneRoundData ?? new rRoundData[0]).SelectMany(d => d.MonsterData ?? new rRoundMonster[0]).ToArray();
+        int aMoney = aAll.Sum(m => m.DropMoney_Self), aExp = aAll.Sum(m => m.DropEXP);
+        r.Base.Money += aMoney;
+        r.Base.PlayerEXP += (uint)aExp;
+        rPersonalType aLv;
+        while ((aLv = mPersonalFile.GetRecordByID(r.Base.LV)) != null && aLv.NeedExp > 0 && r.Base.PlayerEXP >= aLv.NeedExp && mPersonalFile.GetRecordByID(r.Base.LV + 1) != null)
+        {
+            r.Base.PlayerEXP -= aLv.NeedExp;
+            r.Base.LV++;
+        }
+        Reply(c, 34, 1, (byte)1, r.Base.LV, r.Base.PlayerEXP);
+        Reply(c, 34, 1, (byte)2, r.Base.Money);
+        GetStage(iMission, out byte aRounds, out ushort aBoss, out ushort aDone);
+        if (aDone > 0)
+            SetFlag(c, r, aDone);
+        rMonsterType aLast = aAll.Length > 0 ? mMonsterFile.GetRecordByID(aAll[aAll.Length - 1].Mon_ID) : null;
+        ushort[] aEgg = aLast != null && mPetFile.GetRecordByID(aLast.PetID) != null ? new[] { aLast.PetID } : new ushort[0];
+        GainPets(c, r, aEgg);
+        Reply(c, 32, 2, (byte)0, aMoney, aExp, (byte)aEgg.Length, aEgg.Select(e => new object[] { e, (byte)0 }));
+    }
+
+    //---------------------------------------------------------------------
+    // 競技場
+    private int Fighting(TRole r)
+    {
+        return PvPTeam(r).Sum(m => m.MaxHp + m.Attack + m.Defense);
+    }
+
+    private object[] PvPEntry(TRole r)
+    {
+        return new object[] { (int)r.Base.ManID, (string)r.Base.Name, r.mRank, r.Base.LV, Leader(r), Fighting(r) };
+    }
+
+    private rPVP_TeamMemInfo[] PvPTeam(TRole r)
+    {
+        return r.Base.TeamMemIdxAy[0].MemberIdxAy.Select(i =>
+        {
+            rItemType aItem = i > 0 ? r.Base.HeroBag[i - 1] : new rItemType();
+            rPetType aPet = mPetFile.GetRecordByID(aItem.ItemID);
+            if (aPet == null)
+                return new rPVP_TeamMemInfo { MainProperty = 1 };
+            return new rPVP_TeamMemInfo { CharacterData = aItem, CurrHP = aPet.HP, MaxHp = aPet.HP, MaxRage = 3, InitAtk = aPet.ATK, Attack = aPet.ATK,
+                InitDef = aPet.RCV, Defense = aPet.RCV, MainProperty = (ushort)Math.Clamp((int)aPet.MainProperty, 1, 6), HeroType = aPet.HeroType };
+        }).ToArray();
+    }
+
+    /// <summary>競技場戰鬥：Server 算好的3回合(隨機寶石盤，各自打對方第一隻)，戰力高的一方勝利</summary>
+    private void PvP(TConn c, TRole r, TRole t, byte iIsFriend)
+    {
+        if (t == null)
+        {
+            Reply(c, 36, 11, (byte)0);    // 對手還沒準備好
+            return;
+        }
+        rPvPBattleInfo aInfo = new rPvPBattleInfo { TotalRoundNums = 3, ExpBonus = 10, aIsFriend = iIsFriend, AllBattleInfo = new rBattleInfo[3],
+            AtkerTeam = new rPVP_TeamType { TeamMembers = PvPTeam(r), CurrentRank = r.mRank, Renown = (uint)r.Base.Renown },
+            DeferTeam = new rPVP_TeamType { TeamMembers = PvPTeam(t), CurrentRank = t.mRank, Renown = (uint)t.Base.Renown } };
+        aInfo.Winner = (byte)(Fighting(r) >= Fighting(t) ? 1 : 0);
+        byte aAtkTarget = (byte)(Array.FindIndex(aInfo.DeferTeam.TeamMembers, m => m.CharacterData.ItemID > 0) + 1);
+        byte aDefTarget = (byte)(Array.FindIndex(aInfo.AtkerTeam.TeamMembers, m => m.CharacterData.ItemID > 0) + 1);
+        for (int i = 0; i < aInfo.TotalRoundNums; i++)
+        {
+            aInfo.AllBattleInfo[i].GemBoard = Enumerable.Range(0, 18).Select(x => (byte)mRandom.Next(1, 7)).ToArray();
+            aInfo.AllBattleInfo[i].AtkerSkillInfo = new byte[5];
+            aInfo.AllBattleInfo[i].DeferSkillInfo = new byte[5];
+            aInfo.AllBattleInfo[i].AtkerTargetInfo = aInfo.AtkerTeam.TeamMembers.Select(m => m.CharacterData.ItemID > 0 ? aAtkTarget : (byte)0).ToArray();
+            aInfo.AllBattleInfo[i].DeferTargetInfo = aInfo.DeferTeam.TeamMembers.Select(m => m.CharacterData.ItemID > 0 ? aDefTarget : (byte)0).ToArray();
+        }
+        if (r.Base.PvpChallengeTime > 0)
+            r.Base.PvpChallengeTime--;
+        Reply(c, 34, 1, (byte)28, r.Base.PvpChallengeTime);
+        if (aInfo.Winner == 1)
+        {
+            r.Base.Renown += 10;
+            r.Base.Integration += 10;
+            Reply(c, 34, 1, (byte)25, r.Base.Renown);
+            Reply(c, 34, 1, (byte)26, r.Base.Integration);
+            if (iIsFriend == 0 && t.mRank < r.mRank)
+                (r.mRank, t.mRank) = (t.mRank, r.mRank);
+        }
+        r.mHistory.Add(new rUnitPvpHistory_CVer { OpponentName = t.Base.Name, Win = aInfo.Winner });
+        Reply(c, 36, 10, aInfo);
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in of the Unity player (the host program): it builds the game's boot scene ("Main Camera" with its "Music"
+// child, and the object holding TGameEngine) and runs the frame loop, reading typed commands on standard input:
+// click PATH | press PATH | release PATH | hover PATH | drop PATH TARGETPATH | type PATH TEXT | wait N | screen | quit
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+public static class Player
+{
+    // The boot scene of the game: what Unity's scene file held.
+    public static void BuildBootScene(string iPersistentPath)
+    {
+        PlayerLoop.Init(Path.Combine(FindRepoRoot(), "src", "Assets"), iPersistentPath);
+        GameObject aCamera = new GameObject("Main Camera");
+        GameObject aMusic = new GameObject("Music");
+        aMusic.transform.parent = aCamera.transform;
+        new GameObject("GameEngine").AddComponent<TGameEngine>();
+    }
+
+    public static string FindRepoRoot()
+    {
+        string aDir = AppContext.BaseDirectory;
+        while (aDir != null && !File.Exists(Path.Combine(aDir, "Program.csproj")))
+            aDir = Path.GetDirectoryName(aDir);
+        return aDir ?? Directory.GetCurrentDirectory();
+    }
+
+    // Runs one typed command; returns false on quit.
+    public static bool Command(string iLine, TextWriter iOut)
+    {
+        string[] aPart = iLine.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        if (aPart.Length == 0) return true;
+        GameObject aObj = aPart.Length > 1 ? GameObject.Find(aPart[1]) : null;
+        if (aPart.Length > 1 && aPart[0] != "wait" && aObj == null)
+        {
+            iOut.WriteLine("no object " + aPart[1]);
+            return true;
+        }
+        switch (aPart[0])
+        {
+            case "click": UICamera.Click(aObj); break;
+            case "press": UICamera.Press(aObj, true); break;
+            case "release": UICamera.Press(aObj, false); break;
+            case "hover": UICamera.Hover(aObj, true); break;
+            case "drop": UICamera.Drop(aObj, aPart.Length > 2 ? GameObject.Find(aPart[2]) : null); break;
+            case "type": aObj.GetComponent<UIInput>().text = aPart.Length > 2 ? aPart[2] : string.Empty; break;
+            case "wait": PlayerLoop.Frames(aPart.Length > 1 ? int.Parse(aPart[1]) : 1); break;
+            case "screen": iOut.Write(Screen()); break;
+            case "quit": return false;
+            default: iOut.WriteLine("unknown command " + aPart[0]); break;
+        }
+        return true;
+    }
+
+    // Every active GameObject under the UI root, with the text of its UILabel.
+    public static string Screen()
+    {
+        StringBuilder aText = new StringBuilder();
+        foreach (GameObject aRoot in PlayerLoop.Roots)
+            if (aRoot != null && aRoot.name.StartsWith("UI_Root")) Print(aRoot.transform, aRoot.name, aText);
+        return aText.ToString();
+    }
+
+    static void Print(Transform iNode, string iPath, StringBuilder iText)
+    {
+        if (!iNode.gameObject.activeSelf) return;
+        UILabel aLabel = iNode.GetComponent<UILabel>();
+        iText.AppendLine(aLabel != null && !string.IsNullOrEmpty(aLabel.text) ? iPath + " \"" + aLabel.text + "\"" : iPath);
+        foreach (Transform aChild in iNode) Print(aChild, iPath + "/" + aChild.name, iText);
+    }
+
+    public static void Main(string[] iArgs)
+    {
+        string aPersistent = iArgs.Length > 0 ? iArgs[0] : Path.Combine(Path.GetTempPath(), "PuzzlePlayer");
+        Directory.CreateDirectory(aPersistent);
+        BuildBootScene(aPersistent);
+        BlockingCollection<string> aLines = new BlockingCollection<string>();
+        new Thread(() => { string aLine; while ((aLine = Console.ReadLine()) != null) aLines.Add(aLine); aLines.CompleteAdding(); }) { IsBackground = true }.Start();
+        while (!PlayerLoop.QuitRequested)
+        {
+            string aLine;
+            if (aLines.TryTake(out aLine, 0) && !Command(aLine, Console.Out)) break;
+            if (aLines.IsCompleted) break;
+            PlayerLoop.Frame();
+            Thread.Sleep(5);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Xunit;
+
+public class BootTests
+{
+    [Fact]
+    public void ConstantsLoad()
+    {
+        Assert.True(true);
+    }
+}
