@@ -95,6 +95,8 @@ public partial class GameServer
 
     private void LoadData(string iDir)
     {
+        if (!File.Exists(Path.Combine(iDir, "Pet.txt")))
+            Console.WriteLine("GameServer: no data tables in " + Path.GetFullPath(iDir));
         Load(iDir, "Pet", mPetFile.LoadJson);
         Load(iDir, "Monster", mMonsterFile.LoadJson);
         Load(iDir, "NormalWar", mNormalWarFile.LoadJson);

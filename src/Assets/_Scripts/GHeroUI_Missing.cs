@@ -272,10 +272,11 @@ public static partial class GHeroUI
     }
 
     /// <summary>
-    /// LvUP、SkillLvUP藝術字(進入合成介面時備妥，縮成0)
+    /// LvUP、SkillLvUP藝術字(進入合成介面時備妥，縮成0)；Pass鈕只在特效中出現
     /// </summary>
     public static void SetMixEffectActive(bool iActive)
     {
+        mMixPetPassBtn.SetActive(false);
         foreach (GameObject[] aObjs in new GameObject[][] { mLvUPArtWordObj, mSkillUPArtWordObj })
         {
             foreach (GameObject aObj in aObjs)
@@ -296,11 +297,11 @@ public static partial class GHeroUI
         mMixPetIdxData[0] = iIdx;
         rPetType aPetData = GLoadFileMgr.pPetFile.GetRecordByID(mMainMixPetData.ItemID);
         mIsPassMixEffect = false;
+        SetMixEffectActive(true);
         mMixPetPassBtn.SetActive(true);
         mPetMixTitleBtnObj.SetActive(false);
         mMixOracleExpSlider.gameObject.SetActive(false);
         mMixExpTweenAlpha.enabled = false;
-        SetMixEffectActive(true);
         Vector3 aPos = mMainMixPetIcon.m_GameObject.transform.localPosition;
         mMainMixPetAttr.SetNpcAttr(aPos.x, aPos.y, mMainMixPetData.ItemID, (byte)mMainMixPetData.ItemLV, mMainMixPetData.HP_PlusValue, mMainMixPetData.ATK_PlusValue, mMainMixPetData.REV_PlusValue, null);
         mMainMixPetAttr.SetPlusAttr(mMainMixPetData.HP_AttrPlusValue, mMainMixPetData.ATK_AttrPlusValue, mMainMixPetData.REV_AttrPlusValue);
