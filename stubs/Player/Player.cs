@@ -47,7 +47,7 @@ public static class Player
             case "hover": UICamera.Hover(aObj, true); break;
             case "drop": UICamera.Drop(aObj, aPart.Length > 2 ? GameObject.Find(aPart[2]) : null); break;
             case "type": aObj.GetComponent<UIInput>().text = aPart.Length > 2 ? aPart[2] : string.Empty; break;
-            case "wait": PlayerLoop.Frames(aPart.Length > 1 ? int.Parse(aPart[1]) : 1); break;
+            case "wait": for (int i = aPart.Length > 1 ? int.Parse(aPart[1]) : 1; i > 0; i--) Frame(); break;
             case "screen": iOut.Write(Screen()); break;
             case "quit": return false;
             default: iOut.WriteLine("unknown command " + aPart[0]); break;
@@ -84,8 +84,19 @@ public static class Player
             string aLine;
             if (aLines.TryTake(out aLine, 0) && !Command(aLine, Console.Out)) break;
             if (aLines.IsCompleted) break;
-            PlayerLoop.Frame();
-            Thread.Sleep(5);
+            Frame();
         }
+    }
+
+    static readonly System.Diagnostics.Stopwatch mClock = System.Diagnostics.Stopwatch.StartNew();
+    static double mNextFrame;
+
+    // One frame, paced at Time.deltaTime in real time, so that game time and the network's time agree.
+    public static void Frame()
+    {
+        PlayerLoop.Frame();
+        mNextFrame = Math.Max(mNextFrame + Time.deltaTime, mClock.Elapsed.TotalSeconds - 0.1);
+        int aSleep = (int)((mNextFrame - mClock.Elapsed.TotalSeconds) * 1000);
+        if (aSleep > 0) Thread.Sleep(aSleep);
     }
 }

@@ -146,7 +146,7 @@ namespace UnityEngine
                 Transform t = null;
                 if (aSlash < 0 && iName.StartsWith("/")) t = aRoot.name == aPath ? aRoot.mTransform : null;
                 else if (aSlash < 0) t = FindByName(aRoot.mTransform, aPath);
-                else if (aRoot.name == aPath.Substring(0, aSlash)) t = aRoot.mTransform.Find(aPath.Substring(aSlash + 1));
+                else if (aRoot.name == aPath.Substring(0, aSlash)) t = aRoot.mTransform.Find(aPath.Substring(aSlash + 1), false);
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
             return null;

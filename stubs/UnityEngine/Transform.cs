@@ -52,7 +52,10 @@ namespace UnityEngine
         public Transform GetChild(int iIndex) => mChildren[iIndex];
         public IEnumerator GetEnumerator() => mChildren.ToArray().GetEnumerator();
 
-        public Transform Find(string iPath)
+        public Transform Find(string iPath) => Find(iPath, true);
+
+        // GameObject.Find only looks: it makes no blank children.
+        internal Transform Find(string iPath, bool iMake)
         {
             Transform t = this;
             foreach (string aName in iPath.Split('/'))
@@ -61,7 +64,7 @@ namespace UnityEngine
                 Transform aNext = null;
                 foreach (Transform c in t.mChildren)
                     if (c.name == aName && !c.gameObject.mDestroyed) { aNext = c; break; }
-                if (aNext == null && t.gameObject.mPlaceholder)
+                if (aNext == null && iMake && t.gameObject.mPlaceholder)
                 {
                     // Missing art: the blank child is made once, so later finds return the same one.
                     GameObject g = new GameObject(aName, false) { mPlaceholder = true, mInScene = t.gameObject.mInScene };
