@@ -45,10 +45,11 @@ public partial class GameServer
     private readonly List<TRole> mRoles = new List<TRole>();
     private readonly Random mRandom = new Random();
     private readonly TPacket mReader = new TPacket();
-    private uint mNextManID = 1001;
+    private uint mNextManID = 100001001;    // 邀請碼 = ManID - 100000000 (36進位)
     private uint mNextUnqID = 1;
 
     private readonly TPetFile mPetFile = new TPetFile();
+    private readonly TPetGrowFile mPetGrowFile = new TPetGrowFile();
     private readonly TMonsterFile mMonsterFile = new TMonsterFile();
     private readonly TNormalWarFile mNormalWarFile = new TNormalWarFile();
     private readonly TStoryWarFile mStoryWarFile = new TStoryWarFile();
@@ -98,6 +99,7 @@ public partial class GameServer
         if (!File.Exists(Path.Combine(iDir, "Pet.txt")))
             Console.WriteLine("GameServer: no data tables in " + Path.GetFullPath(iDir));
         Load(iDir, "Pet", mPetFile.LoadJson);
+        Load(iDir, "PetGrowing", mPetGrowFile.LoadJson);
         Load(iDir, "Monster", mMonsterFile.LoadJson);
         Load(iDir, "NormalWar", mNormalWarFile.LoadJson);
         Load(iDir, "StoryWar", mStoryWarFile.LoadJson);

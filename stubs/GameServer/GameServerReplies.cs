@@ -50,6 +50,9 @@ public partial class GameServer
                 case 80:
                     Reply(c, 1, 80, r.Base.GoldMoney.Real, r.Base.GoldMoney.Fake);
                     break;
+                case 153:
+                    Reply(c, 1, 153);
+                    break;
                 case 155:
                     GMark.Is(ref r.Base.CommonSF, 3993, true);
                     Reply(c, 1, 155, (byte)1);
@@ -64,7 +67,7 @@ public partial class GameServer
             case 32001: // 關卡, 助手, 隊伍, 種類(0 戰鬥 / 1 掃蕩), 助手寵物
                 ushort aMission = mReader.GetBufToWord(ref b);
                 uint aSupport = mReader.GetBufToDWord(ref b);
-                r.mMRS = MakeMRS(aMission, mReader.GetBufToByte(ref b), aSupport);
+                r.Base.MRS = r.mMRS = MakeMRS(aMission, mReader.GetBufToByte(ref b), aSupport);    // 也存在角色裡：下次登入接續中斷的戰鬥時用
                 Reply(c, 32, 1, r.mMRS);
                 break;
             case 32002: // 0 勝利 / 1 失敗, 關卡
@@ -98,7 +101,7 @@ public partial class GameServer
                 TRole aTo = FindRole(aMail.ToID);
                 if (aTo != null)
                 {
-                    rMailInfo aInfo = new rMailInfo { FromID = (int)r.Base.ManID, ToID = aMail.ToID, Context = aMail.Context, SendDate = Now(), Name = r.Base.Name, LV = r.Base.LV, LeaderInfo = Leader(r), NewLetter = 1 };
+                    rMailInfo aInfo = Letter(r, aTo, aMail.Context);
                     if (aTo.mConn != null)
                         Reply(aTo.mConn, 34, 4, (byte)rAC_FriendMsgResult.RC_Associate_Get_Letter, (byte)1, aInfo);
                     else
@@ -116,18 +119,22 @@ public partial class GameServer
                 break;
             case 34007: // 領取獎勵(PrizeFlagID)
                 ushort aMark = mReader.GetBufToWord(ref b);
-                rPrizeDataType aPrize = Missions().FirstOrDefault(p => p.PrizeFlagID == aMark);
+                rPrizeDataType aPrize = Missions().Concat(Activities()).FirstOrDefault(p => p.PrizeFlagID == aMark && !GMark.Is(r.Base.CommonSF, p.ReceiveFlagID));
                 if (aPrize.ReceiveFlagID == 0)
                     SetFlag(c, r, aMark);
                 else
                 {
-                    r.Base.Money += aPrize.PrizeInfoAy[0].PrizeNumbers;
-                    Reply(c, 34, 1, (byte)2, r.Base.Money);
+                    GivePrize(c, r, aPrize.PrizeInfoAy[0]);
                     SetFlag(c, r, aPrize.ReceiveFlagID);
                 }
                 break;
             case 34009: // 種類, 數量, 6個背包位置, 第二種類
-                InterfaceBuy(c, r, mReader.GetBufToByte(ref b), mReader.GetBufToInt(ref b), ReadWords(ref b, 6));
+                byte aBuy = mReader.GetBufToByte(ref b);
+                if ((aBuy <= (byte)rAC_MallResult.RC_BuyFriend || aBuy == 8) && !PayDiamonds(c, r, 30)    // 體力、背包、好友、強化：30星石
+                    || aBuy == (byte)koInterface.Interface_PvP && !PayDiamonds(c, r, GPvPStageUI.mRePvPTime[0]))    // PvP次數
+                    Reply(c, 34, 9, aBuy, (byte)3);
+                else
+                    InterfaceBuy(c, r, aBuy, mReader.GetBufToInt(ref b), ReadWords(ref b, 6));
                 break;
             case 34010:
                 r.Base.Name = mReader.GetBufToStr(ref b);
@@ -136,13 +143,11 @@ public partial class GameServer
             case 34011:
                 Reply(c, 34, 11, (byte)rSC_SetInvitationMsg.Succeed, (byte)rAC_GetInvitationCode.RC_GetSuccessfully, r.Base.InvitationNums);
                 break;
-            case 34012: // 序號/加值：沒有可用的序號
+            case 34012: // 序號/加值：沒有這個序號(結果1)
                 Reply(c, 34, 12, (ushort)0, (byte)1, 0);
                 break;
-            case 34014: // 粉絲碼, 旗標
-                mReader.GetBufToStr(ref b);
-                SetFlag(c, r, mReader.GetBufToWord(ref b));
-                Reply(c, 34, 14, (byte)rAC_POSTMsgResult.PMR_Success);
+            case 34014: // 粉絲碼, 旗標：沒有這個粉絲碼，以訊息(34.17)回覆
+                Reply(c, 34, 17, "No such fan code: " + mReader.GetBufToStr(ref b));
                 break;
             case 34015: // 教學完成
                 SetFlag(c, r, 3997);
@@ -158,7 +163,7 @@ public partial class GameServer
                 break;
             case 34030: // 1 活動獎勵 / 2 任務 / 3 鑽石特價
                 byte aType = mReader.GetBufToByte(ref b);
-                List<rPrizeDataType> aList = aType == 2 ? Missions() : new List<rPrizeDataType>();
+                List<rPrizeDataType> aList = aType == 2 ? Missions() : aType == 1 ? Activities() : new List<rPrizeDataType>();
                 Reply(c, 34, 30, aType, (byte)aList.Count, aList);
                 break;
             case 35001: // 數量, 背包位置
@@ -166,8 +171,9 @@ public partial class GameServer
                 ushort[] aSell = ReadWords(ref b, aNum);
                 foreach (ushort aIdx in aSell)
                 {
-                    rPetType aPet = mPetFile.GetRecordByID(r.Base.HeroBag[aIdx - 1].ItemID);
-                    r.Base.Money += (aPet != null ? aPet.SellingUnit : 10) * Math.Max(1, (int)r.Base.HeroBag[aIdx - 1].ItemLV);
+                    rItemType aSold = r.Base.HeroBag[aIdx - 1];
+                    rPetType aPet = mPetFile.GetRecordByID(aSold.ItemID);
+                    r.Base.Money += (aPet != null ? (int)aPet.SellingUnit * aSold.ItemLV : 0) + (aSold.HP_PlusValue + aSold.ATK_PlusValue + aSold.REV_PlusValue) * 10000;
                 }
                 RemovePets(c, r, aSell);
                 Reply(c, 35, 1, r.Base.Money);
@@ -186,8 +192,9 @@ public partial class GameServer
                 break;
             case 36003:
                 List<TRole> aRanks = mRoles.OrderBy(x => x.mRank).ToList();
-                List<object[]> aTop = aRanks.Where(x => x.mRank <= 10).Select(PvPEntry).ToList();
-                Reply(c, 36, 3, (byte)aTop.Count, aTop, r.mRank, Leader(r), Fighting(r), (byte)Math.Min(20, aRanks.Count), aRanks.Take(20).Select(PvPEntry));
+                // 可挑戰的對手(排名在我之前最近的10人), 我的排名..., 前10名
+                List<object[]> aTop = aRanks.Where(x => x.mRank < r.mRank).TakeLast(10).Select(PvPEntry).ToList();
+                Reply(c, 36, 3, (byte)aTop.Count, aTop, r.mRank, Leader(r), Fighting(r), (byte)Math.Min(10, aRanks.Count), aRanks.Take(10).Select(PvPEntry));
                 break;
             case 36004:
                 List<object[]> aPvPFriends = mRoles.Where(x => IsFriend(r, x)).Select(PvPEntry).ToList();
@@ -199,7 +206,12 @@ public partial class GameServer
                 {
                     r.Base.Integration -= aShop.IntegrationCost;
                     Reply(c, 34, 1, (byte)26, r.Base.Integration);
-                    GainThing(c, r, aShop.ItemID, aShop.ItemNums);
+                    if (aShop.PrizeKind == 2) // 遊戲幣
+                        Reply(c, 34, 1, (byte)2, r.Base.Money += aShop.ItemNums);
+                    else if (aShop.PrizeKind == 5) // 體力
+                        Reply(c, 34, 1, (byte)3, r.Base.Stamina += (ushort)aShop.ItemNums);
+                    else
+                        GainThing(c, r, aShop.ItemID, aShop.ItemNums);
                 }
                 else
                     Reply(c, 34, 1, (byte)26, r.Base.Integration);
@@ -245,7 +257,7 @@ public partial class GameServer
         r.Base.FriendlyValue = 100;
         r.Base.HeroHandBookSF = new byte[128];
         r.Base.CommonSF = new byte[512];
-        r.Base.BronTime = Now();
+        r.Base.BronTime = r.Base.LogoutTime = Now();
         r.Base.ExtraItemBag = new rExtraItem[20];
         r.Base.FastClearTimes = aLv != null ? aLv.FastClearTimes : (byte)3;
         r.Base.PvpChallengeTime = 5;
@@ -264,6 +276,12 @@ public partial class GameServer
         }
         if (mRoles.Count > 0)
             r.Base.FriendList[0].FriendManID = (int)mRoles[0].Base.ManID;
+        if (mRoles.Count >= 3)    // 新玩家：另兩位邀請當好友，好友寄來歡迎信，登入獎勵
+        {
+            r.mAsks.AddRange(new[] { mRoles[1].Base.ManID, mRoles[2].Base.ManID });
+            r.mMails.Add(Letter(mRoles[0], r, "Welcome! Glad to have you here."));
+            GMark.Is(ref r.Base.CommonSF, WELCOME_FLAG, true);
+        }
         mRoles.Add(r);
         return r;
     }
@@ -304,7 +322,7 @@ public partial class GameServer
 
     private rItemType Leader(TRole r)
     {
-        ushort aIdx = r.Base.TeamMemIdxAy[Math.Max(0, r.Base.MainTeamIdx - 1)].MemberIdxAy[0];
+        ushort aIdx = MainTeam(r)[0];
         return aIdx > 0 ? r.Base.HeroBag[aIdx - 1] : new rItemType();
     }
 
@@ -373,13 +391,44 @@ public partial class GameServer
         }
     }
 
+    private rMailInfo Letter(TRole iFrom, TRole iTo, WideChar100 iText)
+    {
+        return new rMailInfo { FromID = (int)iFrom.Base.ManID, ToID = (int)iTo.Base.ManID, Context = iText, SendDate = Now(), Name = iFrom.Base.Name, LV = iFrom.Base.LV, LeaderInfo = Leader(iFrom), NewLetter = 1 };
+    }
+
+    private const ushort WELCOME_FLAG = 3002;
+
+    /// <summary>獎勵(種類 2 金幣 / 3 友情點數)：PrizeFlagID 有設、ReceiveFlagID 沒設時可領</summary>
+    private static rPrizeDataType Prize(ushort iID, ushort iPrizeFlag, ushort iReceiveFlag, string iTitle, byte iKind, int iNum, byte iPartition = 0)
+    {
+        return new rPrizeDataType { ID = iID, PrizeKind = 1, PrizeFlagID = iPrizeFlag, ReceiveFlagID = iReceiveFlag, PrizeTitle = iTitle, prizeinfor = iNum + (iKind == 2 ? " coins" : " friend points"),
+            StartTime = 0, EndTime = Now() + 365, PartitionInfoAy = new[] { new rPartitionInfo { PartitionType = iPartition }, new rPartitionInfo() },
+            PrizeInfoAy = new[] { new rPrizeInfo { PrizeKind = iKind, PrizeNumbers = iNum }, new rPrizeInfo() } };
+    }
+
     private List<rPrizeDataType> Missions()
     {
         rNormalWarType aFirst = mNormalWarFile.GetRecordByIndex(0);
-        return new List<rPrizeDataType> { new rPrizeDataType {
-            ID = 1, PrizeKind = 1, PrizeFlagID = aFirst != null ? aFirst.DoneMark : (ushort)1, ReceiveFlagID = 3001,
-            PrizeTitle = "Clear the first stage", prizeinfor = "100 coins", StartTime = 0, EndTime = Now() + 365,
-            PartitionInfoAy = new rPartitionInfo[2], PrizeInfoAy = new[] { new rPrizeInfo { PrizeKind = 1, PrizeNumbers = 100 } } } };
+        return new List<rPrizeDataType> { Prize(1, aFirst != null ? aFirst.DoneMark : (ushort)1, 3001, "Clear the first stage", 2, 100) };
+    }
+
+    private List<rPrizeDataType> Activities()
+    {
+        return new List<rPrizeDataType> { Prize(2, WELCOME_FLAG, 3003, "Welcome gift", 3, 200), Prize(3, WELCOME_FLAG, 3004, "Fan code gift", 3, 200, (byte)ePartitionType.FANSCODE) };
+    }
+
+    private void GivePrize(TConn c, TRole r, rPrizeInfo iPrize)
+    {
+        if (iPrize.PrizeKind == 3)
+        {
+            r.Base.FriendlyValue = (ushort)Math.Min(ushort.MaxValue, r.Base.FriendlyValue + iPrize.PrizeNumbers);
+            Reply(c, 34, 1, (byte)11, r.Base.FriendlyValue);
+        }
+        else
+        {
+            r.Base.Money += iPrize.PrizeNumbers;
+            Reply(c, 34, 1, (byte)2, r.Base.Money);
+        }
     }
 
     //---------------------------------------------------------------------
@@ -436,15 +485,29 @@ public partial class GameServer
         Reply(c, 34, 15, iItemID, (ushort)iNum);
     }
 
+    /// <summary>合成：素材的經驗(Pet.FeedExpUnit × 等級)加到主寵物，等級依 PetGrowing；金錢 主寵物等級×100×素材數 + 加蛋總和×1000</summary>
     private void Mix(TConn c, TRole r, ushort[] iIdxs)
     {
         ushort aMain = iIdxs[0];
-        ushort[] aStuff = iIdxs.Skip(1).Where(i => i != aMain).ToArray();
-        rPetType aPet = mPetFile.GetRecordByID(r.Base.HeroBag[aMain - 1].ItemID);
-        int aCount = aStuff.Count(i => i > 0 && r.Base.HeroBag[i - 1].ItemID > 0);
+        ushort[] aStuff = iIdxs.Skip(1).Where(i => i > 0 && i != aMain && r.Base.HeroBag[i - 1].ItemID > 0).Distinct().ToArray();
+        rItemType aPet = r.Base.HeroBag[aMain - 1];
+        rPetType aData = mPetFile.GetRecordByID(aPet.ItemID);
+        int aPlus = aPet.HP_PlusValue + aPet.ATK_PlusValue + aPet.REV_PlusValue;
+        foreach (ushort aIdx in aStuff)
+        {
+            rItemType aItem = r.Base.HeroBag[aIdx - 1];
+            aPlus += aItem.HP_PlusValue + aItem.ATK_PlusValue + aItem.REV_PlusValue;
+            aPet.CurrExp += (mPetFile.GetRecordByID(aItem.ItemID)?.FeedExpUnit ?? 0) * aItem.ItemLV;
+        }
+        if (aStuff.Length > 0)
+        {
+            r.Base.Money -= aPet.ItemLV * 100 * aStuff.Length + aPlus * 1000;
+            Reply(c, 34, 1, (byte)2, r.Base.Money);
+        }
+        while (aData != null && aPet.ItemLV < aData.MaxLV && mPetGrowFile.GetTotalExpForLv((byte)(aPet.ItemLV + 1), aData.ExpTableID) <= aPet.CurrExp)
+            aPet.ItemLV++;
         RemovePets(c, r, aStuff);
-        r.Base.HeroBag[aMain - 1].ItemLV = (ushort)Math.Min(aPet != null && aPet.MaxLV > 0 ? aPet.MaxLV : 99, r.Base.HeroBag[aMain - 1].ItemLV + aCount);
-        r.Base.HeroBag[aMain - 1].CurrExp += (uint)(100 * aCount);
+        r.Base.HeroBag[aMain - 1] = aPet;
         UpdatePet(c, r, aMain, 1);
     }
 
@@ -497,10 +560,19 @@ public partial class GameServer
                 r.Base.BuyFriendTimes++;
                 Reply(c, 34, 1, (byte)15, r.Base.BuyFriendTimes);
                 break;
-            case 5: // 抽獎：鑽石 / 友情點數
+            case 5: // 抽獎：鑽石(150) / 友情點數(每抽200)
             case 6:
+                int aDraws = Math.Clamp(iNum, 1, 10);
+                if (iKind == 6)
+                {
+                    aDraws = Math.Min(aDraws, r.Base.FriendlyValue / 200);
+                    r.Base.FriendlyValue -= (ushort)(aDraws * 200);
+                    Reply(c, 34, 1, (byte)11, r.Base.FriendlyValue);
+                }
+                else
+                    aDraws = PayDiamonds(c, r, 150) ? 1 : 0;
                 List<ushort> aPets = new List<ushort>();
-                for (int i = 0; i < Math.Clamp(iNum, 1, 10) && mPetFile.GetRecordAmount() > 0; i++)
+                for (int i = 0; i < aDraws && mPetFile.GetRecordAmount() > 0; i++)
                     aPets.Add(mPetFile.GetRecordByIndex(mRandom.Next(mPetFile.GetRecordAmount())).ID);
                 List<ushort> aNew = GainPets(c, r, aPets);
                 Reply(c, 34, 8, (byte)aNew.Count, aNew.Select(i => r.Base.HeroBag[i - 1]));
@@ -524,6 +596,18 @@ public partial class GameServer
                 break;
         }
         Reply(c, 34, 9, iKind, (byte)1);
+    }
+
+    /// <summary>先扣免費星石再扣儲值星石，34.1(13)</summary>
+    private bool PayDiamonds(TConn c, TRole r, uint iPrice)
+    {
+        if (r.Base.GoldMoney.Real + r.Base.GoldMoney.Fake < iPrice)
+            return false;
+        uint aFake = Math.Min(r.Base.GoldMoney.Fake, iPrice);
+        r.Base.GoldMoney.Fake -= aFake;
+        r.Base.GoldMoney.Real -= iPrice - aFake;
+        Reply(c, 34, 1, (byte)13, r.Base.GoldMoney.Real, r.Base.GoldMoney.Fake);
+        return true;
     }
 
     private void UseItem(TConn c, TRole r, ushort iBagIdx, byte iKind, ushort[] iIdxs)
@@ -564,7 +648,7 @@ public partial class GameServer
         rMonsterType aBoss = aMonsters.Find(m => aBossPet > 0 && m.PetID == aBossPet);
         if (aBoss != null && aMonsters.Count > 1)
             aMonsters.Remove(aBoss);
-        rMissonResultSave aMRS = new rMissonResultSave { FightSceneID = iMission, TeamIdx = iTeam, SupportorManID = (int)iSupport, RoundNums = aRounds, FightSceneRoundData = new rRoundData[aRounds] };
+        rMissonResultSave aMRS = new rMissonResultSave { FightSceneID = iMission, TeamIdx = iTeam, SupportorManID = (int)iSupport, RoundNums = aRounds, FightSceneRoundData = new rRoundData[aRounds], BonusPrizeKind = (byte)eFightBonusType.Null };
         for (int i = 0; i < aRounds; i++)
         {
             List<rMonsterType> aRound = i == aRounds - 1 && aBoss != null ? new List<rMonsterType> { aBoss }
@@ -611,9 +695,14 @@ public partial class GameServer
         return new object[] { (int)r.Base.ManID, (string)r.Base.Name, r.mRank, r.Base.LV, Leader(r), Fighting(r) };
     }
 
+    private static ushort[] MainTeam(TRole r)
+    {
+        return r.Base.TeamMemIdxAy[Math.Max(0, r.Base.MainTeamIdx - 1)].MemberIdxAy;
+    }
+
     private rPVP_TeamMemInfo[] PvPTeam(TRole r)
     {
-        return r.Base.TeamMemIdxAy[0].MemberIdxAy.Select(i =>
+        return MainTeam(r).Select(i =>
         {
             rItemType aItem = i > 0 ? r.Base.HeroBag[i - 1] : new rItemType();
             rPetType aPet = mPetFile.GetRecordByID(aItem.ItemID);
@@ -649,16 +738,20 @@ public partial class GameServer
         if (r.Base.PvpChallengeTime > 0)
             r.Base.PvpChallengeTime--;
         Reply(c, 34, 1, (byte)28, r.Base.PvpChallengeTime);
-        if (aInfo.Winner == 1)
+        // 名望/積分：敗 +1/+1，勝 +5/+5，好友戰勝 +2/+1 (PvPReward 顯示的數值)
+        r.Base.Renown += aInfo.Winner == 0 ? 1 : iIsFriend == 0 ? 5 : 2;
+        r.Base.Integration += aInfo.Winner == 0 || iIsFriend != 0 ? 1 : 5;
+        Reply(c, 34, 1, (byte)25, r.Base.Renown);
+        Reply(c, 34, 1, (byte)26, r.Base.Integration);
+        if (aInfo.Winner == 1 && iIsFriend == 0 && t.mRank < r.mRank)
+            (r.mRank, t.mRank) = (t.mRank, r.mRank);
+        foreach (ushort aIdx in MainTeam(r).Where(i => i > 0 && r.Base.HeroBag[i - 1].ItemID > 0))    // 出戰寵物的經驗
         {
-            r.Base.Renown += 10;
-            r.Base.Integration += 10;
-            Reply(c, 34, 1, (byte)25, r.Base.Renown);
-            Reply(c, 34, 1, (byte)26, r.Base.Integration);
-            if (iIsFriend == 0 && t.mRank < r.mRank)
-                (r.mRank, t.mRank) = (t.mRank, r.mRank);
+            r.Base.HeroBag[aIdx - 1].CurrExp += (uint)aInfo.ExpBonus;
+            Reply(c, 34, 1, (byte)4, aIdx, r.Base.HeroBag[aIdx - 1]);
         }
         r.mHistory.Add(new rUnitPvpHistory_CVer { OpponentName = t.Base.Name, Win = aInfo.Winner });
+        t.mHistory.Add(new rUnitPvpHistory_CVer { OpponentName = r.Base.Name, Win = (byte)(aInfo.Winner == 1 ? 2 : 3) });    // 2 對方挑戰成功 / 3 失敗
         Reply(c, 36, 10, aInfo);
     }
 }

@@ -3,8 +3,10 @@
 // click PATH | press PATH | release PATH | hover PATH | drop PATH TARGETPATH | type PATH TEXT | wait N | screen | quit
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 
@@ -14,6 +16,16 @@ public static class Player
     public static void BuildBootScene(string iPersistentPath)
     {
         PlayerLoop.Init(Path.Combine(FindRepoRoot(), "src", "Assets"), iPersistentPath);
+        // The pictures a first run downloads into persistent data (J0; internal data downloads none): blank ones, by the
+        // names the tables give them (Pet.Photo: Figure, StroyPicName: ShowPic).
+        string aData = Path.Combine(FindRepoRoot(), "src", "Assets", "Resources", "Data");
+        foreach (string[] aPic in new[] { new[] { "Pet", "Photo", "Figure" }, new[] { "StroyPicName", "StroyPicName", "ShowPic" } })
+            foreach (Match aName in Regex.Matches(File.ReadAllText(Path.Combine(aData, aPic[0] + ".txt")), "\"" + aPic[1] + "\"\\s*:\\s*\"([^\"]+)\""))
+            {
+                string aTo = Path.Combine(iPersistentPath, "Bundle", aPic[2], aName.Groups[1].Value + ".png");
+                Directory.CreateDirectory(Path.GetDirectoryName(aTo));
+                if (!File.Exists(aTo)) File.WriteAllBytes(aTo, new Texture2D(1, 1).EncodeToPNG());
+            }
         GameObject aCamera = new GameObject("Main Camera");
         GameObject aMusic = new GameObject("Music");
         aMusic.transform.parent = aCamera.transform;
@@ -31,7 +43,7 @@ public static class Player
     // Runs one typed command; returns false on quit.
     public static bool Command(string iLine, TextWriter iOut)
     {
-        string[] aPart = iLine.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+        string[] aPart = iLine.Trim().Split(new[] { ' ' }, iLine.TrimStart().StartsWith("type") || iLine.TrimStart().StartsWith("drop") ? 3 : 2, StringSplitOptions.RemoveEmptyEntries); // other paths may hold spaces
         if (aPart.Length == 0) return true;
         GameObject aObj = aPart.Length > 1 ? GameObject.Find(aPart[1]) : null;
         if (aPart.Length > 1 && aPart[0] != "wait" && aObj == null)
@@ -60,16 +72,22 @@ public static class Player
     {
         StringBuilder aText = new StringBuilder();
         foreach (GameObject aRoot in PlayerLoop.Roots)
-            if (aRoot != null && aRoot.name.StartsWith("UI_Root")) Print(aRoot.transform, aRoot.name, aText);
+            if (aRoot != null && aRoot.name.StartsWith("UI_Root"))
+            {
+                // GetComponent would give a placeholder a new label: look the labels up without making any
+                Dictionary<GameObject, UILabel> aLabels = new Dictionary<GameObject, UILabel>();
+                foreach (UILabel aLabel in aRoot.GetComponentsInChildren<UILabel>()) aLabels.TryAdd(aLabel.gameObject, aLabel);
+                Print(aRoot.transform, aRoot.name, aText, aLabels);
+            }
         return aText.ToString();
     }
 
-    static void Print(Transform iNode, string iPath, StringBuilder iText)
+    static void Print(Transform iNode, string iPath, StringBuilder iText, Dictionary<GameObject, UILabel> iLabels)
     {
         if (!iNode.gameObject.activeSelf) return;
-        UILabel aLabel = iNode.GetComponent<UILabel>();
-        iText.AppendLine(aLabel != null && !string.IsNullOrEmpty(aLabel.text) ? iPath + " \"" + aLabel.text + "\"" : iPath);
-        foreach (Transform aChild in iNode) Print(aChild, iPath + "/" + aChild.name, iText);
+        UILabel aLabel;
+        iText.AppendLine(iLabels.TryGetValue(iNode.gameObject, out aLabel) && !string.IsNullOrEmpty(aLabel.text) ? iPath + " \"" + aLabel.text + "\"" : iPath);
+        foreach (Transform aChild in iNode) Print(aChild, iPath + "/" + aChild.name, iText, iLabels);
     }
 
     public static void Main(string[] iArgs)

@@ -48,7 +48,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator iRoutine)
         {
             Coroutine c = new Coroutine { mOwner = this };
-            if (iRoutine == null || mGameObject == null || !mGameObject.activeInHierarchy)
+            if (iRoutine == null || mGameObject == null || !mGameObject.activeInHierarchy && PlayerLoop.sPrefabWake != this)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 c.mDone = true;

@@ -82,7 +82,19 @@ namespace UnityEngine
         {
             foreach (Component c in mComps)
                 if (!c.mDestroyed && iType.IsInstanceOfType(c)) return c;
-            return iMake && mPlaceholder && !iType.IsAbstract && typeof(Component).IsAssignableFrom(iType) ? AddComponent(iType) : null;
+            if (!iMake || !mPlaceholder || iType.IsAbstract || !typeof(Component).IsAssignableFrom(iType)) return null;
+            Component a = AddComponent(iType);
+            // The missing prefab held it, so it woke when the prefab was instantiated, even if the copy is inactive now.
+            if (mInScene && a is MonoBehaviour mb && !mb.mAwoken)
+            {
+                MonoBehaviour aWaking = PlayerLoop.sPrefabWake;
+                PlayerLoop.sPrefabWake = mb;
+                PlayerLoop.Wake(mb);
+                PlayerLoop.sPrefabWake = aWaking;
+                PlayerLoop.Send(mb, "OnDisable");
+                foreach (Coroutine c in PlayerLoop.sCoroutines) if (c.mOwner == mb) c.mDone = true;
+            }
+            return a;
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T), true);

@@ -13,6 +13,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> sRoots = new List<GameObject>();
         internal static readonly List<Coroutine> sCoroutines = new List<Coroutine>();
+        internal static MonoBehaviour sPrefabWake;   // a placeholder's component, waking as in the active prefab copy
         static readonly List<Object> sDestroyQueue = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> sMethods = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly HashSet<KeyCode> sKeys = new HashSet<KeyCode>(), sKeysDown = new HashSet<KeyCode>();

@@ -210,6 +210,7 @@ namespace UnityEngine
 
     public sealed class Caching
     {
-        public static bool Authorize(string iName, string iDomain, long iSize, int iExpiration, string iSignature) => true;
+        // Unity's licensed shared cache: a licence check, so the stand-in always refuses (the game goes on without it).
+        public static bool Authorize(string iName, string iDomain, long iSize, int iExpiration, string iSignature) => false;
     }
 }

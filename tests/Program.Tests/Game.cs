@@ -14,10 +14,19 @@ public static class Game
     public const string Login = Root + "LoginUI(Clone)/";
     public static void Boot()
     {
+        Boot(NewSaveDir());
+        Assert.True(Until(() => Clickable(Login + "Login/But_event_01/But_Fastlogin")), "login screen");
+    }
+
+    // Starts the program on a save folder: a later start on the same folder goes on with its account and login kind
+    // (pass the folder through Isolated.Run to boot again with fresh static state).
+    public static void Boot(string iSaveDir) { Player.BuildBootScene(iSaveDir); }
+
+    public static string NewSaveDir()
+    {
         string aDir = Path.Combine(Path.GetTempPath(), "PuzzleTest" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(aDir);
-        Player.BuildBootScene(aDir);
-        Assert.True(Until(() => Clickable(Login + "Login/But_event_01/But_Fastlogin")), "login screen");
+        return aDir;
     }
 
     // Runs frames until the condition holds; a few milliseconds a frame leave the server time to answer.
@@ -40,7 +49,7 @@ public static class Game
     public static bool Clickable(string iPath)
     {
         GameObject aObj = GameObject.Find(iPath);
-        return aObj != null && aObj.GetComponent<TUIClick>() != null && aObj.activeInHierarchy;
+        return aObj != null && aObj.GetComponent<TUIClick>()?.mEvent != null && aObj.activeInHierarchy;
     }
 
     // Waits until the button answers a click, then clicks it as the Player's `click` does.
@@ -53,9 +62,9 @@ public static class Game
     public static string Screen() { return Player.Screen(); }
 
     // Boots, logs in fast with a new account, names the player and takes the fire pet: the main screen opens.
-    public static void LoginNewPlayer(string iName = "Tester")
+    public static void LoginNewPlayer(string iName = "Tester", string iSaveDir = null)
     {
-        Boot();
+        if (iSaveDir == null) Boot(); else Boot(iSaveDir);
         Click(Login + "Login/But_event_01/But_Fastlogin");
         Click(Login + "Hitmessage/Button_Sure");
         Assert.True(Until(() => GameObject.Find(Login + "KeyName/KeyInPanel/IDInput") != null));

@@ -10,13 +10,13 @@ public static class Isolated
 {
     static GameServer sServer;
 
-    public static void Run(Type iType, string iMethod)
+    public static void Run(Type iType, string iMethod, params object[] iArgs)
     {
         if (sServer == null) sServer = GameServer.Start(15800);
         Assembly aTests = new FreshContext().LoadFromAssemblyPath(typeof(Isolated).Assembly.Location);
         try
         {
-            aTests.GetType(iType.FullName).GetMethod(iMethod).Invoke(null, null);
+            aTests.GetType(iType.FullName).GetMethod(iMethod).Invoke(null, iArgs);
         }
         catch (TargetInvocationException aError)
         {

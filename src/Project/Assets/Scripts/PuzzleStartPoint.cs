@@ -62,7 +62,7 @@ public partial class Puzzle : MonoBehaviour
         Drop,
         StageFinish,
         ShowEnding,
-        Prize,MonsterMove,
+        Prize,MonsterMove = WaitRound,
     }
 
     private void YesBuy(object iObject)

@@ -59,6 +59,9 @@ public static class GNetLogin
                 if (Puzzle.Self != null)
                     Puzzle.Self.FightGetMoneyPoint = false;
                 break;
+            case 153: // 1.153 Ping Gate 通了：依 mPingGateKind 繼續(1 購買星石)
+                GNewMainUI.CheckPingGateKind();
+                break;
             case 155: // 1.155 帳號綁定FB：1 成功
                 if (mPacket.GetBufToByte(ref Msg.Value) == 1)
                 {
