@@ -215,19 +215,20 @@ public class HubTests
     {
         ToHub("Fighter", iDir);
         GGameEngine.GameMgr.pSocketMgr.Send_34_15_FinishTeach();    // as the tutorial's end does
-        Game.Click(Main + "MainUI_Btn/But_fight");
-        Game.Click(Fight + "FightMainPanel/ClipPanel/FightBtn1/event");
-        Game.Frames(20);
-        Game.Click(Fight + "FightMainPanel/ClipPanel/FightBtn1/event");
-        Game.Click(Fight + "FriendHelp/ClipPanel/FriendPanel1/FriendBtn0/Button_01");
-        Game.Click(Main + "Confirm/InfoPanel/BtnPanel/Button_Sure");
-        Game.Click(Fight + "Organize/OtherPanel/Button_star");
+        foreach (string aPath in new[] { Main + "MainUI_Btn/But_fight", Fight + "FightMainPanel/ClipPanel/FightBtn1/event",
+            Fight + "FightMainPanel/ClipPanel/FightBtn1/event", Fight + "FriendHelp/ClipPanel/FriendPanel1/FriendBtn0/Button_01",
+            Main + "Confirm/InfoPanel/BtnPanel/Button_Sure", Fight + "Organize/OtherPanel/Button_star" })
+        {
+            Game.Frames(45);    // each menu moves in first
+            Game.Click(aPath);
+        }
         Assert.True(Game.Until(() => GGUIController.FindMenu("FightUI") != null), Game.Screen());
         Assert.True(GMark.Is(GGameEngine.GameMgr.mBaseType.CommonSF, 3997));
         // the battle saves its state (FightData.bin) as it goes; the program ends during the fight
         Assert.True(Game.Until(() => GLoadFileMgr.pFightSaveFile.GetRecordByID(1)?.bInitial == true), "no saved battle");
     }
 
+    // The next start, with the tutorial on as built (the prompt needs it finished).
     public static void ResumeBattle(string iDir)
     {
         Game.Boot(iDir);
