@@ -68,6 +68,8 @@ public partial class GameServer
                 ushort aMission = mReader.GetBufToWord(ref b);
                 uint aSupport = mReader.GetBufToDWord(ref b);
                 r.Base.MRS = r.mMRS = MakeMRS(aMission, mReader.GetBufToByte(ref b), aSupport);    // 也存在角色裡：下次登入接續中斷的戰鬥時用
+                if (mReader.GetBufToByte(ref b) == 1 && r.Base.FastClearTimes > 0)   // 掃蕩用掉一次
+                    Reply(c, 34, 1, (byte)23, --r.Base.FastClearTimes);
                 Reply(c, 32, 1, r.mMRS);
                 break;
             case 32002: // 0 勝利 / 1 失敗, 關卡
@@ -590,6 +592,9 @@ public partial class GameServer
                 r.Base.FastClearTimes = aLv != null ? aLv.FastClearTimes : (byte)3;
                 Reply(c, 34, 1, (byte)23, r.Base.FastClearTimes);
                 break;
+            case (byte)rAC_MallResult.RC_ReviveForServer: // 戰鬥中復活：30 星石(客戶端的門檻)
+                Reply(c, 34, 9, iKind, (byte)(PayDiamonds(c, r, 30) ? 1 : 2));
+                return;
             case (byte)koInterface.Interface_PvP:
                 r.Base.PvpChallengeTime = 5;
                 Reply(c, 34, 1, (byte)28, r.Base.PvpChallengeTime);
