@@ -68,6 +68,9 @@ public partial class GameServer
                 ushort aMission = mReader.GetBufToWord(ref b);
                 uint aSupport = mReader.GetBufToDWord(ref b);
                 r.Base.MRS = r.mMRS = MakeMRS(aMission, mReader.GetBufToByte(ref b), aSupport);    // 也存在角色裡：下次登入接續中斷的戰鬥時用
+                GetStage(aMission, out _, out _, out _, out byte aCost);    // 戰鬥與掃蕩都扣關卡的體力(客戶端選關時已檢查)
+                if (aCost > 0)
+                    Reply(c, 34, 1, (byte)3, r.Base.Stamina = (ushort)Math.Max(0, r.Base.Stamina - aCost));
                 if (mReader.GetBufToByte(ref b) == 1 && r.Base.FastClearTimes > 0)   // 掃蕩用掉一次
                     Reply(c, 34, 1, (byte)23, --r.Base.FastClearTimes);
                 Reply(c, 32, 1, r.mMRS);
@@ -633,22 +636,27 @@ public partial class GameServer
 
     //---------------------------------------------------------------------
     // 戰鬥
-    private void GetStage(ushort iID, out byte oRounds, out ushort oBoss, out ushort oDoneMark)
+    private void GetStage(ushort iID, out byte oRounds, out ushort oBoss, out ushort oDoneMark, out byte oCost)
     {
-        oRounds = 3; oBoss = 0; oDoneMark = 0;
+        oRounds = 3; oBoss = 0; oDoneMark = 0; oCost = 0;
         rNormalWarType aNormal = mNormalWarFile.GetRecordByID(iID);
         rStoryWarType aStory = mStoryWarFile.GetRecordByID(iID);
         rWeekWarType aWeek = mWeekWarFile.GetRecordByID(iID);
-        if (aNormal != null) { oRounds = aNormal.TotalRoundNum; oBoss = aNormal.Bosspetid; oDoneMark = aNormal.DoneMark; }
-        else if (aStory != null) { oRounds = aStory.TotalRoundNum; oBoss = aStory.Bosspetid; oDoneMark = aStory.DoneMark; }
-        else if (aWeek != null) { oRounds = aWeek.TotalRoundNum; oBoss = aWeek.Bosspetid; oDoneMark = aWeek.DoneMark; }
+        if (aNormal != null) { oRounds = aNormal.TotalRoundNum; oBoss = aNormal.Bosspetid; oDoneMark = aNormal.DoneMark; oCost = aNormal.StaminaCost; }
+        else if (aStory != null) { oRounds = aStory.TotalRoundNum; oBoss = aStory.Bosspetid; oDoneMark = aStory.DoneMark; oCost = aStory.StaminaCost; }
+        else if (aWeek != null) { oRounds = aWeek.TotalRoundNum; oBoss = aWeek.Bosspetid; oDoneMark = aWeek.DoneMark; oCost = aWeek.StaminaCost; }
         oRounds = Math.Max((byte)1, oRounds);
     }
 
-    /// <summary>本關的怪物：每回合兩隻(依 Monster 表的順序)，最後一回合是魔王(Monster.PetID == 關卡的 Bosspetid)</summary>
+    // 有自己怪物的關卡，每回合的 Monster ID：新手教學那一場(第一個關卡)
+    private static readonly Dictionary<ushort, ushort[][]> STAGE_MONSTERS = new Dictionary<ushort, ushort[][]> {
+        { 1, new[] { new ushort[] { 8 }, new ushort[] { 9 }, new ushort[] { 10, 11 }, new ushort[] { 12 } } } };
+
+    /// <summary>本關的怪物：STAGE_MONSTERS 的，或每回合兩隻(依 Monster 表的順序)，最後一回合是魔王(Monster.PetID == 關卡的 Bosspetid)</summary>
     private rMissonResultSave MakeMRS(ushort iMission, byte iTeam, uint iSupport)
     {
-        GetStage(iMission, out byte aRounds, out ushort aBossPet, out ushort aDone);
+        GetStage(iMission, out byte aRounds, out ushort aBossPet, out _, out _);
+        STAGE_MONSTERS.TryGetValue(iMission, out ushort[][] aOwn);
         List<rMonsterType> aMonsters = Enumerable.Range(0, mMonsterFile.GetRecordAmount()).Select(mMonsterFile.GetRecordByIndex).ToList();
         rMonsterType aBoss = aMonsters.Find(m => aBossPet > 0 && m.PetID == aBossPet);
         if (aBoss != null && aMonsters.Count > 1)
@@ -656,7 +664,8 @@ public partial class GameServer
         rMissonResultSave aMRS = new rMissonResultSave { FightSceneID = iMission, TeamIdx = iTeam, SupportorManID = (int)iSupport, RoundNums = aRounds, FightSceneRoundData = new rRoundData[aRounds], BonusPrizeKind = (byte)eFightBonusType.Null };
         for (int i = 0; i < aRounds; i++)
         {
-            List<rMonsterType> aRound = i == aRounds - 1 && aBoss != null ? new List<rMonsterType> { aBoss }
+            List<rMonsterType> aRound = aOwn != null ? aOwn[i % aOwn.Length].Select(m => mMonsterFile.GetRecordByID(m)).ToList()
+                : i == aRounds - 1 && aBoss != null ? new List<rMonsterType> { aBoss }
                 : aMonsters.Count == 0 ? new List<rMonsterType>() : new List<rMonsterType> { aMonsters[(i * 2) % aMonsters.Count], aMonsters[(i * 2 + 1) % aMonsters.Count] };
             aMRS.FightSceneRoundData[i].MonsterNums = (byte)aRound.Count;
             aMRS.FightSceneRoundData[i].MonsterData = aRound.Select(m => new rRoundMonster { Mon_ID = m.ID, DropMoney_Self = 10, DropEXP = m.Exp }).ToArray();
@@ -679,7 +688,7 @@ public partial class GameServer
         }
         Reply(c, 34, 1, (byte)1, r.Base.LV, r.Base.PlayerEXP);
         Reply(c, 34, 1, (byte)2, r.Base.Money);
-        GetStage(iMission, out byte aRounds, out ushort aBoss, out ushort aDone);
+        GetStage(iMission, out _, out _, out ushort aDone, out _);
         if (aDone > 0)
             SetFlag(c, r, aDone);
         rMonsterType aLast = aAll.Length > 0 ? mMonsterFile.GetRecordByID(aAll[aAll.Length - 1].Mon_ID) : null;

@@ -115,7 +115,7 @@ public class BattleTests
         Game.Click(Game.Root + "Clearing(Clone)/Share_black_03a");
     }
 
-    // A new player wins the first stage with the friend's help; that opens the story stages, whose list then shows.
+    // A new player wins First Battle with the friend's help; that opens the story stages, whose list then shows.
     static void FirstWin()
     {
         ToStages();
@@ -140,7 +140,7 @@ public class BattleTests
         Assert.True(Game.Until(() => Game.Screen().Contains("\"Normal Stages\"")), Game.Screen());
         string aHelper = Pick(2, 1, "Helper");
         Assert.True(Game.Until(Waiting), "battle " + PlayerLoop.LastException);
-        Assert.Equal(1, GGameEngine.GameMgr.mBaseType.MRS.FightSceneID);
+        Assert.Equal(6, GGameEngine.GameMgr.mBaseType.MRS.FightSceneID);    // First Battle (Meadow); stage 1 is the tutorial's
         Assert.Equal(aHelper, GFightStageUI.mStrangeData.Name.Text);
         Assert.Equal((int)GFightStageUI.mStrangeData.FriendManID, GGameEngine.GameMgr.mBaseType.MRS.SupportorManID);
         Assert.Equal(new[] { 150, 180 }, P.mEnemy.Take(2).Select(m => (int)m.mHp));

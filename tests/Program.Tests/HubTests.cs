@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Jobs J1 (its other branches), J2 hub, J11 Other screen, J14 tutorial, J16 dialogs, J17 resume a battle, J18 pause.
+// Jobs J1 (its other branches), J2 hub, J11 Other screen, J16 dialogs, J17 resume a battle, J18 pause (J14: TutorialTests).
 public class HubTests
 {
     const string Main = Game.Root + "NewMainUI(Clone)/";
@@ -122,49 +122,6 @@ public class HubTests
         Game.Click(Game.Login + "Login/But_event_01/But_Fastlogin");
         Assert.True(Game.Until(() => Game.Screen().Contains("player_Name \"Renamed\"")), Game.Screen());
     }
-
-    [Fact]
-    public void TutorialStartsAfterFirstLogin() => Isolated.Run(typeof(HubTests), nameof(Tutorial));
-
-    // Waits for the tutorial step, then as long as a player would before the next touch.
-    static void Teach(int iStage)
-    {
-        Assert.True(Game.Until(() => GLoadFileMgr.pPlayerTeachSaveFile.GetRecordByID(1).Stage == iStage), "step " + iStage);
-        Game.Frames(10);
-    }
-
-    public static void Tutorial()
-    {
-        Game.LoginNewPlayer("Newbie");
-        Assert.True(Game.Until(() => GGUIController.FindMenu("NewPlayerTeach") != null));
-        Game.Click(Game.Root + "ShowPic(Clone)/Picture/Picture");    // comics 1 and 2
-        Game.Frames(10);
-        Game.Click(Game.Root + "ShowPic(Clone)/Picture/Picture");
-        Teach(2);
-        Assert.Equal(Str(263), Text(Game.Root + "NewPlayerTeach(Clone)/hint_Frame/word_Novice_01A"));
-        Game.Click(Fight + "FightMainPanel/ClipPanel/FightBtn2/event");    // the tutorial's area
-        Teach(3);
-        Game.Click(Fight + "FightMainPanel/ClipPanel/FightBtn1/event");    // its first stage
-        Teach(4);
-        Assert.Equal(Str(264), Text(Game.Root + "NewPlayerTeach(Clone)/hint_Frame/word_Novice_01A"));
-        Game.Click(Fight + "FriendHelp/ClipPanel/FriendPanel1/FriendBtn0/Button_01");    // a helper
-        Teach(5);
-        Game.Click(Main + "Confirm/InfoPanel/BtnPanel/Button_Sure");
-        Teach(6);
-        Game.Click(Fight + "Organize/OtherPanel/Button_star");
-        Assert.True(Game.Until(() => GGUIController.FindMenu("FightUI") != null), Game.Screen());
-        Teach(7);    // in the battle: the first drag, the one the tutorial's table asks for
-        Assert.Equal(Str(265), Text(Game.Root + "NewPlayerTeach(Clone)/hint_Frame/word_Novice_01A"));
-        Assert.True(Game.Until(() => Puzzle.Self.mState == Puzzle.eState.WaitDrag));
-        Player.Command("press " + Gem(4, 5), System.Console.Out);
-        Player.Command("hover " + Gem(5, 5), System.Console.Out);
-        Player.Command("release " + Gem(4, 5), System.Console.Out);
-        Assert.Equal(1, Puzzle.Self.mTeachCount);
-        Teach(8);
-    }
-
-    static string Gem(int iCol, int iRow) => Game.Root + "FightUI(Clone)/Puzzle/" + System.Linq.Enumerable.First(
-        GameObject.Find(Game.Root + "FightUI(Clone)/Puzzle").GetComponentsInChildren<PuzzleEleBtn>(), b => b.mRange.mCol == iCol && b.mRange.mRow == iRow).name;
 
     [Fact]
     public void BackKeyAsksToQuit() => Isolated.Run(typeof(HubTests), nameof(QuitDialog));

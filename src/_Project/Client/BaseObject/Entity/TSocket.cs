@@ -17,6 +17,7 @@ public class TSocket
     public Socket Socket = null;
     public float mReConnectT = 0;    // 等待回覆的剩餘秒數(TSocketMgr 倒數，收到回覆時歸零)
     public int mReConnectCount = 0;
+    private byte mSentKind = 0;    // 最後送出的協定種類
 
     private string mIP = string.Empty;
     private int mPort = 0;
@@ -86,6 +87,7 @@ public class TSocket
         aMsg[5] = iSubKind;
         Buffer.BlockCopy(iPacket.mData, 0, aMsg, GATE_HEADER_SIZE, iPacket.mSize);
         Socket.Send(aMsg);
+        mSentKind = iKind;
     }
 
     public void Update(float iDeltaTime)
@@ -140,6 +142,8 @@ public class TSocket
             mCommands.MsgNo = aMsg.MsgNo;
             mCommands.SubNo = aMsg.SubNo;
             mReConnectT = 0;    // 收到回覆，不用再等
+            if (aMsg.MsgNo == mSentKind && mSentKind != TSocketMgr.CLI_LOGIN)
+                mReConnectCount = 0;    // 送出的協定(登入以外)有了回覆：重連次數重新計算
             Debug.Log("Receive Protocol " + aMsg.MsgNo + "_" + aMsg.SubNo);
             TNetMessageProc aProc = mCommands.NetMsgProcs[aMsg.MsgNo, aMsg.SubNo];
             if (aProc != null)
