@@ -648,7 +648,8 @@ public partial class GameServer
         oRounds = Math.Max((byte)1, oRounds);
     }
 
-    // 有自己怪物的關卡，每回合的 Monster ID：新手教學那一場(第一個關卡)
+    // 有自己怪物的關卡，每回合的 Monster ID。新手教學那一場(第一個關卡)：前三回合各倒在教學表的一次拖曳下(第三回合先選目標)，
+    // 最後一回合的魔王撐過三次拖曳，倒在隊長的技能下(GNewPlayerTeachUI 第 6-40 步)
     private static readonly Dictionary<ushort, ushort[][]> STAGE_MONSTERS = new Dictionary<ushort, ushort[][]> {
         { 1, new[] { new ushort[] { 8 }, new ushort[] { 9 }, new ushort[] { 10, 11 }, new ushort[] { 12 } } } };
 
@@ -664,7 +665,7 @@ public partial class GameServer
         rMissonResultSave aMRS = new rMissonResultSave { FightSceneID = iMission, TeamIdx = iTeam, SupportorManID = (int)iSupport, RoundNums = aRounds, FightSceneRoundData = new rRoundData[aRounds], BonusPrizeKind = (byte)eFightBonusType.Null };
         for (int i = 0; i < aRounds; i++)
         {
-            List<rMonsterType> aRound = aOwn != null ? aOwn[i % aOwn.Length].Select(m => mMonsterFile.GetRecordByID(m)).ToList()
+            List<rMonsterType> aRound = aOwn != null ? aOwn[Math.Min(i, aOwn.Length - 1)].Select(m => mMonsterFile.GetRecordByID(m)).ToList()
                 : i == aRounds - 1 && aBoss != null ? new List<rMonsterType> { aBoss }
                 : aMonsters.Count == 0 ? new List<rMonsterType>() : new List<rMonsterType> { aMonsters[(i * 2) % aMonsters.Count], aMonsters[(i * 2 + 1) % aMonsters.Count] };
             aMRS.FightSceneRoundData[i].MonsterNums = (byte)aRound.Count;

@@ -43,6 +43,13 @@ public class TutorialTests
         Player.Command("release " + Gem(iWay[0]), System.Console.Out);
     }
 
+    // Taps a stage-menu button once the menu has moved in.
+    static void Tap(string iPath)
+    {
+        Game.Frames(45);
+        Game.Click(iPath);
+    }
+
     static string Gem((int, int) iAt) => Board + System.Linq.Enumerable.First(GameObject.Find(Board).GetComponentsInChildren<PuzzleEleBtn>(),
         b => b.mRange.mCol == iAt.Item1 && b.mRange.mRow == iAt.Item2 + 5).name;
 
@@ -144,13 +151,6 @@ public class TutorialTests
         Assert.DoesNotContain("\"Tutorial\"", Game.Screen());  // its stage is gone from the list
     }
 
-    // Taps a stage-menu button once the menu has moved in.
-    static void Tap(string iPath)
-    {
-        Game.Frames(45);
-        Game.Click(iPath);
-    }
-
     [Fact]
     public void StartsTakeTheStagesStaminaUntilItMustBeRestored() => Isolated.Run(typeof(TutorialTests), nameof(Stamina));
 
@@ -175,7 +175,7 @@ public class TutorialTests
             Player.Command("click " + Game.Root + "FightUI(Clone)/Button_menu", System.Console.Out);
             Game.Click(Game.Root + "WarMenuUI(Clone)/War_menu/Btn_All/Button_end");
             Game.Click(Yes);
-            Assert.True(Game.Until(() => Puzzle.Self.mState == Puzzle.eState.none), "given up " + aLeft + " " + Puzzle.Self.mState + Game.Screen());
+            Assert.True(Game.Until(() => Puzzle.Self.mState == Puzzle.eState.none), "given up " + Puzzle.Self.mState);
             Game.Click(Game.Root + "System_Frame_Clear(Clone)/Frame_01/Button_yes");
             Assert.True(Game.Until(() => Puzzle.Self == null), "given up");
         }
