@@ -1,4 +1,4 @@
-// Stand-in of the game server (TCP, 127.0.0.1:15800): speaks the client's TSocket frame
+// Stand-in of the game server (TCP, 127.0.0.1:15800; the download server beside it: GameServerDownload.cs): speaks the client's TSocket frame
 // (TGateHeader + TPacket) and answers each request of TSocketMgr with the reply its handlers read
 // (GNetLogin, GNetFight, GNetTeam, GRoleData, GNetHero, GPvPNet), from a small in-memory record per account.
 using System;
@@ -16,6 +16,8 @@ public partial class GameServer
     {
         GameServer aServer = Start(iArgs.Length > 0 ? int.Parse(iArgs[0]) : 15800);
         Console.WriteLine("GameServer listening on 127.0.0.1:" + aServer.mPort);
+        StartDownload(iArgs.Length > 1 ? int.Parse(iArgs[1]) : 15801);
+        Console.WriteLine("Download server listening on 127.0.0.1:" + (iArgs.Length > 1 ? iArgs[1] : "15801"));
         Thread.Sleep(Timeout.Infinite);
     }
 

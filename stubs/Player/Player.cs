@@ -6,7 +6,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 
@@ -16,16 +15,6 @@ public static class Player
     public static void BuildBootScene(string iPersistentPath)
     {
         PlayerLoop.Init(Path.Combine(FindRepoRoot(), "src", "Assets"), iPersistentPath);
-        // The pictures a first run downloads into persistent data (J0; internal data downloads none): blank ones, by the
-        // names the tables give them (Pet.Photo: Figure, StroyPicName: ShowPic).
-        string aData = Path.Combine(FindRepoRoot(), "src", "Assets", "Resources", "Data");
-        foreach (string[] aPic in new[] { new[] { "Pet", "Photo", "Figure" }, new[] { "StroyPicName", "StroyPicName", "ShowPic" } })
-            foreach (Match aName in Regex.Matches(File.ReadAllText(Path.Combine(aData, aPic[0] + ".txt")), "\"" + aPic[1] + "\"\\s*:\\s*\"([^\"]+)\""))
-            {
-                string aTo = Path.Combine(iPersistentPath, "Bundle", aPic[2], aName.Groups[1].Value + ".png");
-                Directory.CreateDirectory(Path.GetDirectoryName(aTo));
-                if (!File.Exists(aTo)) File.WriteAllBytes(aTo, new Texture2D(1, 1).EncodeToPNG());
-            }
         GameObject aCamera = new GameObject("Main Camera");
         GameObject aMusic = new GameObject("Music");
         aMusic.transform.parent = aCamera.transform;

@@ -11,7 +11,7 @@ public static class DefineProgram
     public static ushort    mOSVersion          = 1;                                // 登入時送給Server的系統版本
     public static int       mLanguageID         = 1;                                // 1 台灣、2 香港、3 Fortumo；同 ServerList 的 GroupNo
     //--- 開關 ---
-    public static bool      mIsInternalRes      = true;                             // 資料用 Resources/Data，不下載
+    public static bool      mIsInternalRes      = false;                            // 資料用 Resources/Data，不下載
     public static bool      mbInternal_Use      = false;                            // 內部測試工具
     public static bool      mbSelectIP          = false;                            // 手選伺服器
     public static bool      mIsOpenTeach        = true;                             // 新手教學
@@ -22,7 +22,7 @@ public static class DefineProgram
     public static bool      mIsQuality          = true;                             // 品質提升
     public static bool      mbShowBig5Logo      = false;                            // 顯示分級圖
     //--- 網址 ---
-    public static string    mHttpWeb            = "http://127.0.0.1/PuzzleHero/";   // 下載伺服器
+    public static string    mHttpWeb            = "http://127.0.0.1:15801/PuzzleHero/";   // 下載伺服器
     public static string    mGoogleInURL        = "http://127.0.0.1/GoogleIn";      // 內部版儲值驗證
     public static string    mGoogleOutURL       = "http://127.0.0.1/GoogleOut";     // 儲值驗證
     public static string    mOfficialWeb        = "http://127.0.0.1/";              // 官網
