@@ -191,9 +191,10 @@ public partial class GameServer
                 else
                     Evolve(c, r, aMix[0]);
                 break;
-            case 36001: // 對手, 排名
+            case 36001: // 對手(0 = 依排名), 排名
             case 36005: // 好友對手
-                PvP(c, r, FindRole(mReader.GetBufToInt(ref b)), (byte)(iSub == 5 ? 1 : 0));
+                int aWho = mReader.GetBufToInt(ref b), aRank = iSub == 1 ? mReader.GetBufToInt(ref b) : 0;
+                PvP(c, r, aWho == 0 ? mRoles.Find(x => x.mRank == aRank) : FindRole(aWho), (byte)(iSub == 5 ? 1 : 0));
                 break;
             case 36003:
                 List<TRole> aRanks = mRoles.OrderBy(x => x.mRank).ToList();

@@ -1,6 +1,7 @@
 // Stand-in of the Unity player (the host program): it builds the game's boot scene ("Main Camera" with its "Music"
 // child, and the object holding TGameEngine) and runs the frame loop, reading typed commands on standard input:
 // click PATH | press PATH | release PATH | hover PATH | drop PATH TARGETPATH | type PATH TEXT | wait N | screen | quit
+// | gui TEXT (presses OnGUI's button of that text) | guitype N TEXT (types into the Nth text field OnGUI drew)
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -46,7 +47,7 @@ public static class Player
         string[] aPart = iLine.Trim().Split(new[] { ' ' }, iLine.TrimStart().StartsWith("type") || iLine.TrimStart().StartsWith("drop") ? 3 : 2, StringSplitOptions.RemoveEmptyEntries); // other paths may hold spaces
         if (aPart.Length == 0) return true;
         GameObject aObj = aPart.Length > 1 ? GameObject.Find(aPart[1]) : null;
-        if (aPart.Length > 1 && aPart[0] != "wait" && aObj == null)
+        if (aPart.Length > 1 && aPart[0] != "wait" && !aPart[0].StartsWith("gui") && aObj == null)
         {
             iOut.WriteLine("no object " + aPart[1]);
             return true;
@@ -61,13 +62,15 @@ public static class Player
             case "type": aObj.GetComponent<UIInput>().text = aPart.Length > 2 ? aPart[2] : string.Empty; break;
             case "wait": for (int i = aPart.Length > 1 ? int.Parse(aPart[1]) : 1; i > 0; i--) Frame(); break;
             case "screen": iOut.Write(Screen()); break;
+            case "gui": if (Array.IndexOf(PlayerLoop.Gui, "button \"" + aPart[1] + "\"") < 0) iOut.WriteLine("no gui button " + aPart[1]); else PlayerLoop.GuiPress(aPart[1]); break;
+            case "guitype": string[] aField = aPart[1].Split(new[] { ' ' }, 2); PlayerLoop.GuiType(int.Parse(aField[0]), aField.Length > 1 ? aField[1] : string.Empty); break;
             case "quit": return false;
             default: iOut.WriteLine("unknown command " + aPart[0]); break;
         }
         return true;
     }
 
-    // Every active GameObject under the UI root, with the text of its UILabel.
+    // Every active GameObject under the UI root, with the text of its UILabel; then the GUI controls OnGUI drew.
     public static string Screen()
     {
         StringBuilder aText = new StringBuilder();
@@ -79,6 +82,7 @@ public static class Player
                 foreach (UILabel aLabel in aRoot.GetComponentsInChildren<UILabel>()) aLabels.TryAdd(aLabel.gameObject, aLabel);
                 Print(aRoot.transform, aRoot.name, aText, aLabels);
             }
+        foreach (string aControl in PlayerLoop.Gui) aText.AppendLine("GUI " + aControl);
         return aText.ToString();
     }
 

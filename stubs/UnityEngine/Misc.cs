@@ -1,5 +1,6 @@
 // Stands in for Unity 4's UnityEngine.Application, RuntimePlatform, Screen, SleepTimeout, Input, KeyCode, Profiler,
-// QualitySettings, RenderSettings, FogMode, GUI, GUIStyle, GUIStyleState: they hold values and show nothing.
+// QualitySettings, RenderSettings, FogMode, GUI, GUIStyle, GUIStyleState: they hold values and show nothing. GUI notes
+// what OnGUI draws (buttons, text fields, labels); a button the host pressed returns true, a field takes the host's text.
 using System;
 
 namespace UnityEngine
@@ -72,12 +73,24 @@ namespace UnityEngine
 
     public sealed class GUI
     {
-        public static bool Button(Rect iPosition, string iText) => false;
+        public static bool Button(Rect iPosition, string iText)
+        {
+            PlayerLoop.sGuiDrawn.Add("button \"" + iText + "\"");
+            if (iText != PlayerLoop.sGuiPress) return false;
+            PlayerLoop.sGuiPress = null;
+            return true;
+        }
         public static bool Toggle(Rect iPosition, bool iValue, string iText) => iValue;
-        public static string TextField(Rect iPosition, string iText, int iMaxLength) => iText;
+        public static string TextField(Rect iPosition, string iText, int iMaxLength)
+        {
+            int aField = PlayerLoop.sGuiDrawn.FindAll(d => d.StartsWith("textfield")).Count + 1;
+            if (PlayerLoop.sGuiTyped.Remove(aField, out string aTyped)) iText = aTyped;
+            PlayerLoop.sGuiDrawn.Add("textfield " + aField + " \"" + iText + "\"");
+            return iText;
+        }
         public static void DrawTexture(Rect iPosition, Texture iImage) { }
-        public static void Label(Rect iPosition, string iText) { }
-        public static void Label(Rect iPosition, string iText, GUIStyle iStyle) { }
+        public static void Label(Rect iPosition, string iText) => PlayerLoop.sGuiDrawn.Add("label \"" + iText + "\"");
+        public static void Label(Rect iPosition, string iText, GUIStyle iStyle) => Label(iPosition, iText);
     }
 
     public class GUIStyle

@@ -1,5 +1,6 @@
-// Stands in for the Unity 4 player's frame loop (host API PlayerLoop: Init, Frame, Frames, Roots, QuitRequested, Key)
-// and UnityEngine.Time. One frame: Start, FixedUpdate, Update, coroutines, LateUpdate, end-of-frame coroutines, destroys.
+// Stands in for the Unity 4 player's frame loop (host API PlayerLoop: Init, Frame, Frames, Roots, QuitRequested, Key, Gui,
+// GuiPress, GuiType) and UnityEngine.Time. One frame: Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI,
+// end-of-frame coroutines, destroys.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +18,9 @@ namespace UnityEngine
         static readonly List<Object> sDestroyQueue = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> sMethods = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly HashSet<KeyCode> sKeys = new HashSet<KeyCode>(), sKeysDown = new HashSet<KeyCode>();
+        internal static readonly List<string> sGuiDrawn = new List<string>();
+        internal static readonly Dictionary<int, string> sGuiTyped = new Dictionary<int, string>();
+        internal static string sGuiPress;
 
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested;
@@ -29,7 +33,7 @@ namespace UnityEngine
         public static void Init(string iDataPath, string iPersistentDataPath)
         {
             foreach (GameObject g in sRoots.ToArray()) DestroyNow(g);
-            sRoots.Clear(); sCoroutines.Clear(); sDestroyQueue.Clear(); sKeys.Clear(); sKeysDown.Clear();
+            sRoots.Clear(); sCoroutines.Clear(); sDestroyQueue.Clear(); sKeys.Clear(); sKeysDown.Clear(); sGuiDrawn.Clear(); sGuiTyped.Clear(); sGuiPress = null;
             Resources.sCache.Clear();
             Application.sDataPath = Path.GetFullPath(iDataPath).TrimEnd('/');
             Application.sPersistentDataPath = Path.GetFullPath(iPersistentDataPath).TrimEnd('/');
@@ -44,6 +48,15 @@ namespace UnityEngine
             if (iDown && sKeys.Add(iKey)) sKeysDown.Add(iKey);
             if (!iDown) sKeys.Remove(iKey);
         }
+
+        /// <summary>The GUI controls OnGUI drew in the last frame: button "TEXT", textfield N "TEXT", label "TEXT".</summary>
+        public static string[] Gui => sGuiDrawn.ToArray();
+
+        /// <summary>The GUI button of this text is pressed in the next frame's OnGUI.</summary>
+        public static void GuiPress(string iText) { sGuiPress = iText; }
+
+        /// <summary>The Nth text field (from 1) drawn in the next frame's OnGUI takes this text.</summary>
+        public static void GuiType(int iField, string iText) { sGuiTyped[iField] = iText; }
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
@@ -60,6 +73,10 @@ namespace UnityEngine
             RunCoroutines(false);
             foreach (MonoBehaviour mb in aList)
                 if (mb.mStarted && Live(mb)) Send(mb, "LateUpdate");
+            sGuiDrawn.Clear();
+            foreach (MonoBehaviour mb in aList)
+                if (mb.mStarted && Live(mb)) Send(mb, "OnGUI");
+            sGuiPress = null; sGuiTyped.Clear();
             RunCoroutines(true);
             while (sDestroyQueue.Count > 0)
             {
