@@ -76,7 +76,8 @@ public class UILabel : UIWidget
 
 public class UISprite : UIWidget
 {
-    public UIAtlas atlas { get; set; }
+    // The atlas's art is not there: a blank atlas until the code sets one.
+    public UIAtlas atlas { get; set; } = (UIAtlas)Resources.Load("Atlas", typeof(UIAtlas));
     public string spriteName { get; set; }
 
     // Pixel-perfect: the sprite's size in the atlas.

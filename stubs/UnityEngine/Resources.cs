@@ -1,12 +1,15 @@
 // Stands in for Unity 4's UnityEngine.Resources, TextAsset, AssetBundle, AssetBundleRequest, WWW and Caching.
 // Text files under <dataPath>/Resources load as TextAssets; missing art loads as a blank placeholder. WWW reads file://
 // (or plain paths) at once and http(s):// in the background; an AssetBundle is a zip whose entries are its assets.
+// A prefab's view file (<name>.view beside where the prefab would be) lists the parts of it that the code never makes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Net.Http;
+using System.Reflection;
+using System.Runtime.Loader;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -42,6 +45,8 @@ namespace UnityEngine
                     if (r != null) break;
                 }
             if (r == null && iType != typeof(TextAsset)) r = Blank(iType, Path.GetFileName(iPath));
+            string aView = Path.Combine(aDir, Path.GetFileName(iPath) + ".view");
+            if (r is GameObject aPrefab && File.Exists(aView)) View(aPrefab, File.ReadAllLines(aView));
             if (r != null) sCache[aKey] = r;
             return r;
         }
@@ -55,6 +60,27 @@ namespace UnityEngine
             Object o = (Object)Activator.CreateInstance(iType, true);
             o.name = iName;
             return o;
+        }
+
+        // One "child/path: Component, Component" a line ('#' a comment): the blank children, with the components named.
+        static void View(GameObject iPrefab, string[] iLines)
+        {
+            foreach (string aLine in iLines)
+            {
+                string[] aParts = aLine.Split(':');
+                if (aLine.StartsWith("#") || aParts.Length != 2) continue;
+                GameObject g = iPrefab.transform.Find(aParts[0].Trim()).gameObject;
+                foreach (string aName in aParts[1].Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+                    g.AddComponent(TypeNamed(aName));
+            }
+        }
+
+        // Components by type name, from the assemblies of this load context (the game's, the stand-ins').
+        static Type TypeNamed(string iName)
+        {
+            foreach (Assembly a in AssemblyLoadContext.GetLoadContext(typeof(Resources).Assembly).Assemblies)
+                if (a.GetType(iName) is Type t) return t;
+            return null;
         }
 
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();

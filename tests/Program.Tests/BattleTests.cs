@@ -55,8 +55,8 @@ public class BattleTests
     static bool Waiting() => P != null && P.mState == Puzzle.eState.WaitDrag;
 
     // Drags a jewel as the player does: press it, pass over the jewels on its way, let go. Picks a way that lines up
-    // three of a kind (iMatch) or one that lines up nothing.
-    static bool Drag(bool iMatch)
+    // three of a kind (iMatch) or one that lines up nothing; iHeld runs while the jewel is still held.
+    static bool Drag(bool iMatch, System.Action iHeld = null)
     {
         PuzzleConst.eElement[,] e = P.mElement;
         for (int r = 5; r < 10; r++)
@@ -75,6 +75,7 @@ public class BattleTests
                         if (aWay.Count == 0 || Line(t) != iMatch) continue;
                         Player.Command("press " + Btn(c, r), System.Console.Out);
                         foreach ((int x, int y) in aWay) { Player.Command("hover " + Btn(x, y), System.Console.Out); Game.Frames(3); }
+                        iHeld?.Invoke();
                         Player.Command("release " + Btn(c, r), System.Console.Out);
                         Assert.NotEqual(Puzzle.eState.WaitDrag, P.mState);
                         return true;
@@ -229,6 +230,33 @@ public class BattleTests
         Game.Click(Game.Root + "System_Frame_Clear(Clone)/Frame_01/Button_yes");
         Assert.True(Game.Until(() => Puzzle.Self == null && Game.Screen().Contains("\"Normal Stages\"")), Game.Screen());
         Assert.Null(GGUIController.FindMenu("Clearing"));
+    }
+
+    [Fact]
+    public void HeldDragEndsAtDragTimeAndUnlimitedMoveEndsTurn() => Isolated.Run(typeof(BattleTests), nameof(DragTime));
+
+    public static void DragTime()
+    {
+        ToStages();
+        Pick(2, 1, "Friend");
+        Assert.True(Game.Until(Waiting), "battle " + PlayerLoop.LastException);
+        int aCount = P.mEnemy[0].mRemainRound, aFrames = (int)((PuzzleConst.DragTime + PuzzleConst.DragExtraTime) * 30);
+        Assert.True(Drag(false, () =>
+        {
+            Game.Frames(aFrames - 15);
+            Assert.Equal(Puzzle.eState.Drag, P.mState);                              // still held
+            Assert.True(Game.Until(() => P.mState != Puzzle.eState.Drag, 15), "drag time");   // the time is up: let go
+        }));
+        Assert.True(Game.Until(Waiting, 3000), "turn " + P.mState);
+        Assert.NotEqual(aCount, P.mEnemy[0].mRemainRound);                                 // the monsters' turn
+        P.StartCoroutine(P.DoBufferUnlimitMove(2f));                                       // skill type 18: free moves
+        Assert.True(Drag(false, () =>
+        {
+            Assert.True(Game.Until(() => !P.mbUnlimitMove, 90), "unlimited move");
+            Assert.Equal(Puzzle.eState.BeforeDetermine, P.mState);
+        }));
+        Assert.True(Game.Until(Waiting, 3000), "turn " + P.mState);
+        Assert.Null(PlayerLoop.LastException);
     }
 
     [Fact]
