@@ -241,11 +241,11 @@ public class BattleTests
         Pick(2, 1, "Friend");
         Assert.True(Game.Until(Waiting), "battle " + PlayerLoop.LastException);
         int aCount = P.mEnemy[0].mRemainRound, aFrames = (int)((PuzzleConst.DragTime + PuzzleConst.DragExtraTime) * 30);
+        int aPress = Time.frameCount;                                                      // held from the press on
         Assert.True(Drag(false, () =>
         {
-            Game.Frames(aFrames - 15);
-            Assert.Equal(Puzzle.eState.Drag, P.mState);                              // still held
-            Assert.True(Game.Until(() => P.mState != Puzzle.eState.Drag, 15), "drag time");   // the time is up: let go
+            Assert.True(Game.Until(() => P.mState != Puzzle.eState.Drag, aFrames + 30), "drag time");   // let go by itself
+            Assert.InRange(Time.frameCount - aPress, aFrames - 1, aFrames + 2);                // at the drag time
         }));
         Assert.True(Game.Until(Waiting, 3000), "turn " + P.mState);
         Assert.NotEqual(aCount, P.mEnemy[0].mRemainRound);                                 // the monsters' turn
