@@ -1,5 +1,5 @@
-// Stand-in of NGUI 2.x input: UICamera (touches enter through its static Click/Press/Hover/Drop, which send
-// OnClick / OnPress(bool) / OnTouchHover(bool) / OnDrop(GameObject) to the touched object), UIEventListener,
+// Stand-in of NGUI 2.x input: UICamera (touches enter through its static Click/Press/Hover/Drop/Drag, which send
+// OnClick / OnPress(bool) / OnTouchHover(bool) / OnDrop(GameObject) / OnDrag(Vector2) to the touched object), UIEventListener,
 // UIButtonColor/UIButton and UIInput.
 using UnityEngine;
 
@@ -35,6 +35,11 @@ public class UICamera : MonoBehaviour
     public static void Drop(GameObject iDragged, GameObject iTarget)
     {
         if (Touchable(iTarget)) iTarget.SendMessage("OnDrop", iDragged, SendMessageOptions.DontRequireReceiver);
+    }
+
+    public static void Drag(GameObject iGo, Vector2 iDelta)
+    {
+        if (Touchable(iGo)) iGo.SendMessage("OnDrag", iDelta, SendMessageOptions.DontRequireReceiver);
     }
 }
 

@@ -1,5 +1,5 @@
 // Stand-in of NGUI 2.x panels and scrolling (UIPanel, UIDrawCall.Clipping, UIDraggablePanel, UIDragPanelContents)
-// and UISlider: they hold their values; nothing is drawn or clipped.
+// and UISlider: they hold their values; nothing is drawn or clipped. A drag (OnDrag) moves the draggable panel.
 using UnityEngine;
 
 public class UIDrawCall : MonoBehaviour
@@ -24,11 +24,27 @@ public class UIDraggablePanel : IgnoreTimeScale
     public Vector3 scale = Vector3.one;
     public bool restrictWithinPanel = true;
     public float momentumAmount = 35f;
+
+    void OnDrag(Vector2 iDelta) { Drag(iDelta); }
+
+    // As NGUI's MoveRelative: the panel moves by the delta times scale, its clip range the other way.
+    internal void Drag(Vector2 iDelta)
+    {
+        Vector3 aMove = new Vector3(iDelta.x * scale.x, iDelta.y * scale.y, 0f);
+        transform.localPosition += aMove;
+        UIPanel aPanel = GetComponent<UIPanel>();
+        Vector4 aClip = aPanel.clipRange;
+        aClip.x -= aMove.x;
+        aClip.y -= aMove.y;
+        aPanel.clipRange = aClip;
+    }
 }
 
 public class UIDragPanelContents : MonoBehaviour
 {
     public UIDraggablePanel draggablePanel;
+
+    void OnDrag(Vector2 iDelta) { if (enabled && draggablePanel != null) draggablePanel.Drag(iDelta); }
 }
 
 public class UISlider : IgnoreTimeScale

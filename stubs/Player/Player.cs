@@ -1,9 +1,11 @@
 // Stand-in of the Unity player (the host program): it builds the game's boot scene ("Main Camera" with its "Music"
 // child, and the object holding TGameEngine) and runs the frame loop, reading typed commands on standard input:
-// click PATH | press PATH | release PATH | hover PATH | drop PATH TARGETPATH | type PATH TEXT | wait N | screen | quit
+// click PATH | press PATH | release PATH | hover PATH | drop PATH TARGETPATH | drag PATH DX DY | type PATH TEXT | back |
+// pause | resume | wait N | screen | quit
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -45,6 +47,8 @@ public static class Player
     {
         string[] aPart = iLine.Trim().Split(new[] { ' ' }, iLine.TrimStart().StartsWith("type") || iLine.TrimStart().StartsWith("drop") ? 3 : 2, StringSplitOptions.RemoveEmptyEntries); // other paths may hold spaces
         if (aPart.Length == 0) return true;
+        Match aDrag = Regex.Match(iLine, @"^\s*drag\s+(.+)\s+(\S+)\s+(\S+)\s*$");
+        if (aDrag.Success) aPart = new[] { "drag", aDrag.Groups[1].Value, aDrag.Groups[2].Value, aDrag.Groups[3].Value };
         GameObject aObj = aPart.Length > 1 ? GameObject.Find(aPart[1]) : null;
         if (aPart.Length > 1 && aPart[0] != "wait" && aObj == null)
         {
@@ -58,6 +62,10 @@ public static class Player
             case "release": UICamera.Press(aObj, false); break;
             case "hover": UICamera.Hover(aObj, true); break;
             case "drop": UICamera.Drop(aObj, aPart.Length > 2 ? GameObject.Find(aPart[2]) : null); break;
+            case "drag": UICamera.Drag(aObj, new Vector2(float.Parse(aPart[2], CultureInfo.InvariantCulture), float.Parse(aPart[3], CultureInfo.InvariantCulture))); break;
+            case "back": PlayerLoop.Key(KeyCode.Escape, true); Frame(); PlayerLoop.Key(KeyCode.Escape, false); break;
+            case "pause": PlayerLoop.Pause(true); break;
+            case "resume": PlayerLoop.Pause(false); break;
             case "type": aObj.GetComponent<UIInput>().text = aPart.Length > 2 ? aPart[2] : string.Empty; break;
             case "wait": for (int i = aPart.Length > 1 ? int.Parse(aPart[1]) : 1; i > 0; i--) Frame(); break;
             case "screen": iOut.Write(Screen()); break;
@@ -67,7 +75,7 @@ public static class Player
         return true;
     }
 
-    // Every active GameObject under the UI root, with the text of its UILabel.
+    // Every active GameObject under the UI root, with the text of its UILabel and the name of its UISprite.
     public static string Screen()
     {
         StringBuilder aText = new StringBuilder();
@@ -77,17 +85,21 @@ public static class Player
                 // GetComponent would give a placeholder a new label: look the labels up without making any
                 Dictionary<GameObject, UILabel> aLabels = new Dictionary<GameObject, UILabel>();
                 foreach (UILabel aLabel in aRoot.GetComponentsInChildren<UILabel>()) aLabels.TryAdd(aLabel.gameObject, aLabel);
-                Print(aRoot.transform, aRoot.name, aText, aLabels);
+                Dictionary<GameObject, UISprite> aSprites = new Dictionary<GameObject, UISprite>();
+                foreach (UISprite aSprite in aRoot.GetComponentsInChildren<UISprite>()) aSprites.TryAdd(aSprite.gameObject, aSprite);
+                Print(aRoot.transform, aRoot.name, aText, aLabels, aSprites);
             }
         return aText.ToString();
     }
 
-    static void Print(Transform iNode, string iPath, StringBuilder iText, Dictionary<GameObject, UILabel> iLabels)
+    static void Print(Transform iNode, string iPath, StringBuilder iText, Dictionary<GameObject, UILabel> iLabels, Dictionary<GameObject, UISprite> iSprites)
     {
         if (!iNode.gameObject.activeSelf) return;
         UILabel aLabel;
-        iText.AppendLine(iLabels.TryGetValue(iNode.gameObject, out aLabel) && !string.IsNullOrEmpty(aLabel.text) ? iPath + " \"" + aLabel.text + "\"" : iPath);
-        foreach (Transform aChild in iNode) Print(aChild, iPath + "/" + aChild.name, iText, iLabels);
+        UISprite aSprite;
+        iText.Append(iLabels.TryGetValue(iNode.gameObject, out aLabel) && !string.IsNullOrEmpty(aLabel.text) ? iPath + " \"" + aLabel.text + "\"" : iPath);
+        iText.AppendLine(iSprites.TryGetValue(iNode.gameObject, out aSprite) && !string.IsNullOrEmpty(aSprite.spriteName) ? " [sprite " + aSprite.spriteName + "]" : "");
+        foreach (Transform aChild in iNode) Print(aChild, iPath + "/" + aChild.name, iText, iLabels, iSprites);
     }
 
     public static void Main(string[] iArgs)

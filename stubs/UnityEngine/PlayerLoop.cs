@@ -1,4 +1,4 @@
-// Stands in for the Unity 4 player's frame loop (host API PlayerLoop: Init, Frame, Frames, Roots, QuitRequested, Key)
+// Stands in for the Unity 4 player's frame loop (host API PlayerLoop: Init, Frame, Frames, Roots, QuitRequested, Key, Pause)
 // and UnityEngine.Time. One frame: Start, FixedUpdate, Update, coroutines, LateUpdate, end-of-frame coroutines, destroys.
 using System;
 using System.Collections;
@@ -43,6 +43,12 @@ namespace UnityEngine
         {
             if (iDown && sKeys.Add(iKey)) sKeysDown.Add(iKey);
             if (!iDown) sKeys.Remove(iKey);
+        }
+
+        /// <summary>The app leaves (true) or returns to the screen: OnApplicationPause to the scene's behaviours.</summary>
+        public static void Pause(bool iPause)
+        {
+            foreach (MonoBehaviour mb in Behaviours()) if (Live(mb)) Send(mb, "OnApplicationPause", iPause);
         }
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }

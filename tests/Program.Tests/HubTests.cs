@@ -115,7 +115,8 @@ public class HubTests
         Assert.Equal("Renamed", Text(Main + "MainUi_sWord/player_Name"));
         // A drag moves the list up: the lower items come into view.
         Assert.True(Game.Until(() => Game.Clickable(Other + "OtherMainPanel/ClipPanel/FightBtn1/event")));
-        GameObject.Find(Other + "OtherMainPanel/ClipPanel").transform.localPosition = new Vector3(0, 600, 35);
+        Assert.False(Game.Clickable(Other + "OtherMainPanel/ClipPanel/FightBtn10/event"));
+        Player.Command("drag " + Other + "OtherMainPanel/ClipPanel/FightBtn1/event 0 600", System.Console.Out);
         Game.Click(Other + "OtherMainPanel/ClipPanel/FightBtn10/event");
         Assert.True(Game.Until(() => Game.Clickable(Game.Login + "Login/But_event_01/But_Fastlogin")), Game.Screen());
         Assert.Equal((byte)LOGINKIND.NONE, GLoadFileMgr.pLoginKindSaveFile.GetRecordByID(1).LoginKind);
@@ -131,13 +132,12 @@ public class HubTests
         ToHub("Quitter");
         Game.Click(Main + "MainUI_Btn/But_other");
         Assert.True(Game.Until(() => Game.Clickable(Other + "OtherMainPanel/ClipPanel/FightBtn1/event")));
-        PlayerLoop.Key(KeyCode.Escape, true);
+        Player.Command("back", System.Console.Out);
         Game.Click(Box + "Button_no");
-        PlayerLoop.Key(KeyCode.Escape, false);
         Assert.Equal(Str(333), Text(Box + "word_01"));
         Assert.True(Game.Until(() => GGUIController.FindMenu("System_Frame") == null));
         Assert.False(PlayerLoop.QuitRequested);
-        PlayerLoop.Key(KeyCode.Escape, true);
+        Player.Command("back", System.Console.Out);
         Game.Click(Box + "Button_yes");
         Assert.True(PlayerLoop.QuitRequested);
         Assert.NotNull(GLoadFileMgr.pNotifiSaveFile.GetRecordByID((int)TGameMgr.NotifiIndex.StaminaNoti));
@@ -149,11 +149,10 @@ public class HubTests
     public static void PauseResume()
     {
         ToHub("Sleeper");
-        GameObject aEngine = GameObject.Find("GameEngine");
-        aEngine.SendMessage("OnApplicationPause", true);
+        Player.Command("pause", System.Console.Out);
         Assert.NotNull(GLoadFileMgr.pNotifiSaveFile.GetRecordByID((int)TGameMgr.NotifiIndex.StaminaNoti));
         Assert.False(GGameEngine.GameMgr.pSocketMgr.Connected);
-        aEngine.SendMessage("OnApplicationPause", false);
+        Player.Command("resume", System.Console.Out);
         Assert.Equal(0, GLoadFileMgr.pNotifiSaveFile.GetRecordAmount());
         Assert.True(Game.Until(() => GGameEngine.GameMgr.pSocketMgr.mbReConnect), "no login again");
         Game.Click(Main + "MainUI_Btn/But_friend");
