@@ -1,5 +1,5 @@
-// Stands in for the Unity 4 player's frame loop (host API PlayerLoop: Init, Frame, Frames, Roots, QuitRequested, Key, Gui,
-// GuiPress, GuiType) and UnityEngine.Time. One frame: Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI,
+// Stands in for the Unity 4 player's frame loop (host API PlayerLoop: Init, Frame, Frames, Roots, QuitRequested, Key, Pause,
+// Gui, GuiPress, GuiType) and UnityEngine.Time. One frame: Start, FixedUpdate, Update, coroutines, LateUpdate, OnGUI,
 // end-of-frame coroutines, destroys.
 using System;
 using System.Collections;
@@ -57,6 +57,12 @@ namespace UnityEngine
 
         /// <summary>The Nth text field (from 1) drawn in the next frame's OnGUI takes this text.</summary>
         public static void GuiType(int iField, string iText) { sGuiTyped[iField] = iText; }
+
+        /// <summary>The app leaves (true) or returns to the screen: OnApplicationPause to the scene's behaviours.</summary>
+        public static void Pause(bool iPause)
+        {
+            foreach (MonoBehaviour mb in Behaviours()) if (Live(mb)) Send(mb, "OnApplicationPause", iPause);
+        }
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
