@@ -16,8 +16,7 @@ public partial class GameServer
     {
         GameServer aServer = Start(iArgs.Length > 0 ? int.Parse(iArgs[0]) : 15800);
         Console.WriteLine("GameServer listening on 127.0.0.1:" + aServer.mPort);
-        StartDownload(iArgs.Length > 1 ? int.Parse(iArgs[1]) : 15801);
-        Console.WriteLine("Download server listening on 127.0.0.1:" + (iArgs.Length > 1 ? iArgs[1] : "15801"));
+        Console.WriteLine("Download server listening on " + string.Join(" ", StartDownload(iArgs.Length > 1 ? int.Parse(iArgs[1]) : 15801).Prefixes));
         Thread.Sleep(Timeout.Infinite);
     }
 
