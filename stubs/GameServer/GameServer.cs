@@ -113,7 +113,6 @@ public partial class GameServer
         for (int i = 0; i < aNames.Length; i++)
         {
             TRole aNpc = NewRole("npc" + (i + 1), aNames[i], (byte)(i + 1));
-            aNpc.Base.ManID = (uint)(90001 + i);
             aNpc.Base.LV = (ushort)(5 + i * 5);
         }
     }

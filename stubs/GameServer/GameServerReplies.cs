@@ -139,7 +139,7 @@ public partial class GameServer
                     || aBuy == (byte)koInterface.Interface_PvP && !PayDiamonds(c, r, GPvPStageUI.mRePvPTime[0]))    // PvP次數
                     Reply(c, 34, 9, aBuy, (byte)3);
                 else
-                    InterfaceBuy(c, r, aBuy, mReader.GetBufToInt(ref b), ReadWords(ref b, 6));
+                    InterfaceBuy(c, r, aBuy, mReader.GetBufToInt(ref b), ReadWords(ref b, 6), mReader.GetBufToInt(ref b));
                 break;
             case 34010:
                 r.Base.Name = mReader.GetBufToStr(ref b);
@@ -335,7 +335,7 @@ public partial class GameServer
     private rMsgLeaderInfoType LeaderInfo(TRole r)
     {
         return new rMsgLeaderInfoType { Name = r.Base.Name, ManID = (int)r.Base.ManID, LV = r.Base.LV, LoginTime = r.Base.LogoutTime, LeaderInfo = Leader(r),
-            CurrFrdNums = (byte)r.Base.FriendList.Count(f => f.FriendManID != 0), MaxFrdNums = FRIEND_SIZE };
+            CurrFrdNums = (byte)r.Base.FriendList.Count(f => f.FriendManID != 0), MaxFrdNums = (byte)((mPersonalFile.GetRecordByID(r.Base.LV)?.CurrFriend ?? 0) + r.Base.BuyFriendTimes * 5) };    // 好友上限：等級的 CurrFriend + 買的(每次5)
     }
 
     private object[] FriendEntry(TRole r)
@@ -491,8 +491,8 @@ public partial class GameServer
         Reply(c, 34, 15, iItemID, (ushort)iNum);
     }
 
-    /// <summary>合成：素材的經驗(Pet.FeedExpUnit × 等級)加到主寵物，等級依 PetGrowing；金錢 主寵物等級×100×素材數 + 加蛋總和×1000</summary>
-    private void Mix(TConn c, TRole r, ushort[] iIdxs)
+    /// <summary>合成：素材的經驗(Pet.FeedExpUnit × 等級)加到主寵物，等級依 PetGrowing；金錢(iCoins，用鑽石合成時不收) 主寵物等級×100×素材數 + 加蛋總和×1000</summary>
+    private void Mix(TConn c, TRole r, ushort[] iIdxs, bool iCoins = true)
     {
         ushort aMain = iIdxs[0];
         ushort[] aStuff = iIdxs.Skip(1).Where(i => i > 0 && i != aMain && r.Base.HeroBag[i - 1].ItemID > 0).Distinct().ToArray();
@@ -505,7 +505,7 @@ public partial class GameServer
             aPlus += aItem.HP_PlusValue + aItem.ATK_PlusValue + aItem.REV_PlusValue;
             aPet.CurrExp += (mPetFile.GetRecordByID(aItem.ItemID)?.FeedExpUnit ?? 0) * aItem.ItemLV;
         }
-        if (aStuff.Length > 0)
+        if (aStuff.Length > 0 && iCoins)
         {
             r.Base.Money -= aPet.ItemLV * 100 * aStuff.Length + aPlus * 1000;
             Reply(c, 34, 1, (byte)2, r.Base.Money);
@@ -517,28 +517,32 @@ public partial class GameServer
         UpdatePet(c, r, aMain, 1);
     }
 
+    /// <summary>轉生：Pet 表要的素材都在背包裡(不算自己)、金錢夠(等級×100×素材數 + 加蛋總和×1000，客戶端顯示的)才轉生，拿走素材與金錢；否則 35.2 失敗(成功等級 0)</summary>
     private void Evolve(TConn c, TRole r, ushort iIdx)
     {
-        rPetType aPet = mPetFile.GetRecordByID(r.Base.HeroBag[iIdx - 1].ItemID);
-        if (aPet != null)
+        rItemType aItem = r.Base.HeroBag[iIdx - 1];
+        rPetType aPet = mPetFile.GetRecordByID(aItem.ItemID);
+        ushort[] aNeed = aPet == null ? new ushort[0] : new[] { aPet.EvolutionMaterial_ID1, aPet.EvolutionMaterial_ID2, aPet.EvolutionMaterial_ID3, aPet.EvolutionMaterial_ID4, aPet.EvolutionMaterial_ID5 }.Where(m => m > 0).ToArray();
+        List<ushort> aUsed = new List<ushort>();
+        foreach (ushort aStuffID in aNeed)
         {
-            List<ushort> aUsed = new List<ushort>();
-            foreach (ushort aStuffID in new[] { aPet.EvolutionMaterial_ID1, aPet.EvolutionMaterial_ID2, aPet.EvolutionMaterial_ID3, aPet.EvolutionMaterial_ID4, aPet.EvolutionMaterial_ID5 })
-            {
-                int aStuff = Array.FindIndex(r.Base.HeroBag, p => aStuffID > 0 && p.ItemID == aStuffID);
-                while (aStuff >= 0 && (aStuff + 1 == iIdx || aUsed.Contains((ushort)(aStuff + 1))))
-                    aStuff = Array.FindIndex(r.Base.HeroBag, aStuff + 1, p => p.ItemID == aStuffID);
-                if (aStuff >= 0)
-                    aUsed.Add((ushort)(aStuff + 1));
-            }
-            RemovePets(c, r, aUsed.ToArray());
-            if (aPet.EvolveToID > 0)
-            {
-                r.Base.HeroBag[iIdx - 1].ItemID = aPet.EvolveToID;
-                r.Base.HeroBag[iIdx - 1].ItemLV = 1;
-                SetFlag(c, r, aPet.EvolveToID, 1);
-            }
+            int aStuff = Array.FindIndex(r.Base.HeroBag, p => p.ItemID == aStuffID);
+            while (aStuff >= 0 && (aStuff + 1 == iIdx || aUsed.Contains((ushort)(aStuff + 1))))
+                aStuff = Array.FindIndex(r.Base.HeroBag, aStuff + 1, p => p.ItemID == aStuffID);
+            if (aStuff >= 0)
+                aUsed.Add((ushort)(aStuff + 1));
         }
+        int aCost = aNeed.Length == 0 ? 0 : aItem.ItemLV * 100 * aNeed.Length + (aItem.HP_PlusValue + aItem.ATK_PlusValue + aItem.REV_PlusValue) * 1000;
+        if (aPet == null || aPet.EvolveToID == 0 || aUsed.Count < aNeed.Length || r.Base.Money < aCost)
+        {
+            Reply(c, 35, 2, (byte)2, (byte)0);
+            return;
+        }
+        RemovePets(c, r, aUsed.ToArray());
+        Reply(c, 34, 1, (byte)2, r.Base.Money -= aCost);
+        r.Base.HeroBag[iIdx - 1].ItemID = aPet.EvolveToID;
+        r.Base.HeroBag[iIdx - 1].ItemLV = 1;
+        SetFlag(c, r, aPet.EvolveToID, 1);
         UpdatePet(c, r, iIdx, 2);
     }
 
@@ -549,7 +553,7 @@ public partial class GameServer
         Reply(c, 35, 2, iMixKind, (byte)1);
     }
 
-    private void InterfaceBuy(TConn c, TRole r, byte iKind, int iNum, ushort[] iIdxs)
+    private void InterfaceBuy(TConn c, TRole r, byte iKind, int iNum, ushort[] iIdxs, int iSecKind = 0)
     {
         rPersonalType aLv = mPersonalFile.GetRecordByID(r.Base.LV);
         switch (iKind)
@@ -566,7 +570,7 @@ public partial class GameServer
                 r.Base.BuyFriendTimes++;
                 Reply(c, 34, 1, (byte)15, r.Base.BuyFriendTimes);
                 break;
-            case 5: // 抽獎：鑽石(150) / 友情點數(每抽200)
+            case 5: // 抽獎：鑽石(150) / 友情點數(每抽200)；寵物依抽獎的 GasfaponCAL 種類(iSecKind)：2 友情點數 低於最高稀有度的，1 鑽石 最低以上的，3 以上(活動) 最高的
             case 6:
                 int aDraws = Math.Clamp(iNum, 1, 10);
                 if (iKind == 6)
@@ -577,14 +581,21 @@ public partial class GameServer
                 }
                 else
                     aDraws = PayDiamonds(c, r, 150) ? 1 : 0;
+                List<rPetType> aAll = Enumerable.Range(0, mPetFile.GetRecordAmount()).Select(mPetFile.GetRecordByIndex).ToList();
+                int aTop = aAll.Select(p => (int)p.Rarity).DefaultIfEmpty().Max(), aLow = aAll.Select(p => (int)p.Rarity).DefaultIfEmpty().Min();
+                List<rPetType> aPool = aAll.Where(p => iSecKind == 2 ? p.Rarity < aTop : iSecKind == 1 ? p.Rarity > aLow : p.Rarity == aTop).ToList();
+                aPool = aPool.Count > 0 ? aPool : aAll;
                 List<ushort> aPets = new List<ushort>();
-                for (int i = 0; i < aDraws && mPetFile.GetRecordAmount() > 0; i++)
-                    aPets.Add(mPetFile.GetRecordByIndex(mRandom.Next(mPetFile.GetRecordAmount())).ID);
+                for (int i = 0; i < aDraws && aPool.Count > 0; i++)
+                    aPets.Add(aPool[mRandom.Next(aPool.Count)].ID);
                 List<ushort> aNew = GainPets(c, r, aPets);
                 Reply(c, 34, 8, (byte)aNew.Count, aNew.Select(i => r.Base.HeroBag[i - 1]));
                 return;
-            case 7: // 用鑽石合成
-                Mix(c, r, iIdxs);
+            case 7: // 用鑽石合成：30 星石，不收金錢
+                if (PayDiamonds(c, r, 30))
+                    Mix(c, r, iIdxs, false);
+                else
+                    Reply(c, 34, 9, iKind, (byte)3);
                 return;
             case 8: // 強化(iNum = 背包位置)
                 r.Base.HeroBag[iNum - 1].HP_AttrPlusValue++;
@@ -654,7 +665,8 @@ public partial class GameServer
     private static readonly Dictionary<ushort, ushort[][]> STAGE_MONSTERS = new Dictionary<ushort, ushort[][]> {
         { 1, new[] { new ushort[] { 8 }, new ushort[] { 9 }, new ushort[] { 10, 11 }, new ushort[] { 12 } } } };
 
-    /// <summary>本關的怪物：STAGE_MONSTERS 的，或每回合兩隻(依 Monster 表的順序)，最後一回合是魔王(Monster.PetID == 關卡的 Bosspetid)</summary>
+    /// <summary>本關的怪物：STAGE_MONSTERS 的，或每回合兩隻(依 Monster 表的順序)，最後一回合是魔王(Monster.PetID == 關卡的 Bosspetid)。
+    /// 每隻掉的錢 = Monster.Exp；關卡的 MoneyBonusDropRate(%) 是任務獎勵：金錢 掉落總和×比率</summary>
     private rMissonResultSave MakeMRS(ushort iMission, byte iTeam, uint iSupport)
     {
         GetStage(iMission, out byte aRounds, out ushort aBossPet, out _, out _);
@@ -670,17 +682,23 @@ public partial class GameServer
                 : i == aRounds - 1 && aBoss != null ? new List<rMonsterType> { aBoss }
                 : aMonsters.Count == 0 ? new List<rMonsterType>() : new List<rMonsterType> { aMonsters[(i * 2) % aMonsters.Count], aMonsters[(i * 2 + 1) % aMonsters.Count] };
             aMRS.FightSceneRoundData[i].MonsterNums = (byte)aRound.Count;
-            aMRS.FightSceneRoundData[i].MonsterData = aRound.Select(m => new rRoundMonster { Mon_ID = m.ID, DropMoney_Self = 10, DropEXP = m.Exp }).ToArray();
+            aMRS.FightSceneRoundData[i].MonsterData = aRound.Select(m => new rRoundMonster { Mon_ID = m.ID, DropMoney_Self = m.Exp, DropEXP = m.Exp }).ToArray();
+        }
+        int aRate = mNormalWarFile.GetRecordByID(iMission)?.MoneyBonusDropRate ?? mStoryWarFile.GetRecordByID(iMission)?.MoneyBonusDropRate ?? mWeekWarFile.GetRecordByID(iMission)?.MoneyBonusDropRate ?? 0;
+        if (aRate > 0)
+        {
+            aMRS.BonusPrizeKind = (byte)eFightBonusType.Gold;
+            aMRS.BonusPrizeNums = aMRS.FightSceneRoundData.Sum(d => d.MonsterData.Sum(m => m.DropMoney_Self)) * aRate / 100;
         }
         return aMRS;
     }
 
-    /// <summary>勝利：金錢、經驗(升級)、關卡完成旗標、最後一隻怪物的寵物蛋，然後 32.2</summary>
+    /// <summary>勝利：金錢(加上金錢的任務獎勵)、經驗(升級)、關卡完成旗標、最後一隻怪物的寵物蛋，然後 32.2</summary>
     private void FightWin(TConn c, TRole r, ushort iMission)
     {
         rRoundMonster[] aAll = (r.mMRS.FightSceneRoundData ?? new rRoundData[0]).SelectMany(d => d.MonsterData ?? new rRoundMonster[0]).ToArray();
         int aMoney = aAll.Sum(m => m.DropMoney_Self), aExp = aAll.Sum(m => m.DropEXP);
-        r.Base.Money += aMoney;
+        r.Base.Money += aMoney + (r.mMRS.BonusPrizeKind == (byte)eFightBonusType.Gold ? r.mMRS.BonusPrizeNums : 0);
         r.Base.PlayerEXP += (uint)aExp;
         rPersonalType aLv;
         while ((aLv = mPersonalFile.GetRecordByID(r.Base.LV)) != null && aLv.NeedExp > 0 && r.Base.PlayerEXP >= aLv.NeedExp && mPersonalFile.GetRecordByID(r.Base.LV + 1) != null)

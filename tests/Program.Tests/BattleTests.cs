@@ -162,8 +162,9 @@ public class BattleTests
         Game.Click(Game.Root + "System_Frame_Clear(Clone)/Frame_01/Button_yes");
         Assert.True(Game.Until(() => Game.Screen().Contains("Clearing(Clone)/Top/word_exp_nb \"40\"")), Game.Screen());
         Assert.Contains("Clearing(Clone)/Top/word_war2 \"First Battle\"", Game.Screen());
-        Assert.Contains("Clearing(Clone)/Top/word_coin_nb \"20\"", Game.Screen());
-        Assert.Equal(aMoney + 20, GGameEngine.GameMgr.mBaseType.Money);
+        Assert.Contains("Clearing(Clone)/Top/word_coin_nb \"40\"", Game.Screen());          // the monsters' Exp; the stage's coin bonus 50%:
+        Assert.Contains("Clearing(Clone)/Top/word_Mission_nb \"Coins x20\"", Game.Screen());
+        Assert.Equal(aMoney + 60, GGameEngine.GameMgr.mBaseType.Money);
         Assert.Equal(aBag + 1, GGameEngine.GameMgr.mBaseType.HeroBag.Count(h => h.ItemID > 0));
         Game.Frames(300);
         Assert.Contains("Clearing(Clone)/PetBtn(Clone)(Clone)/Head", Game.Screen());        // the egg, hatched
@@ -301,7 +302,7 @@ public class BattleTests
         Pick(2, 1, null, "Button_Raids");                                 // 32.1 sweep: no battle, 32.2 at once
         Assert.True(Game.Until(() => Game.Screen().Contains("Clearing(Clone)/Top/word_war2 \"First Battle\"")), Game.Screen());
         Assert.Null(Puzzle.Self);
-        Assert.True(Game.Until(() => GGameEngine.GameMgr.mBaseType.Money == aMoney + 20));
+        Assert.True(Game.Until(() => GGameEngine.GameMgr.mBaseType.Money == aMoney + 60));
         Assert.Equal(aTimes - 1, GGameEngine.GameMgr.mBaseType.FastClearTimes);
     }
 

@@ -117,6 +117,26 @@ public class HeroTests
     }
 
     [Fact]
+    public void EvolveIsRefusedWithoutTheMaterialThePetTableAsks() => Isolated.Run(typeof(HeroTests), nameof(EvolveRefused));
+
+    // Flame Pup evolves with an Egg Golem, which a new player has not: the server refuses, nothing is taken.
+    public static void EvolveRefused()
+    {
+        ToMainScreen();
+        OpenHeroFunction(3);
+        string aIcon = Enumerable.Range(0, 7).Select(i => Icon + i).First(i => GameObject.Find(i) != null && PetOf(i) == 1);
+        Tap(aIcon + "/Head/Head_Sprite");
+        Tap(Sure);
+        Assert.Equal("[ff0000]0/1[-]", Text(Hero + "MIX_UP/MainPanel/Pet_mix/word_have_01A"));
+        int aMoney = Role.Money, aPets = Role.HeroBag.Count(p => p.ItemID > 0);
+        Tap(Hero + "MIX_UP/MainPanel/Button_Sure");
+        Assert.True(Game.Until(() => Text(Game.Root + "System_Frame_One(Clone)/Frame_01/word_01") == "Evolve failed."), Game.Screen());
+        Assert.NotEqual(0, BagIdx(1));
+        Assert.Equal(aMoney, Role.Money);
+        Assert.Equal(aPets, Role.HeroBag.Count(p => p.ItemID > 0));
+    }
+
+    [Fact]
     public void StoreJob_UnpaidDiamondsAreReportedThenDiamondsBuyBagSlots() => Isolated.Run(typeof(HeroTests), nameof(StoreJob));
 
     public static void StoreJob()

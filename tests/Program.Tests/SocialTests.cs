@@ -163,9 +163,10 @@ public class SocialTests
         EnterGame();
         Tap(Game.Root + "NewMainUI(Clone)/MainUI_Btn/But_friend");
         Tap(F + "FriendMainPanel/ClipPanel/FightBtn2/event");
-        Player.Command("type " + F + "Search/Search/word_IdDrass 90003", Console.Out);
+        Player.Command("type " + F + "Search/Search/word_IdDrass 100001003", Console.Out);
         Tap(F + "Search/Search/search_btn");
         Assert.StartsWith("Name :Kael", Text(F + "Search/Search/word_Player"));
+        Assert.EndsWith(":[a5ff74]1/" + GLoadFileMgr.pPersonalFile.GetRecordByID(15).CurrFriend + "[-]", Text(F + "Search/Search/word_Player"));   // Kael (level 15): one friend
         Tap(F + "Search/Search/But_AddFriend");
         Assert.Equal("Friend request sent.", CloseBox());
         Game.Frames(30);
@@ -188,7 +189,7 @@ public class SocialTests
         AskText();
         Tap(Game.Root + "System_Frame(Clone)/Frame_01/Button_yes");
         Assert.Equal("Friend removed.", CloseBox());
-        Assert.DoesNotContain(GGameEngine.GameMgr.mBaseType.FriendList, f => f.FriendManID == 90001);
+        Assert.DoesNotContain(GGameEngine.GameMgr.mBaseType.FriendList, f => f.FriendManID == 100001001);
         Assert.True(Game.Until(() => GameObject.Find(F + "FriendHelp/ClipPanel/FriendBtn1") == null), "list emptied");
     }
 
