@@ -395,6 +395,15 @@ public static partial class GHeroUI
         mMixUPResultInfoLabel.text = "1\n" + (aRstData.Skill_ID == 0 ? string.Empty : (aRstData.Skill_ID == aPetData.Skill_ID ? mSelectPetData.SkillLV : 1).ToString()) + "\n" +
             mMixUPResultPetAttr.GetHP() + "\n" + mMixUPResultPetAttr.GetAtk() + "\n" + mMixUPResultPetAttr.GetRcv();
     }
+
+    /// <summary>
+    /// 轉生失敗(35.2 成功等級 0：素材或金錢不夠)：訊息，按鈕可以再按
+    /// </summary>
+    public static IEnumerator MixUPFailed()
+    {
+        mIsSendData = false;
+        yield return GGameEngine.Mono.StartCoroutine(GMessageBoxUI.OpenMessageBox_OneBtn(string.Empty, GLoadFileMgr.pStringsFile.GetTextByID(222) + GLoadFileMgr.pStringsFile.GetTextByID(69), null, 1, 1));
+    }
     #endregion
 
     #region 介面

@@ -18,9 +18,8 @@ public static class GNetHero
                 byte aSuccessKind = mPacket.GetBufToByte(ref Msg.Value);
                 if (aKind == 1)
                     GGameEngine.Mono.StartCoroutine(GHeroUI.CreateMixEffect(aSuccessKind));
-                else if (aKind == 2)    // 成功等級 0：轉生失敗(素材或金錢不夠)
-                    GGameEngine.Mono.StartCoroutine(aSuccessKind > 0 ? GHeroUI.CreateMixUPEffect()
-                        : GMessageBoxUI.OpenMessageBox_OneBtn(string.Empty, GLoadFileMgr.pStringsFile.GetTextByID(222) + GLoadFileMgr.pStringsFile.GetTextByID(69), null, 1, 1));
+                else if (aKind == 2)
+                    GGameEngine.Mono.StartCoroutine(aSuccessKind > 0 ? GHeroUI.CreateMixUPEffect() : GHeroUI.MixUPFailed());
                 else if (aKind == 3)
                     GGameEngine.Mono.StartCoroutine(GHeroUI.CreatePowerUpEffect(aSuccessKind));
                 break;
