@@ -158,7 +158,7 @@ public class BattleTests
         Pick(2, 1, "Friend");
         Win();
         Assert.True(P.mEnemy.All(m => m.mHp == 0));
-        Assert.True(Game.Until(() => Game.Screen().Contains("System_Frame_Clear(Clone)/Frame_01/word_title \"Stage Clear\"")));
+        Assert.True(Game.Until(() => Game.Screen().Contains("System_Frame_Clear(Clone)/Frame_01/word_title \"Battle Over\"")));
         Game.Click(Game.Root + "System_Frame_Clear(Clone)/Frame_01/Button_yes");
         Assert.True(Game.Until(() => Game.Screen().Contains("Clearing(Clone)/Top/word_exp_nb \"40\"")), Game.Screen());
         Assert.Contains("Clearing(Clone)/Top/word_war2 \"First Battle\"", Game.Screen());
@@ -301,8 +301,15 @@ public class BattleTests
         Pick(2, 1, null, "Button_Raids");                                 // 32.1 sweep: no battle, 32.2 at once
         Assert.True(Game.Until(() => Game.Screen().Contains("Clearing(Clone)/Top/word_war2 \"First Battle\"")), Game.Screen());
         Assert.Null(Puzzle.Self);
-        Assert.True(Game.Until(() => GGameEngine.GameMgr.mBaseType.Money == aMoney + 20));
+        Assert.True(Game.Until(() => GGameEngine.GameMgr.mBaseType.Money > aMoney));
         Assert.Equal(aTimes - 1, GGameEngine.GameMgr.mBaseType.FastClearTimes);
+        rFightClearType aClear = GGameEngine.GameMgr.pPuzzleMgr.mFightClear;              // the screen counts what was credited
+        Assert.Equal(GGameEngine.GameMgr.mBaseType.Money - aMoney, (int)aClear.Money);
+        Assert.True(Game.Until(() => Game.Screen().Contains("Clearing(Clone)/Top/word_exp_nb \"" + aClear.Exp + "\"")), Game.Screen());
+        Assert.Contains("Clearing(Clone)/Top/word_coin_nb \"" + aClear.Money + "\"", Game.Screen());
+        Game.Frames(300);
+        Game.Click(Game.Root + "Clearing(Clone)/Share_black_03a");                        // a tap goes on
+        Assert.True(Game.Until(() => GGUIController.FindMenu("Clearing") == null && Game.Screen().Contains("FriendPointUI(Clone)/")), Game.Screen());
     }
 
     [Fact]

@@ -17,7 +17,7 @@ public struct rFightEgg
 /// <summary>戰鬥種類(GNetFight.mbattleKind)</summary>
 public enum eFightType
 {
-    NORMAL = 0,     // 進入戰鬥(1 為掃蕩)
+    NORMAL = 1,     // 掃蕩：結算畫面由 Finish_OpenMenu 播放(0 為進入戰鬥，由 Puzzle.Free 播放)
 }
 
 /// <summary>關卡任務獎勵(MRS.BonusPrizeKind；GClearUI.mMissionBouns 的 Index)</summary>
