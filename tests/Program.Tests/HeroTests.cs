@@ -136,5 +136,6 @@ public class HeroTests
         Assert.True(Game.Until(() => Text(Game.Root + "System_Frame_One(Clone)/Frame_01/word_01")?.EndsWith("25") == true), Game.Screen());
         Assert.Equal("70", Text(Main + "MainUi_sWord/Word_gem"));
         Assert.Equal(1, Role.BuyHeroBagTimes);
+        Assert.EndsWith("6/25", Text(Store + "ClipPanel/FightBtn3/event/word_event"));
     }
 }

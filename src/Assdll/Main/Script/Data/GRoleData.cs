@@ -87,6 +87,7 @@ public static class GRoleData
 					case 14: //重新整理購買背包上限次數
 						GGameEngine.GameMgr.mBaseType.BuyHeroBagTimes = mPacket.GetBufToByte(ref Msg.Value);
 						GHeroUI.UpdatePetSelectData(0);
+						GStoreUI.CheckBuyBigBag(0);
 						break;
 					case 15:
 						GGameEngine.GameMgr.mBaseType.BuyFriendTimes = mPacket.GetBufToByte(ref Msg.Value);
