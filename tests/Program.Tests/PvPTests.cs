@@ -86,14 +86,14 @@ public class PvPTests
         string aReward = Game.Root + "PvPReward(Clone)/MainUI/";
         Assert.True(Game.Until(() => GameObject.Find(aReward + "word_Prize1") != null && Text(aReward + "word_Prize1") == "+10EXP", 3000), Game.Screen());
         Assert.Equal(1, PuzzlePvP.mPvPBattleData.Winner);
-        Assert.Equal("Renown [ffea78] +5[-]\n\nIntegration [a5ff74] +5", Text(aReward + "word_TeamPrize1"));
+        Assert.Equal("Renown [ffea78] +5[-]\n\nArena points [a5ff74] +5", Text(aReward + "word_TeamPrize1"));
         Assert.Equal(5, GGameEngine.GameMgr.mBaseType.Renown);
         Game.Frames(5);
         Game.Click(Game.Root + "PvPReward(Clone)/MainUI");   // back to the arena's opponent list
         Assert.True(Game.Until(() => GameObject.Find(PvP + "But_title/wrod_Bigtitle") != null && Text(PvP + "But_title/wrod_Bigtitle") == "PvP Arena"), Game.Screen());
         Game.Frames(30);
         Back();
-        Assert.Matches("^You challenged \\[fff799\\]\\S+\\[-\\] succeeded\\.$", Text(PvP + "PVPMain/word_PKList"));
+        Assert.Matches("^Challenge against \\[fff799\\]\\S+\\[-\\] succeeded\\.$", Text(PvP + "PVPMain/word_PKList"));
         Assert.Equal("5", Text(PvP + "PVPMain/word_Score1"));
         Panel("But_famous", "Rewards");
         int aMoney = GGameEngine.GameMgr.mBaseType.Money;
