@@ -41,6 +41,7 @@ public partial class GameServer
 
     public int mPort;
     private TcpListener mListener;
+    private Timer mClock;    // 每秒：體力回復(GameServerReplies.Restore)
     private readonly object mLock = new object();
     private readonly List<TConn> mConns = new List<TConn>();
     private readonly List<TRole> mRoles = new List<TRole>();
@@ -68,12 +69,14 @@ public partial class GameServer
         aServer.mListener.Start();
         aServer.mPort = ((IPEndPoint)aServer.mListener.LocalEndpoint).Port;
         new Thread(aServer.AcceptLoop) { IsBackground = true }.Start();
+        aServer.mClock = new Timer(_ => aServer.Restore(), null, 1000, 1000);
         return aServer;
     }
 
     public void Stop()
     {
         mListener.Stop();
+        mClock.Dispose();
         lock (mLock)
         {
             foreach (TConn aConn in mConns)

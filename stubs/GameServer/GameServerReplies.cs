@@ -6,10 +6,13 @@ using System.Linq;
 public partial class GameServer
 {
     private const int BAG_SIZE = 100, FRIEND_SIZE = 50, TEAM_NUM = 5;
+    private const double STAMINA_TIME = 10 / 1440.0;    // 體力回復1點：10分鐘(天)
+
+    public static TimeSpan sClockShift;    // 測試把 Server 的時鐘往後移
 
     private static double Now()
     {
-        return DateTime.Now.ToOADate();
+        return DateTime.Now.Add(sClockShift).ToOADate();
     }
 
     private TRole FindRole(int iManID)
@@ -145,14 +148,39 @@ public partial class GameServer
                 r.Base.Name = mReader.GetBufToStr(ref b);
                 Reply(c, 34, 10, (byte)rAC_ChangeName.RC_Success, (string)r.Base.Name);
                 break;
-            case 34011:
-                Reply(c, 34, 11, (byte)rSC_SetInvitationMsg.Succeed, (byte)rAC_GetInvitationCode.RC_GetSuccessfully, r.Base.InvitationNums);
+            case 34011: // 邀請碼(別的帳號的 ManID - 100000000，36進位)：每個帳號一次，邀請人的邀請數 34.1(20)；不認得 2、自己的 4、用過 3
+                string aInvite = mReader.GetBufToStr(ref b);
+                TRole aInviter = mRoles.Find(x => x.Base.ManID >= 100000000 && GOtherUI.ConvertToN((int)x.Base.ManID - 100000000) == aInvite);
+                if (aInviter == null || aInviter == r || !mUsedCodes.Add(r.Base.ManID + " invite"))
+                    Reply(c, 34, 11, (byte)rSC_SetInvitationMsg.Fail, (byte)(aInviter == null ? 2 : aInviter == r ? 4 : 3));
+                else
+                {
+                    Reply(aInviter.mConn, 34, 1, (byte)20, ++aInviter.Base.InvitationNums);
+                    Reply(c, 34, 11, (byte)rSC_SetInvitationMsg.Succeed, (byte)rAC_GetInvitationCode.RC_GetSuccessfully, r.Base.InvitationNums);
+                }
                 break;
-            case 34012: // 序號/加值：沒有這個序號(結果1)
-                Reply(c, 34, 12, (ushort)0, (byte)1, 0);
+            case 34012: // 種類(0 序號), 序號：認得的序號給它的星石(客戶端加上)，每個帳號一次；不認得、用過的：結果1
+                mReader.GetBufToWord(ref b);
+                string aSerial = mReader.GetBufToStr(ref b);
+                if (SERIAL_CODES.TryGetValue(aSerial, out int aGems) && mUsedCodes.Add(r.Base.ManID + " " + aSerial))
+                {
+                    r.Base.GoldMoney.Real += (uint)aGems;
+                    Reply(c, 34, 12, (ushort)rAC_PurchaseStatus.RSuccessCurrA, (byte)0, aGems);
+                }
+                else
+                    Reply(c, 34, 12, (ushort)0, (byte)1, 0);
                 break;
-            case 34014: // 粉絲碼, 旗標：沒有這個粉絲碼，以訊息(34.17)回覆
-                Reply(c, 34, 17, "No such fan code: " + mReader.GetBufToStr(ref b));
+            case 34014: // 粉絲碼, 獎勵(PrizeFlagID)：認得的粉絲碼給那個獎勵，每個帳號一次；不認得、用過的以訊息(34.17)回覆
+                string aFan = mReader.GetBufToStr(ref b);
+                ushort aFanFlag = mReader.GetBufToWord(ref b);
+                if (!FAN_CODES.Contains(aFan) || !mUsedCodes.Add(r.Base.ManID + " " + aFan))
+                    Reply(c, 34, 17, (FAN_CODES.Contains(aFan) ? "Fan code already used: " : "No such fan code: ") + aFan);
+                else
+                {
+                    rPrizeDataType aFanPrize = Activities().Find(p => p.PrizeFlagID == aFanFlag);
+                    GivePrize(c, r, aFanPrize.PrizeInfoAy[0]);
+                    SetFlag(c, r, aFanPrize.ReceiveFlagID);
+                }
                 break;
             case 34015: // 教學完成
                 SetFlag(c, r, 3997);
@@ -287,6 +315,7 @@ public partial class GameServer
             r.mAsks.AddRange(new[] { mRoles[1].Base.ManID, mRoles[2].Base.ManID });
             r.mMails.Add(Letter(mRoles[0], r, "Welcome! Glad to have you here."));
             GMark.Is(ref r.Base.CommonSF, WELCOME_FLAG, true);
+            GMark.Is(ref r.Base.CommonSF, FAN_FLAG, true);
         }
         mRoles.Add(r);
         return r;
@@ -402,7 +431,12 @@ public partial class GameServer
         return new rMailInfo { FromID = (int)iFrom.Base.ManID, ToID = (int)iTo.Base.ManID, Context = iText, SendDate = Now(), Name = iFrom.Base.Name, LV = iFrom.Base.LV, LeaderInfo = Leader(iFrom), NewLetter = 1 };
     }
 
-    private const ushort WELCOME_FLAG = 3002;
+    private const ushort WELCOME_FLAG = 3002, FAN_FLAG = 3005;
+
+    // 序號(34.12)與它的星石、粉絲碼(34.14)；用過的碼(帳號 + 碼)
+    private static readonly Dictionary<string, int> SERIAL_CODES = new Dictionary<string, int> { { "WELCOME50", 50 }, { "PUZZLE100", 100 } };
+    private static readonly string[] FAN_CODES = { "FANPAGE" };
+    private readonly HashSet<string> mUsedCodes = new HashSet<string>();
 
     /// <summary>獎勵(種類 2 金幣 / 3 友情點數)：PrizeFlagID 有設、ReceiveFlagID 沒設時可領</summary>
     private static rPrizeDataType Prize(ushort iID, ushort iPrizeFlag, ushort iReceiveFlag, string iTitle, byte iKind, int iNum, byte iPartition = 0)
@@ -420,7 +454,7 @@ public partial class GameServer
 
     private List<rPrizeDataType> Activities()
     {
-        return new List<rPrizeDataType> { Prize(2, WELCOME_FLAG, 3003, "Welcome gift", 3, 200), Prize(3, WELCOME_FLAG, 3004, "Fan code gift", 3, 200, (byte)ePartitionType.FANSCODE) };
+        return new List<rPrizeDataType> { Prize(2, WELCOME_FLAG, 3003, "Welcome gift", 3, 200), Prize(3, FAN_FLAG, 3004, "Fan code gift", 3, 200, (byte)ePartitionType.FANSCODE) };
     }
 
     private void GivePrize(TConn c, TRole r, rPrizeInfo iPrize)
@@ -434,6 +468,44 @@ public partial class GameServer
         {
             r.Base.Money += iPrize.PrizeNumbers;
             Reply(c, 34, 1, (byte)2, r.Base.Money);
+        }
+    }
+
+    /// <summary>勝利時助手的友情點數(GFightStageUI 顯示的)：好友 10(每天一次，34.1(17) 記下今天用過)，陌生人 5，34.1(11)</summary>
+    private void HelperPoints(TConn c, TRole r)
+    {
+        TRole aHelper = FindRole(r.mMRS.SupportorManID);
+        int aFriend = aHelper != null ? Array.FindIndex(r.Base.FriendList, f => f.FriendManID == (int)aHelper.Base.ManID) : -1;
+        if (aHelper == null || aFriend >= 0 && r.Base.FriendList[aFriend].TodayUsed)
+            return;
+        if (aFriend >= 0)
+        {
+            r.Base.FriendList[aFriend].TodayUsed = true;
+            Reply(c, 34, 1, (byte)17, (int)aHelper.Base.ManID, (byte)1);
+        }
+        r.Base.FriendlyValue = (ushort)Math.Min(10000, r.Base.FriendlyValue + (aFriend >= 0 ? 10 : 5));
+        Reply(c, 34, 1, (byte)11, r.Base.FriendlyValue);
+    }
+
+    /// <summary>體力(每秒，Server 的時鐘)：每10分鐘回復1點到等級的體力(Personal)；StaminaUpdateTime 是正在數的10分鐘的開始(滿的時候是現在)，回復時 34.1(10)、34.1(3)</summary>
+    private void Restore()
+    {
+        lock (mLock)
+        {
+            foreach (TRole r in mRoles)
+            {
+                rPersonalType aLv = mPersonalFile.GetRecordByID(r.Base.LV);
+                int aMax = aLv != null ? aLv.CurrStamina : 20, aPoints = (int)((Now() - r.Base.StaminaUpdateTime) / STAMINA_TIME);
+                if (r.Base.Stamina >= aMax)
+                    r.Base.StaminaUpdateTime = Now();
+                else if (aPoints > 0)
+                {
+                    r.Base.StaminaUpdateTime += aPoints * STAMINA_TIME;
+                    r.Base.Stamina = (ushort)Math.Min(aMax, r.Base.Stamina + aPoints);
+                    Reply(r.mConn, 34, 1, (byte)10, r.Base.StaminaUpdateTime);
+                    Reply(r.mConn, 34, 1, (byte)3, r.Base.Stamina);
+                }
+            }
         }
     }
 
@@ -592,7 +664,12 @@ public partial class GameServer
                 r.Base.HeroBag[iNum - 1].REV_AttrPlusValue++;
                 UpdatePet(c, r, (ushort)iNum, 3);
                 return;
-            case (byte)eBuyInterFaceKind.RaidsRefill:
+            case (byte)eBuyInterFaceKind.RaidsRefill:    // 50 星石(客戶端的門檻)
+                if (!PayDiamonds(c, r, 50))
+                {
+                    Reply(c, 34, 9, iKind, (byte)3);
+                    return;
+                }
                 r.Base.FastClearTimes = aLv != null ? aLv.FastClearTimes : (byte)3;
                 Reply(c, 34, 1, (byte)23, r.Base.FastClearTimes);
                 break;
@@ -678,6 +755,7 @@ public partial class GameServer
     /// <summary>勝利：金錢、經驗(升級)、關卡完成旗標、最後一隻怪物的寵物蛋，然後 32.2</summary>
     private void FightWin(TConn c, TRole r, ushort iMission)
     {
+        HelperPoints(c, r);
         rRoundMonster[] aAll = (r.mMRS.FightSceneRoundData ?? new rRoundData[0]).SelectMany(d => d.MonsterData ?? new rRoundMonster[0]).ToArray();
         int aMoney = aAll.Sum(m => m.DropMoney_Self), aExp = aAll.Sum(m => m.DropEXP);
         r.Base.Money += aMoney;

@@ -170,6 +170,7 @@ public class BattleTests
         Game.Click(Game.Root + "Clearing(Clone)/Share_black_03a");
         Assert.True(Game.Until(() => Game.Screen().Contains("FriendPointUI(Clone)/Friend/word_playerInfo")), Game.Screen());
         Assert.Contains("Mira", Game.Screen());
+        Assert.Contains("Friend/word_FriendTotal \"Friend points:110/10000\"", Game.Screen());     // 10 from a friend helper
         Tap(Game.Root + "FriendPointUI(Clone)/Friend/Button_Sure");
         Assert.True(Game.Until(() => Game.Screen().Contains("\"Story stages are open!\"")), Game.Screen());   // the first win opens them
         Game.Click(OneBox);
@@ -186,6 +187,7 @@ public class BattleTests
         Win();
         Results();
         Assert.True(Game.Until(() => Game.Screen().Contains("FriendPointUI(Clone)/Adventurer/word_playerInfo \"Name:" + aHelper)), Game.Screen());
+        Assert.Contains("Adventurer/word_FriendTotal \"Friend points:105/10000\"", Game.Screen());  // 5 from a stranger
         Tap(Game.Root + "FriendPointUI(Clone)/Adventurer/Button_Sure");
         Assert.True(Game.Until(() => Game.Screen().Contains("\"Friend request sent.\"")), Game.Screen());
     }

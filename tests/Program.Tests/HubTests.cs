@@ -171,6 +171,16 @@ public class HubTests
     {
         ToHub("Fighter", iDir);
         GGameEngine.GameMgr.pSocketMgr.Send_34_15_FinishTeach();    // as the tutorial's end does
+        ToBattle();
+        Assert.True(Game.Until(() => GGUIController.FindMenu("FightUI") != null), Game.Screen());
+        Assert.True(GMark.Is(GGameEngine.GameMgr.mBaseType.CommonSF, 3997));
+        // the battle saves its state (FightData.bin) as it goes; the program ends during the fight
+        Assert.True(Game.Until(() => GLoadFileMgr.pFightSaveFile.GetRecordByID(1)?.bInitial == true), "no saved battle");
+    }
+
+    // Forest Path (5 stamina) with the first helper.
+    static void ToBattle()
+    {
         foreach (string aPath in new[] { Main + "MainUI_Btn/But_fight", Fight + "FightMainPanel/ClipPanel/FightBtn1/event",
             Fight + "FightMainPanel/ClipPanel/FightBtn1/event", Fight + "FriendHelp/ClipPanel/FriendPanel1/FriendBtn0/Button_01",
             Main + "Confirm/InfoPanel/BtnPanel/Button_Sure", Fight + "Organize/OtherPanel/Button_star" })
@@ -178,10 +188,25 @@ public class HubTests
             Game.Frames(45);    // each menu moves in first
             Game.Click(aPath);
         }
-        Assert.True(Game.Until(() => GGUIController.FindMenu("FightUI") != null), Game.Screen());
-        Assert.True(GMark.Is(GGameEngine.GameMgr.mBaseType.CommonSF, 3997));
-        // the battle saves its state (FightData.bin) as it goes; the program ends during the fight
-        Assert.True(Game.Until(() => GLoadFileMgr.pFightSaveFile.GetRecordByID(1)?.bInitial == true), "no saved battle");
+    }
+
+    [Fact]
+    public void StaminaComesBackEachTenMinutes() =>
+        Isolated.Run(typeof(HubTests), nameof(StaminaOverTime), (System.Action)(() => GameServer.sClockShift += System.TimeSpan.FromMinutes(10)));
+
+    // A battle takes 5 of the 21 points; ten minutes later on the server's clock, one is back.
+    public static void StaminaOverTime(System.Action iTenMinutesLater)
+    {
+        ToHub("Rested");
+        ToBattle();
+        Assert.True(Game.Until(() => Puzzle.Self?.mState == Puzzle.eState.WaitDrag), "battle " + PlayerLoop.LastException);
+        Player.Command("click " + Game.Root + "FightUI(Clone)/Button_menu", System.Console.Out);    // give up
+        Game.Click(Game.Root + "WarMenuUI(Clone)/War_menu/Btn_All/Button_end");
+        Game.Click(Box + "Button_yes");
+        Game.Click(Game.Root + "System_Frame_Clear(Clone)/Frame_01/Button_yes");
+        Assert.True(Game.Until(() => GameObject.Find(Main + "MainUi_sWord/Word_UP") != null && Text(Main + "MainUi_sWord/Word_UP") == "16/21 (+0)"), Game.Screen());
+        iTenMinutesLater();
+        Assert.True(Game.Until(() => Text(Main + "MainUi_sWord/Word_UP") == "17/21 (+0)"), Game.Screen());
     }
 
     // The next start, with the tutorial on as built (the prompt needs it finished).

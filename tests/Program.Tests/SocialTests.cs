@@ -112,7 +112,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void UnknownSerialCodeShowsItsMessage() => Isolated.Run(typeof(SocialTests), nameof(SerialCode));
+    public void SerialCodeGivesItsDiamondsOnce() => Isolated.Run(typeof(SocialTests), nameof(SerialCode));
 
     public static void SerialCode()
     {
@@ -120,9 +120,46 @@ public class SocialTests
         const string O = Game.Root + "OtherUI(Clone)/";
         Tap(Game.Root + "NewMainUI(Clone)/MainUI_Btn/But_other");
         Tap(O + "OtherMainPanel/ClipPanel/FightBtn4/event");
-        Player.Command("type " + O + "Serial/Serial/word_SerialNum XYZ-0001", Console.Out);
-        Tap(O + "Serial/Serial/SendBtn");
-        Assert.Equal("No such serial code.", CloseBox());
+        foreach (string aAnswer in new[] { "Received 50 diamonds.", "Unknown or used serial code." })
+        {
+            Player.Command("type " + O + "Serial/Serial/word_SerialNum WELCOME50", Console.Out);
+            Tap(O + "Serial/Serial/SendBtn");
+            Assert.Equal(aAnswer, CloseBox());
+            Assert.Equal(150u, GGameEngine.GameMgr.mBaseType.GoldMoney.Real);
+            Game.Frames(30);    // the button takes a code each 2 seconds
+        }
+    }
+
+    [Fact]
+    public void InviteCodeOfAnotherPlayerIsAcceptedOnce()
+    {
+        string[] aCode = new string[1];
+        Isolated.Run(typeof(SocialTests), nameof(ReadInviteCode), (object)aCode);
+        Isolated.Run(typeof(SocialTests), nameof(EnterInviteCode), aCode[0]);
+    }
+
+    const string Coupon = Game.Root + "OtherUI(Clone)/CouponCode/";
+
+    public static void ReadInviteCode(string[] oCode)
+    {
+        EnterGame();
+        Tap(Game.Root + "NewMainUI(Clone)/MainUI_Btn/But_other");
+        Tap(Game.Root + "OtherUI(Clone)/OtherMainPanel/ClipPanel/FightBtn6/event");
+        oCode[0] = Text(Coupon + "Prize/CouponMoveObj/word_Service").Split(':')[1];
+    }
+
+    public static void EnterInviteCode(string iCode)
+    {
+        EnterGame();
+        Tap(Game.Root + "NewMainUI(Clone)/MainUI_Btn/But_other");
+        foreach (string aAnswer in new[] { "Invitation reward received.", "You already used an invitation code." })
+        {
+            Tap(Game.Root + "OtherUI(Clone)/OtherMainPanel/ClipPanel/FightBtn6/event");
+            Tap(Coupon + "Prize/CouponMoveObj/Button_Sure");
+                Player.Command("type " + Coupon + "CodeEnter/CodeInput " + iCode, Console.Out);
+            Tap(Coupon + "CodeEnter/Button_Sure");
+            Assert.Equal(aAnswer, CloseBox());
+        }
     }
 
     [Fact]
