@@ -166,6 +166,7 @@ public partial class GameServer
                 {
                     r.Base.GoldMoney.Real += (uint)aGems;
                     Reply(c, 34, 12, (ushort)rAC_PurchaseStatus.RSuccessCurrA, (byte)0, aGems);
+                    Reply(c, 34, 1, (byte)13, r.Base.GoldMoney.Real, r.Base.GoldMoney.Fake);    // 主畫面的星石
                 }
                 else
                     Reply(c, 34, 12, (ushort)0, (byte)1, 0);

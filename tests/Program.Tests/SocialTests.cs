@@ -125,7 +125,7 @@ public class SocialTests
             Player.Command("type " + O + "Serial/Serial/word_SerialNum WELCOME50", Console.Out);
             Tap(O + "Serial/Serial/SendBtn");
             Assert.Equal(aAnswer, CloseBox());
-            Assert.Equal(150u, GGameEngine.GameMgr.mBaseType.GoldMoney.Real);
+            Assert.Equal("150", Text(Game.Root + "NewMainUI(Clone)/MainUi_sWord/Word_gem"));
             Game.Frames(30);    // the button takes a code each 2 seconds
         }
     }
