@@ -138,8 +138,9 @@ public partial class GameServer
                 break;
             case 34009: // 種類, 數量, 6個背包位置, 第二種類
                 byte aBuy = mReader.GetBufToByte(ref b);
-                if ((aBuy <= (byte)rAC_MallResult.RC_BuyFriend || aBuy == 8) && !PayDiamonds(c, r, 30)    // 體力、背包、好友、強化：30星石
-                    || aBuy == (byte)koInterface.Interface_PvP && !PayDiamonds(c, r, GPvPStageUI.mRePvPTime[0]))    // PvP次數
+                if ((aBuy <= (byte)rAC_MallResult.RC_BuyFriend || aBuy == 7 || aBuy == 8) && !PayDiamonds(c, r, 30)    // 體力、背包、好友、用鑽石合成、強化：30星石
+                    || aBuy == (byte)koInterface.Interface_PvP && !PayDiamonds(c, r, GPvPStageUI.mRePvPTime[0])    // PvP次數
+                    || aBuy == (byte)eBuyInterFaceKind.RaidsRefill && !PayDiamonds(c, r, 50))    // 掃蕩次數：50星石(客戶端的門檻)
                     Reply(c, 34, 9, aBuy, (byte)3);
                 else
                     InterfaceBuy(c, r, aBuy, mReader.GetBufToInt(ref b), ReadWords(ref b, 6), mReader.GetBufToInt(ref b));
@@ -664,11 +665,8 @@ public partial class GameServer
                 List<ushort> aNew = GainPets(c, r, aPets);
                 Reply(c, 34, 8, (byte)aNew.Count, aNew.Select(i => r.Base.HeroBag[i - 1]));
                 return;
-            case 7: // 用鑽石合成：30 星石，不收金錢
-                if (PayDiamonds(c, r, 30))
-                    Mix(c, r, iIdxs, false);
-                else
-                    Reply(c, 34, 9, iKind, (byte)3);
+            case 7: // 用鑽石合成(30 星石)：不收金錢
+                Mix(c, r, iIdxs, false);
                 return;
             case 8: // 強化(iNum = 背包位置)
                 r.Base.HeroBag[iNum - 1].HP_AttrPlusValue++;
@@ -676,12 +674,7 @@ public partial class GameServer
                 r.Base.HeroBag[iNum - 1].REV_AttrPlusValue++;
                 UpdatePet(c, r, (ushort)iNum, 3);
                 return;
-            case (byte)eBuyInterFaceKind.RaidsRefill:    // 50 星石(客戶端的門檻)
-                if (!PayDiamonds(c, r, 50))
-                {
-                    Reply(c, 34, 9, iKind, (byte)3);
-                    return;
-                }
+            case (byte)eBuyInterFaceKind.RaidsRefill:
                 r.Base.FastClearTimes = aLv != null ? aLv.FastClearTimes : (byte)3;
                 Reply(c, 34, 1, (byte)23, r.Base.FastClearTimes);
                 break;
