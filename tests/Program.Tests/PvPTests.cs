@@ -84,7 +84,20 @@ public class PvPTests
         OpenLobby();
         Challenge();
         string aReward = Game.Root + "PvPReward(Clone)/MainUI/";
-        Assert.True(Game.Until(() => GameObject.Find(aReward + "word_Prize1") != null && Text(aReward + "word_Prize1") == "+10EXP", 3000), Game.Screen());
+        // Every round the server sent is replayed in order, each judged on its own board.
+        var aRounds = new System.Collections.Generic.List<int>();
+        Assert.True(Game.Until(() =>
+        {
+            if (PuzzlePvP.mState == PuzzlePvP.eState.Determine && (aRounds.Count == 0 || aRounds[^1] != PuzzlePvP.mNowRound))
+            {
+                Assert.Equal(aRounds.Count, PuzzlePvP.mNowRound);
+                aRounds.Add(PuzzlePvP.mNowRound);
+                Assert.Equal(PuzzlePvP.mPvPBattleData.AllBattleInfo[PuzzlePvP.mNowRound].GemBoard.Select(g => PuzzleConst.EleName[(int)PuzzleConst.ExcelElementTable[g - 1]]),
+                    PuzzlePvP.mEleSprite.Select(s => s.spriteName));
+            }
+            return GameObject.Find(aReward + "word_Prize1") != null && Text(aReward + "word_Prize1") == "+10EXP";
+        }, 3000), Game.Screen());
+        Assert.Equal(Enumerable.Range(0, PuzzlePvP.mPvPBattleData.TotalRoundNums), aRounds);
         Assert.Equal(1, PuzzlePvP.mPvPBattleData.Winner);
         Assert.Equal("Renown [ffea78] +5[-]\n\nArena points [a5ff74] +5", Text(aReward + "word_TeamPrize1"));
         Assert.Equal(5, GGameEngine.GameMgr.mBaseType.Renown);
