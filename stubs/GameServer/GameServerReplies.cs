@@ -71,7 +71,7 @@ public partial class GameServer
                 ushort aMission = mReader.GetBufToWord(ref b);
                 uint aSupport = mReader.GetBufToDWord(ref b);
                 r.Base.MRS = r.mMRS = MakeMRS(aMission, mReader.GetBufToByte(ref b), aSupport);    // 也存在角色裡：下次登入接續中斷的戰鬥時用
-                GetStage(aMission, out _, out _, out _, out byte aCost);    // 戰鬥與掃蕩都扣關卡的體力(客戶端選關時已檢查)
+                GetStage(aMission, out _, out _, out _, out byte aCost, out _);    // 戰鬥與掃蕩都扣關卡的體力(客戶端選關時已檢查)
                 if (aCost > 0)
                     Reply(c, 34, 1, (byte)3, r.Base.Stamina = (ushort)Math.Max(0, r.Base.Stamina - aCost));
                 if (mReader.GetBufToByte(ref b) == 1 && r.Base.FastClearTimes > 0)   // 掃蕩用掉一次
@@ -719,15 +719,15 @@ public partial class GameServer
 
     //---------------------------------------------------------------------
     // 戰鬥
-    private void GetStage(ushort iID, out byte oRounds, out ushort oBoss, out ushort oDoneMark, out byte oCost)
+    private void GetStage(ushort iID, out byte oRounds, out ushort oBoss, out ushort oDoneMark, out byte oCost, out int oMoneyRate)
     {
-        oRounds = 3; oBoss = 0; oDoneMark = 0; oCost = 0;
+        oRounds = 3; oBoss = 0; oDoneMark = 0; oCost = 0; oMoneyRate = 0;
         rNormalWarType aNormal = mNormalWarFile.GetRecordByID(iID);
         rStoryWarType aStory = mStoryWarFile.GetRecordByID(iID);
         rWeekWarType aWeek = mWeekWarFile.GetRecordByID(iID);
-        if (aNormal != null) { oRounds = aNormal.TotalRoundNum; oBoss = aNormal.Bosspetid; oDoneMark = aNormal.DoneMark; oCost = aNormal.StaminaCost; }
-        else if (aStory != null) { oRounds = aStory.TotalRoundNum; oBoss = aStory.Bosspetid; oDoneMark = aStory.DoneMark; oCost = aStory.StaminaCost; }
-        else if (aWeek != null) { oRounds = aWeek.TotalRoundNum; oBoss = aWeek.Bosspetid; oDoneMark = aWeek.DoneMark; oCost = aWeek.StaminaCost; }
+        if (aNormal != null) { oRounds = aNormal.TotalRoundNum; oBoss = aNormal.Bosspetid; oDoneMark = aNormal.DoneMark; oCost = aNormal.StaminaCost; oMoneyRate = aNormal.MoneyBonusDropRate; }
+        else if (aStory != null) { oRounds = aStory.TotalRoundNum; oBoss = aStory.Bosspetid; oDoneMark = aStory.DoneMark; oCost = aStory.StaminaCost; oMoneyRate = aStory.MoneyBonusDropRate; }
+        else if (aWeek != null) { oRounds = aWeek.TotalRoundNum; oBoss = aWeek.Bosspetid; oDoneMark = aWeek.DoneMark; oCost = aWeek.StaminaCost; oMoneyRate = aWeek.MoneyBonusDropRate; }
         oRounds = Math.Max((byte)1, oRounds);
     }
 
@@ -740,7 +740,7 @@ public partial class GameServer
     /// 每隻掉的錢 = Monster.Exp；關卡的 MoneyBonusDropRate(%) 是任務獎勵：金錢 掉落總和×比率</summary>
     private rMissonResultSave MakeMRS(ushort iMission, byte iTeam, uint iSupport)
     {
-        GetStage(iMission, out byte aRounds, out ushort aBossPet, out _, out _);
+        GetStage(iMission, out byte aRounds, out ushort aBossPet, out _, out _, out int aRate);
         STAGE_MONSTERS.TryGetValue(iMission, out ushort[][] aOwn);
         List<rMonsterType> aMonsters = Enumerable.Range(0, mMonsterFile.GetRecordAmount()).Select(mMonsterFile.GetRecordByIndex).ToList();
         rMonsterType aBoss = aMonsters.Find(m => aBossPet > 0 && m.PetID == aBossPet);
@@ -755,7 +755,6 @@ public partial class GameServer
             aMRS.FightSceneRoundData[i].MonsterNums = (byte)aRound.Count;
             aMRS.FightSceneRoundData[i].MonsterData = aRound.Select(m => new rRoundMonster { Mon_ID = m.ID, DropMoney_Self = m.Exp, DropEXP = m.Exp }).ToArray();
         }
-        int aRate = mNormalWarFile.GetRecordByID(iMission)?.MoneyBonusDropRate ?? mStoryWarFile.GetRecordByID(iMission)?.MoneyBonusDropRate ?? mWeekWarFile.GetRecordByID(iMission)?.MoneyBonusDropRate ?? 0;
         if (aRate > 0)
         {
             aMRS.BonusPrizeKind = (byte)eFightBonusType.Gold;
@@ -780,7 +779,7 @@ public partial class GameServer
         }
         Reply(c, 34, 1, (byte)1, r.Base.LV, r.Base.PlayerEXP);
         Reply(c, 34, 1, (byte)2, r.Base.Money);
-        GetStage(iMission, out _, out _, out ushort aDone, out _);
+        GetStage(iMission, out _, out _, out ushort aDone, out _, out _);
         if (aDone > 0)
             SetFlag(c, r, aDone);
         rMonsterType aLast = aAll.Length > 0 ? mMonsterFile.GetRecordByID(aAll[aAll.Length - 1].Mon_ID) : null;

@@ -156,7 +156,7 @@ public class SocialTests
         {
             Tap(Game.Root + "OtherUI(Clone)/OtherMainPanel/ClipPanel/FightBtn6/event");
             Tap(Coupon + "Prize/CouponMoveObj/Button_Sure");
-                Player.Command("type " + Coupon + "CodeEnter/CodeInput " + iCode, Console.Out);
+            Player.Command("type " + Coupon + "CodeEnter/CodeInput " + iCode, Console.Out);
             Tap(Coupon + "CodeEnter/Button_Sure");
             Assert.Equal(aAnswer, CloseBox());
         }
