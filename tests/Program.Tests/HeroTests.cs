@@ -48,6 +48,7 @@ public class HeroTests
         ushort aNewMember = PetOf(Icon + "4");
         Tap(Icon + "4/Head/Head_Sprite");
         Tap(Sure);
+        Assert.Equal("Lv" + Role.HeroBag[BagIdx(aNewMember) - 1].ItemLV, Text(Hero + "TEAM/InfoPanel1/Team/IconPanel/PetBtn4/Lv_Label"));
         Tap(Hero + "TEAM/But_title/Btn_back");
         Assert.True(Game.Until(() => Role.TeamMemIdxAy[0].MemberIdxAy[3] == BagIdx(aNewMember)), "33.1 reply: " + string.Join(",", Role.TeamMemIdxAy[0].MemberIdxAy));
 

@@ -508,7 +508,7 @@ public static partial class GHeroUI
 		{
 			iHeroObj.transform.localScale = new Vector3((float)component.mainTexture.width * ((float)recordByID.SizeRate / 100f), (float)component.mainTexture.height * ((float)recordByID.SizeRate / 100f), 0f);
 		}
-		mQualityIconAttrObj.SetNpcAttr(0f, 0f, iItemType.ItemID, (byte)iItemType.ItemLV, iItemType.HP_PlusValue, iItemType.ATK_PlusValue, iItemType.REV_PlusValue);
+		mQualityIconAttrObj.SetNpcAttr(0f, 0f, iItemType.ItemID, (byte)iItemType.ItemLV, iItemType.HP_PlusValue, iItemType.ATK_PlusValue, iItemType.REV_PlusValue, null);
 		mQualityIconAttrObj.SetPlusAttr(iItemType.HP_AttrPlusValue, iItemType.ATK_AttrPlusValue, iItemType.REV_AttrPlusValue);
 		mUp1Hp_Label.text = mQualityIconAttrObj.GetHP().ToString();
 		mUp1Atk_Label.text = mQualityIconAttrObj.GetAtk().ToString();

@@ -24,7 +24,7 @@ public static partial class GHeroUI
                         mEditTeamIcon[mChangePetIdx - 1].m_GameObject.transform.localPosition.y,
                         tItemType.ItemID,
                         (System.Byte)tItemType.ItemLV,
-                        tItemType.HP_PlusValue, tItemType.ATK_PlusValue, tItemType.REV_PlusValue);
+                        tItemType.HP_PlusValue, tItemType.ATK_PlusValue, tItemType.REV_PlusValue, null);
 
                     mEditTeamPetAttr[mChangePetIdx - 1].SetPlusAttr(tItemType.HP_AttrPlusValue, tItemType.ATK_AttrPlusValue, tItemType.REV_AttrPlusValue);
 
@@ -68,7 +68,7 @@ public static partial class GHeroUI
                                     (byte)mMainMixPetData.ItemLV,
                                     mMainMixPetData.HP_PlusValue,
                                     mMainMixPetData.ATK_PlusValue,
-                                    mMainMixPetData.REV_PlusValue);
+                                    mMainMixPetData.REV_PlusValue, null);
 
                             mMainMixPetAttr.SetPlusAttr(mMainMixPetData.HP_AttrPlusValue, mMainMixPetData.ATK_AttrPlusValue, mMainMixPetData.REV_AttrPlusValue);
                             mMixPetIdxData[mMixPetIdx - 1] = mTempSelectIdx;
@@ -102,7 +102,7 @@ public static partial class GHeroUI
                                     (byte)mSelectPetData.ItemLV,
                                     mSelectPetData.HP_PlusValue,
                                     mSelectPetData.ATK_PlusValue,
-                                    mSelectPetData.REV_PlusValue);
+                                    mSelectPetData.REV_PlusValue, null);
                             mOtherMixPetAttr[mMixPetIdx - 2].SetPlusAttr(mSelectPetData.HP_AttrPlusValue, mSelectPetData.ATK_AttrPlusValue, mSelectPetData.REV_AttrPlusValue);
                             mMixPetIdxData[mMixPetIdx - 1] = mTempSelectIdx;
                             mTempMixPetIdxData[mMixPetIdx - 2] = mTempSelectIdx;
@@ -130,7 +130,7 @@ public static partial class GHeroUI
                                         (byte)iType.ItemLV,
                                         iType.HP_PlusValue,
                                         iType.ATK_PlusValue,
-                                        iType.REV_PlusValue);
+                                        iType.REV_PlusValue, null);
                                 mOtherMixPetAttr[i].SetPlusAttr(iType.HP_AttrPlusValue, iType.ATK_AttrPlusValue, iType.REV_AttrPlusValue);
                             }
                             break;
@@ -171,7 +171,7 @@ public static partial class GHeroUI
                         (byte)mSelectPetData.ItemLV,
                         mSelectPetData.HP_PlusValue,
                         mSelectPetData.ATK_PlusValue,
-                        mSelectPetData.REV_PlusValue);
+                        mSelectPetData.REV_PlusValue, null);
 
                     mMixUPPetAttr.SetPlusAttr(mSelectPetData.HP_AttrPlusValue, mSelectPetData.ATK_AttrPlusValue, mSelectPetData.REV_AttrPlusValue);
                     mMixUPPetAttr.SetLvActive(false);

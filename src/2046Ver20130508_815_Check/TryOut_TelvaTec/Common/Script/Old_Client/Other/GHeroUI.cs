@@ -248,6 +248,7 @@ public static partial class GHeroUI
         {
             mOtherMixPetIcon[i] = new TActor(mPetMixObj.FindChild("MainPanel/PetIconPanel/PetBtn" + (i + 1)).gameObject);
             mOtherMixPetIcon[i].OnUIClick("Head/Head_Sprite", MixPetIconClick, (byte)(i + 2));
+            mOtherMixPetIcon[i].m_GameObject.SetActive(true);
             mOtherMixPetAttr[i] = mOtherMixPetIcon[i].m_GameObject.GetComponent<PetAttr>();
             mOtherMixPetAttr[i].ClearIconPic();
             yield return new WaitForEndOfFrame();
