@@ -1,5 +1,5 @@
 // Stands in for Unity 4's UnityEngine Animation, AnimationState, AnimationClip, WrapMode, PlayMode, AudioClip and
-// AudioSource: they hold their values (states by name, what plays) and play nothing.
+// AudioSource: they hold their values (states by name, what plays) and play nothing; clips are blank (length 0).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -43,8 +43,11 @@ namespace UnityEngine
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         public float panLevel { get; set; } = 1f;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = clip != null;
-        public void Pause() => isPlaying = false;
+        bool mPlaying;
+        float mEnd;
+        // As in Unity, a source that does not loop stops once its clip's length has passed: blank clips, the next frame.
+        public bool isPlaying => mPlaying && (loop || Time.time <= mEnd);
+        public void Play() { mPlaying = clip != null; mEnd = Time.time; }
+        public void Pause() => mPlaying = false;
     }
 }

@@ -168,6 +168,7 @@ public class BattleTests
         Assert.Equal(aBag + 1, GGameEngine.GameMgr.mBaseType.HeroBag.Count(h => h.ItemID > 0));
         Game.Frames(300);
         Assert.Contains("Clearing(Clone)/PetBtn(Clone)(Clone)/Head", Game.Screen());        // the egg, hatched
+        Assert.True(Game.Until(() => GameObject.Find("Main Camera/Music").GetComponentsInChildren<AudioSource>().Length == 1));   // the music's: each sound ends
         Game.Click(Game.Root + "Clearing(Clone)/Share_black_03a");
         Assert.True(Game.Until(() => Game.Screen().Contains("FriendPointUI(Clone)/Friend/word_playerInfo")), Game.Screen());
         Assert.Contains("Mira", Game.Screen());

@@ -73,9 +73,9 @@ public class NetTests
         aSocket.Initialization();
         aSocket.SetIPPort("127.0.0.1", ((IPEndPoint)aListener.LocalEndpoint).Port);
         aSocket.Connect();
+        Assert.True(aSocket.Socket.Connected);     // GLoginUI.GsBtnClick reads Connected straight after Connect
         using Socket aPeer = aListener.AcceptSocket();
         aListener.Stop();
-        for (int i = 0; i < 2000 && !aSocket.Socket.Connected; i++) Thread.Sleep(1);
         void Feed(byte[] iBytes)
         {
             aPeer.Send(iBytes);

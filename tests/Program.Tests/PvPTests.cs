@@ -106,7 +106,7 @@ public class PvPTests
         Assert.True(Game.Until(() => GameObject.Find(PvP + "But_title/wrod_Bigtitle") != null && Text(PvP + "But_title/wrod_Bigtitle") == "PvP Arena"), Game.Screen());
         Game.Frames(30);
         Back();
-        Assert.Matches("^Challenge against \\[fff799\\]\\S+\\[-\\] succeeded\\.$", Text(PvP + "PVPMain/word_PKList"));
+        Assert.Matches("^Challenge against \\[fff799\\]\\S+\\[-\\] succeeded\\.\n$", Text(PvP + "PVPMain/word_PKList"));
         Assert.Equal("5", Text(PvP + "PVPMain/word_Score1"));
         Panel("But_famous", "Rewards");
         int aMoney = GGameEngine.GameMgr.mBaseType.Money;

@@ -1260,10 +1260,10 @@ public static class GPvPStageUI {
                         }
                         if (mPvPHisData[t].Win == 1)
                         {
-                            tStringName = GLoadFileMgr.pStringsFile.GetTextByID(377) + "[fff799]" + (string)mPvPHisData[t].OpponentName + "[-]" + GLoadFileMgr.pStringsFile.GetTextByID(70);
+                            tStringName = GLoadFileMgr.pStringsFile.GetTextByID(377) + "[fff799]" + (string)mPvPHisData[t].OpponentName + "[-]" + GLoadFileMgr.pStringsFile.GetTextByID(70) + "\n";
                         }
                         if(mPvPHisData[t].Win == 2){
-                            tStringName = "[fff799]" + (string)mPvPHisData[t].OpponentName + "[-]" + GLoadFileMgr.pStringsFile.GetTextByID(378) + GLoadFileMgr.pStringsFile.GetTextByID(70);
+                            tStringName = "[fff799]" + (string)mPvPHisData[t].OpponentName + "[-]" + GLoadFileMgr.pStringsFile.GetTextByID(378) + GLoadFileMgr.pStringsFile.GetTextByID(70) + "\n";
                         }
                         if (mPvPHisData[t].Win == 3)
                         {

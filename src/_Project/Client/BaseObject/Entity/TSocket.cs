@@ -57,6 +57,7 @@ public class TSocket
         Socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         Socket.NoDelay = true;
         mConnectTask = Socket.ConnectAsync(mIP, mPort);
+        Task.WaitAny(new Task[] { mConnectTask }, 3000);    // 呼叫者接著讀 Connected：連上或失敗才返回，沒人回應的位址最多等 3 秒
     }
 
     public void Disconnect()
