@@ -83,6 +83,19 @@ public class BattleTests
         return false;
     }
 
+    // Lays out the board as the game fills it (the kinds in mElement, rows 5-9, then each gem's sprite): no two alike
+    // side by side, so no line and no drag of one step makes one; iLine: the first pet's kind at columns 0, 2 and 3 of
+    // the top row, so the first way Drag(true) tries (the top left gem one step right) lines up three of them.
+    static void Lay(bool iLine = false)
+    {
+        PuzzleConst.eElement aPet = P.mPetBtn[0].mElement;
+        PuzzleConst.eElement[] aKinds = Enumerable.Range(1, 6).Select(k => (PuzzleConst.eElement)k).Where(k => k != aPet).ToArray();
+        for (int r = 5; r < 10; r++)
+            for (int c = 0; c < 6; c++)
+                P.mElement[c, r] = iLine && r == 5 && c != 1 && c < 4 ? aPet : aKinds[(c + 2 * r) % 5];
+        foreach (PuzzleElement aGem in P.mEleSprite) aGem.UpdateElement();
+    }
+
     static bool Line(PuzzleConst.eElement[,] t)
     {
         for (int r = 5; r < 10; r++)
@@ -206,17 +219,20 @@ public class BattleTests
         int aHp = P.mPvEPlayer[0].mHp;
         for (int i = 0; i < 4 && P.mPvEPlayer[0].mHp == aHp; i++)
         {
-            Assert.True(Drag(false) || Drag(true));                    // no line (if the board allows): the monsters' turn
+            Lay();
+            Assert.True(Drag(false));                                  // no line: the monsters' turn
             Assert.True(Game.Until(Waiting, 3000), "turn " + P.mState);
         }
         Assert.True(P.mPvEPlayer[0].mHp < aHp, "monsters hit");
         PuzzlePetBtn aPet = null;
         for (int i = 0; i < 10 && aPet == null; i++)
         {
-            Assert.True(Drag(true));                                   // lines: the pets attack, their skills charge
+            Lay(true);
+            Assert.True(Drag(true));                                   // the pets' kind lines up: they attack, their skills charge
             Assert.True(Game.Until(Waiting, 3000), "turn " + P.mState);
             aPet = P.mPetBtn.FirstOrDefault(b => b.mSkillAct);
         }
+        Assert.True(aPet != null, "no pet skill charged within 10 drags");
         Assert.True(P.mStage.mRound > 0 || P.mEnemy.Sum(m => m.mHp) < 330, "pets hit");
         int aEnemyHp = P.mEnemy.Sum(m => m.mHp), aRound = P.mStage.mRound;
         string aBtn = Game.Root + "FightUI(Clone)/" + aPet.name + "/Background/Background";
@@ -244,6 +260,7 @@ public class BattleTests
         Pick(2, 1, "Friend");
         Assert.True(Game.Until(Waiting), "battle " + PlayerLoop.LastException);
         int aCount = P.mEnemy[0].mRemainRound, aFrames = (int)((PuzzleConst.DragTime + PuzzleConst.DragExtraTime) * 30);
+        Lay();                                                                             // a board where a drag lines up nothing
         int aPress = Time.frameCount;                                                      // held from the press on
         Assert.True(Drag(false, () =>
         {
@@ -252,6 +269,7 @@ public class BattleTests
         }));
         Assert.True(Game.Until(Waiting, 3000), "turn " + P.mState);
         Assert.NotEqual(aCount, P.mEnemy[0].mRemainRound);                                 // the monsters' turn
+        Lay();
         P.StartCoroutine(P.DoBufferUnlimitMove(2f));                                       // skill type 18: free moves
         Assert.True(Drag(false, () =>
         {
