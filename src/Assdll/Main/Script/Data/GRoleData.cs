@@ -425,8 +425,8 @@ public static class GRoleData
 					GNewMainUI.UpdateFriendLetterNewNum(AmountNum);
 					GFriendUI.GetMsgNum(AmountNum);
 					ushort _idxP = (ushort)GLoadFileMgr.pMailSaveFile.GetRecordAmount();
-					AmountNum += (byte)_idxP;
-					for (ushort i = _idxP; i < AmountNum; i++)
+					int _idxEnd = _idxP + AmountNum;
+					for (ushort i = _idxP; i < _idxEnd; i++)
 					{
 						rMailSaveType OneData = new rMailSaveType();
 						OneData.ID = i;
