@@ -25,12 +25,14 @@ internal class MethodMonitor
     }
     public static MethodMonitor Instance { get { return _Instance; } }
     TimeMonitor _CostTimeMonitor = new TimeMonitor();
+    Stack<TimeMonitor> _MonitorStack = new Stack<TimeMonitor>();
     Dictionary<string, TimeMonitor> _CostTimeMap = new Dictionary<string, TimeMonitor>();
     TimeMonitor _PeekCost = new TimeMonitor();
     DataLength _MaxLen = new DataLength();
     internal void BeginMonitor(string Param)
     {
         StackTrace st = new StackTrace();
+        _MonitorStack.Push(_CostTimeMonitor);
         _CostTimeMonitor = new TimeMonitor();
         _CostTimeMonitor.ClassName = st.GetFrame(2).GetMethod().DeclaringType.Name;
         _CostTimeMonitor.MethodName = st.GetFrame(2).GetMethod().Name;
@@ -72,6 +74,7 @@ internal class MethodMonitor
         // track max length;
         _MaxLen.MethodName = Math.Max(GetIdentify(TimeData).Length, _MaxLen.MethodName);
         _MaxLen.Param = Math.Max(TimeData.Param.Length, _MaxLen.Param);
+        _CostTimeMonitor = _MonitorStack.Count > 0 ? _MonitorStack.Pop() : new TimeMonitor();
     }
 
     internal string GetSimpleInfo()
