@@ -195,6 +195,7 @@ public static class GNewMainUI
 	private static rItemType mItemType;
 	private static UILabel mInfoShareWord = null;
 	private static UnityEngine.Texture2D mInfoTexture = null;
+	private static byte[] mPostImageBytes = null;
 	
 	
 	
@@ -3874,7 +3875,10 @@ public static class GNewMainUI
 	public static void GetPostSuccess()
 	{
 		Debug.Log( "GetPostSuccess" );
-		GGameEngine.Mono.StartCoroutine(ScreenshotEncode());
+		if (Application.platform == RuntimePlatform.Android && mPostImageBytes != null)
+		{
+			Facebook.instance.postImage( mPostImageBytes, mInfoShareWord.text + " " + GLoadFileMgr.pStringsFile.GetTextByID( 430 ) , FaceBookPostImageHandler );
+		}
 	}
 	#endregion
 	#region	對Facebook貼圖
@@ -3891,7 +3895,7 @@ public static class GNewMainUI
 		yield return new WaitForEndOfFrame();
         //取中
 		mInfoTexture = new UnityEngine.Texture2D( Screen.width , Screen.height - CutRange , TextureFormat.RGB24 , false );	
-		mInfoTexture.ReadPixels(new UnityEngine.Rect( 0 , 0 , Screen.width , Screen.height ),0,0);
+		mInfoTexture.ReadPixels(new UnityEngine.Rect( 0 , CutRange / 2 , Screen.width , Screen.height - CutRange ),0,0);
 		mInfoTexture.Apply();
 		yield return 0;
 		byte[] bytes = mInfoTexture.EncodeToPNG();			
@@ -3911,6 +3915,7 @@ public static class GNewMainUI
 		mScreenName = "Screen.png" ;
 		string pathToImage = UnityEngine.Application.persistentDataPath  +  "/" + mScreenName ;
 		bytes = System.IO.File.ReadAllBytes( pathToImage );
+		mPostImageBytes = bytes;
 		
 		if (Application.platform == RuntimePlatform.Android)
         {
