@@ -174,7 +174,7 @@ public class SangoAvatar : MonoBehaviour
         float aTime = 0;
         if ( mAnims.ContainsKey( aAnimStr ) )
         {
-            while ( mAnims[ aAnimStr ] == null )
+            while ( mAnims.ContainsKey( aAnimStr ) && mAnims[ aAnimStr ] == null )
             {
                 yield return null;
                 aTime += Time.deltaTime;
@@ -451,6 +451,8 @@ public class SangoAvatar : MonoBehaviour
         if ( mAvatar.GetAnimLayer( aStr ) == 2 )
         {
             StartCoroutine( ChgFace( aAnim, iFaceTimeID ) );
+            mAvatar.PlayAnimSpeed( aStr, iSpeed );
+            yield return new WaitForSeconds( mAvatar.GetAnimTime( aStr ) );
             mNowFaceTimeID = 0;
             if ( this != null && gameObject != null && gameObject.activeSelf )
             {
