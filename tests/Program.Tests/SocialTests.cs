@@ -190,6 +190,13 @@ public class SocialTests
         Assert.Equal("Mira", Text(F + "FriendHelp/ClipPanel/FriendBtn1/Button_01/word_Name"));
         Assert.Equal("Tobi", Text(F + "FriendHelp/ClipPanel/FriendBtn2/Button_01/word_Name"));
         Assert.Null(GameObject.Find(F + "FriendHelp/ClipPanel/FriendBtn3"));
+
+        // The letter list of friends keeps its letter buttons when it is sorted.
+        Tap(F + "FriendHelp/title/Btn_back");
+        Tap(F + "FriendMainPanel/ClipPanel/FightBtn4/event");
+        Tap(F + "FriendHelp/rule_btn");
+        Assert.True(Game.Until(() => GameObject.Find(F + "FriendHelp/ClipPanel/SendMessageBtn1") != null), Game.Screen());
+        Assert.Null(GameObject.Find(F + "FriendHelp/ClipPanel/FriendBtn1"));
     }
 
     [Fact]

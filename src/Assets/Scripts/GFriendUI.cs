@@ -1381,7 +1381,7 @@ public static class GFriendUI {
             mNewLetterObj.SetActive(false);
             mOldLetterObj.SetActive(true);
             rMailSaveType aMailSave = new rMailSaveType();
-            aMailSave.ID = (ushort)(aMailNum - 1 - aIdx);
+            aMailSave.ID = aMailID;
             aMailSave.MailMsg = aMailInfo;
             GLoadFileMgr.pMailSaveFile.AddData(aMailSave.ID, aMailSave);
             GNewMainUI.UpdateFriendLetterNewNum(-1);
@@ -1422,13 +1422,12 @@ public static class GFriendUI {
         mMsgNum += iNum;
     }
     public static void ReListAddFriend(rMsgLeaderInfoType[] iInfoType, int iNum) {
-        rMsgLeaderInfoType[] aNewData = new rMsgLeaderInfoType[iNum - 1];
+        rMsgLeaderInfoType[] aNewData = new rMsgLeaderInfoType[iNum > 0 ? iNum - 1 : 0];
+        int aNewCount = 0;
         for (int i = 0; i < iNum; i++) {
-            for (int j = i; j < iNum - 1; j++) {
-                if (mAskFriendData[i].ManID != 0) {
-                    aNewData[j] = mAskFriendData[i];
-                    break;
-                }
+            if (mAskFriendData[i].ManID != 0 && aNewCount < aNewData.Length) {
+                aNewData[aNewCount] = mAskFriendData[i];
+                aNewCount++;
             }
         }
         if (iNum - 1 >= 0) {
@@ -1480,7 +1479,11 @@ public static class GFriendUI {
             }
         }
         mIsChangeKind = true;
-        CreateFriendBtn(aFriendNum);
+        if (mFightIdx == 1) {
+            CreateFriendForMessageBtn(aFriendNum);
+        } else {
+            CreateFriendBtn(aFriendNum);
+        }
     }
     public static void SetPetOrderByKind() {
         int aFriendNum = 0;
