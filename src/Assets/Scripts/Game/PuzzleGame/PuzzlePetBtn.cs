@@ -737,7 +737,7 @@ public class PuzzlePetBtn : PuzzleHum
                 yield return StartCoroutine(SkillHeal(aAtk, true));
                 break;
             case 10:
-                aAtk = mHeal * (aData.SkillAttr1 / 100);
+                aAtk = Mathf.RoundToInt(mHeal * (aData.SkillAttr1 / 100f));
                 yield return StartCoroutine(SkillHeal(aAtk, false));
                 break;
             //11.直接加大己方寵物的回合數。
@@ -785,7 +785,7 @@ public class PuzzlePetBtn : PuzzleHum
                     mAtkData.AtkIdx = FindAtkEmeny();
                     mAtkData.AllAtk = false;
                 }
-                mAtkData.Element = (PuzzleConst.eElement)PuzzleConst.ExcelElementTable[aData.PropertyDmg - 1];
+                mAtkData.Element = GetElement(aData.PropertyDmg);
                 PuzzleConst.eElement aAEle1 = (PuzzleConst.eElement)((aData.TransFromGem1 - 1 < 0) ? 0 : PuzzleConst.ExcelElementTable[aData.TransFromGem1 - 1]);
                 PuzzleConst.eElement aAEle3 = (PuzzleConst.eElement)((aData.TransFromGem2 - 1 < 0) ? 0 : PuzzleConst.ExcelElementTable[aData.TransFromGem2 - 1]);
                 PuzzleConst.eElement aAEle5 = (PuzzleConst.eElement)((aData.TransFromGem3 - 1 < 0) ? 0 : PuzzleConst.ExcelElementTable[aData.TransFromGem3 - 1]);
@@ -844,7 +844,7 @@ public class PuzzlePetBtn : PuzzleHum
                     StartCoroutine(Puzzle.Self.mPvEPlayer[0].SetBloodDeltaText(-aDecHp));
                 }
                 yield return StartCoroutine(Puzzle.Self.mPvEPlayer[0].MoveBlood());
-                aAtk = mAtk * (aData.SkillAttr3 / 100);
+                aAtk = Mathf.RoundToInt(mAtk * (aData.SkillAttr3 / 100f));
                 yield return StartCoroutine(SkillAtk(aAtk, aData.Def));
                 break;
             case 17:
@@ -1080,7 +1080,7 @@ public class PuzzlePetBtn : PuzzleHum
         {
             aHp[i] = 0;
         }
-        if (Puzzle.Self.mTargetIdx != -1 && Puzzle.Self.mEnemy[Puzzle.Self.mTargetIdx].mHp != 0)
+        if (Puzzle.Self.mTargetIdx != -1 && Puzzle.Self.mEnemy[Puzzle.Self.mTargetIdx].mHp != 0 && Mathf.RoundToInt((float)Puzzle.Self.mEnemy[Puzzle.Self.mTargetIdx].mHp / (float)Puzzle.Self.mEnemy[Puzzle.Self.mTargetIdx].mMaxHp * 100f) <= iAtk)
         {
             return Puzzle.Self.mTargetIdx;
         }
@@ -1847,7 +1847,7 @@ public class PuzzlePetBtn : PuzzleHum
     {
         float aPercent = GetConditionValue(mCounterAdditionExtra.Condition, mCounterAdditionExtra.ConditionSymbol, mCounterAdditionExtra.ConditionValue, mCounterAdditionExtra.Value);
 
-        return iAtk * ((int)aPercent / 100);
+        return Mathf.RoundToInt(iAtk * (aPercent / 100f));
     }
 
     public void SetLeaderElementAtk(PuzzleConst.eElement iElement,float iValue)
