@@ -114,10 +114,7 @@ public class RMS : MonoSingleton<RMS>
             }
 			else
 			{
-				using (StreamReader reader = new StreamReader(aTxtPath, Encoding.UTF8))
-				{
-					rb.data = reader.CurrentEncoding.GetBytes(reader.ReadToEnd());
-				}
+				rb.data = File.ReadAllBytes(aTxtPath);
 			}
 		}
 		else
@@ -288,10 +285,12 @@ public class RMS : MonoSingleton<RMS>
                 }
 				else
 				{
-					while( !ab.Bundle )
+					while( !ab.Bundle && ab.ABType != ABLoadType.Ok )
 					{
 						yield return new WaitForSeconds(0.1f);
 					}
+					if( !ab.Bundle )
+						yield break;
 					reObj = ab.LoadBundle(name,iType);
 					AddGetObj(retPath,reObj);
 				}
