@@ -101,6 +101,16 @@ public class HubTests
     {
         ToHub("Otto");
         Game.Click(Main + "MainUI_Btn/But_other");
+        // The news pages by five: back from the last, partial page shows the page before it, and next again.
+        GGameEngine.GameMgr.mNewsString.Clear();
+        for (int i = 0; i < 12; i++) GGameEngine.GameMgr.mNewsString.Add("N" + i);
+        Game.Click(Other + "OtherMainPanel/ClipPanel/FightBtn1/event");
+        Game.Click(Other + "News/MainPanel/But_Next");
+        Game.Click(Other + "News/MainPanel/But_Next");
+        Game.Click(Other + "News/MainPanel/But_Previous");
+        Assert.Equal("N5\nN6\nN7\nN8\nN9", Text(Other + "News/MainPanel/word_NewsWord"));
+        Assert.True(Game.Clickable(Other + "News/MainPanel/But_Next"));
+        Game.Click(Other + "News/But_title/Btn_back");
         Game.Click(Other + "OtherMainPanel/ClipPanel/FightBtn5/event");
         Game.Click(Other + "Setting/Menu_All/Butto_off_01a");
         Assert.Contains("\"mIsPlayBGSound\":2", File.ReadAllText(Application.persistentDataPath + GGameConst.mDataPath + "System.bin"));

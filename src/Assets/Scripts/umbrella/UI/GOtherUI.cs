@@ -1084,7 +1084,7 @@ public static class GOtherUI
             {
                 if(mNowNewsIdx - 10 >= 0)
                 {
-                    aLastNum = (ushort)(mNowNewsIdx - 10);
+                    aLastNum = (ushort)(((mNowNewsIdx - 1) / 5) * 5 - 5);
                 }
                 else
                 
@@ -1115,6 +1115,10 @@ public static class GOtherUI
             }
             
             mNowNewsIdx ++;
+
+            mNewsCount = mNowNewsIdx;
+
+            mChangePageBtn[1].SetActive(true);
 
             if(mNewsCount - 5 <= 0)
             {
@@ -2106,7 +2110,7 @@ public static class GOtherUI
         
         mCouponNum = iNum;
 
-        if(mCouponNum >= mCouponPageCount)
+        if(mCouponNum >= 4)
         {
             mCouponPageCount = 4;
         }
