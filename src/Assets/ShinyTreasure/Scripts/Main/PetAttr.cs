@@ -376,6 +376,8 @@ public class PetAttr : MonoBehaviour
                 TweenAlpha.Begin(mLvObj, 0.5f, 1f);
                 if (ePetShowKind.Lv != mKind) break;
             }
+            else
+                yield return null;
 
         }
         mLvObj.GetComponent<UILabel>().alpha = 1.0f;
