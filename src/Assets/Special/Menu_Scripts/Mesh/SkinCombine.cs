@@ -49,7 +49,7 @@ public class SkinCombine : MonoBehaviour
         List< Matrix4x4 > aPoses = new List< Matrix4x4 >();
         for ( int i = 0; i < aBones.Count; i++ )
         {
-            aPoses.Add(aBones[ i ].worldToLocalMatrix * transform.worldToLocalMatrix);
+            aPoses.Add(aBones[ i ].worldToLocalMatrix);
         }
 
         SkinnedMeshRenderer aSMR = gameObject.AddComponent< SkinnedMeshRenderer >();
