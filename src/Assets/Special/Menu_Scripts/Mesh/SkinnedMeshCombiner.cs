@@ -44,6 +44,10 @@ public class SkinnedMeshCombiner : MonoBehaviour
             {
                 aTextures.Add( aRenderer.renderer.material.mainTexture as Texture2D );
             }
+            else
+            {
+                aTextures.Add( new Texture2D( 1, 1 ) );
+            }
             
             CombineInstance aCombine = new CombineInstance();
             aCombine.mesh = aRenderer.sharedMesh;
@@ -58,7 +62,7 @@ public class SkinnedMeshCombiner : MonoBehaviour
         List< Matrix4x4 > aPoses = new List< Matrix4x4 >();
         for ( int i = 0; i < aBones.Count; i++ )
         {
-            aPoses.Add(aBones[ i ].worldToLocalMatrix * transform.worldToLocalMatrix);
+            aPoses.Add(aBones[ i ].worldToLocalMatrix);
         }
         
         SkinnedMeshRenderer aMeshRenderer = gameObject.AddComponent< SkinnedMeshRenderer >();
@@ -75,13 +79,13 @@ public class SkinnedMeshCombiner : MonoBehaviour
         
         for ( int i = 0; i < aUVs2.Length; i++ )
         {
-            aUVs2[ i ].x = Mathf.Lerp( aUVs[ aCurrentTexture ].xMin, aUVs[ aCurrentTexture ].xMax, aAtlasUV[ i ].x );
-            aUVs2[ i ].y = Mathf.Lerp( aUVs[ aCurrentTexture ].yMin, aUVs[ aCurrentTexture ].yMax, aAtlasUV[ i ].y );
             if (i >= aVertexAmount[aCurrentTexture] + aVertByAmount )
             {
                 aVertByAmount += aVertexAmount[ aCurrentTexture ];
                 ++aCurrentTexture;
             }
+            aUVs2[ i ].x = Mathf.Lerp( aUVs[ aCurrentTexture ].xMin, aUVs[ aCurrentTexture ].xMax, aAtlasUV[ i ].x );
+            aUVs2[ i ].y = Mathf.Lerp( aUVs[ aCurrentTexture ].yMin, aUVs[ aCurrentTexture ].yMax, aAtlasUV[ i ].y );
         }
         
         Material aMat = new Material( Shader.Find( "Diffuse" ) );
