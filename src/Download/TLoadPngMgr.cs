@@ -63,7 +63,7 @@ public class TLoadPngMgr : BaseObject
         Texture2D[]     aTex2d                  = new Texture2D[aPicNames.Count];
         for(int i = 0 ; i < aPicNames.Count ; i++)
         {
-            aTex2d[i]                           = new Texture2D(0,0);
+            aTex2d[i]                           = null;
         }
 
         bool aIsHaveLoadPic     = false;
@@ -277,8 +277,8 @@ public class TLoadPngMgr : BaseObject
         ExtractSprites(aAtlas , sprites);        
         UpdateAtlas(aAtlas , sprites);
 
-        mAtlas_Dict[mAtlasName]     = aAtlas;
-        mTexture_Dict[mAtlasName]   = mAtlasTex2D;
+        mAtlas_Dict[iAtlasName]     = aAtlas;
+        mTexture_Dict[iAtlasName]   = mAtlasTex2D;
     }
 
     public bool CheckCanAddTextureInAtlas(List<string> iPicNames , string iAtlasName)
@@ -336,7 +336,7 @@ public class TLoadPngMgr : BaseObject
 
         foreach(KeyValuePair<string, string> aKeyValue in mAtlasName_Dict)
         {
-            if(aKeyValue.Key.Contains(iAtlasName) == false)
+            if(aKeyValue.Key != iAtlasName)
                 continue;
 
             string aAtlasName      = aKeyValue.Key; 
