@@ -303,6 +303,8 @@ public class PvPEnemy : PvPHum {
 			}
 			if(aAtkData.AtkElement != PuzzleConst.eElement.None){
 				if(aAtkData.AtkElement != PuzzlePvP.mPetBtn[aAtkData.AtkIdx].mElement){
+					mNewHit = 0;
+					mIsPlaying = false;
 					yield break;	
 				}
 			}
