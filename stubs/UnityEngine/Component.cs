@@ -2,6 +2,7 @@
 // and the yield instructions YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame, AsyncOperation.
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -62,6 +63,10 @@ namespace UnityEngine
             PlayerLoop.Step(c);
             return c;
         }
+
+        // Unity looks the method up by name on the behaviour; StopCoroutine(string) stops it by that name.
+        public Coroutine StartCoroutine(string iMethodName)
+            => StartCoroutine((IEnumerator)GetType().GetMethod(iMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null)?.Invoke(this, null));
 
         public void StopCoroutine(string iMethodName)
         {

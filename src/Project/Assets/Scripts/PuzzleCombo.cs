@@ -22,11 +22,12 @@ public class PuzzleCombo:MonoBehaviour
         mComboLabel = GetComponent<UILabel>();
         mColorCount = 0;
         transform.localScale = PuzzleConst.OrigComboScale;
-        StartCoroutine(ChangeColor());
+        StartCoroutine("ChangeColor");
     }
     void OnEnable()
     {
-        StartCoroutine(ChangeColor());
+        StopCoroutine("ChangeColor");
+        StartCoroutine("ChangeColor");
         mComboLabel.color = Color.white;
     }
     void OnDisable()
