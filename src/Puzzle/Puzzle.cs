@@ -200,7 +200,7 @@ public partial class Puzzle : MonoBehaviour {
   public IEnumerator PvPUpJumpHeal( PuzzleCombo iCombo, int iEleCnt ) {
     TAtkData aData = this.GetPvPHealEleData( this.mEnemy, iEleCnt );
     bool aFound = false;
-    for ( int i = 0 ; i < this.mPetBtn.Length ; i++ ) {
+    for ( int i = 0 ; i < this.mEnemy.Length ; i++ ) {
       if ( aData.AtkAfter[ i ] > 0 ) {
         aFound = true;
         break;
@@ -210,17 +210,17 @@ public partial class Puzzle : MonoBehaviour {
       yield break;
     }
 
-    for ( int i = 0 ; i < this.mPetBtn.Length ; i++ ) {
+    for ( int i = 0 ; i < this.mEnemy.Length ; i++ ) {
       if ( aData.AtkAfter[ i ] > 0 ) {
-        this.mAtkLight[ i ][ 0 ].mElement = PuzzleConst.eElement.None;
-        base.StartCoroutine( this.mAtkLight[ i ][ 0 ].DoJumpMove(
+        this.mAtkLight[ 0 ][ i ].mElement = PuzzleConst.eElement.None;
+        base.StartCoroutine( this.mAtkLight[ 0 ][ i ].DoJumpMove(
           iCombo.transform.position, this.mEnemy[ i ].mPosition(), PuzzleConst.AtkLightTime
         ) );
       }
     }
     yield return new WaitForSeconds( PuzzleConst.AtkLightTime );
 
-    for ( int i = 0 ; i < this.mPetBtn.Length ; i++ ) {
+    for ( int i = 0 ; i < this.mEnemy.Length ; i++ ) {
       if ( aData.AtkAfter[ i ] > 0 ) {
         base.StartCoroutine( ( (PuzzlePvPEnemy)this.mEnemy[ i ] ).PlayHeal( aData.AtkAfter[ i ] ) );
       }
@@ -743,7 +743,7 @@ public partial class Puzzle : MonoBehaviour {
             return mBuffer[i].Value1 / 100f;
           }
 
-          if ( PuzzleConst.ExcelElementTable[j] == mBuffer[i].Property )
+          if ( PuzzleConst.ExcelElementTable[j] == (byte)iElement && PuzzleConst.ExcelElementTable[j] == mBuffer[i].Property )
           {
             return mBuffer[i].Value1 / 100f;
           }
