@@ -421,7 +421,11 @@ public class PvPPetBtn : PvPHum
 			
 			if((aAtkData.AtkElement != PuzzleConst.eElement.None)&&
 				aAtkData.AtkElement != PuzzlePvP.mEnemyPet[aAtkData.AtkIdx].mElement)
+			{
+				mNewHit = 0;
+				mIsPlaying = false;
 				yield break;
+			}
 			
 			aDest = PuzzlePvP.mEnemyPet[aAtkData.AtkIdx].transform.localPosition + PuzzlePvP.mEnemyPet[aAtkData.AtkIdx].gameObject.FindChild("PetFightBtn").transform.localPosition + PuzzlePvP.mEnemyGroup.transform.localPosition;
 			aDest = aDest + PuzzlePvP.mEnemyPet[aAtkData.AtkIdx].transform.FindChild("PetFightBtn/Background/Background").transform.localPosition;
