@@ -813,7 +813,13 @@ public class TSocketMgr : BaseObject
     {
         TPacket aPacket = new TPacket();
         aPacket.Clear();
-        aPacket.PushByte(iNum);
+        byte aCount = 0;
+        for (int i = 0; i < iNum; ++i)
+        {
+            if (iMark[i] != 0)
+                ++aCount;
+        }
+        aPacket.PushByte(aCount);
         for (int i = 0; i < iNum; ++i)
         {
             if (iMark[i] != 0)
