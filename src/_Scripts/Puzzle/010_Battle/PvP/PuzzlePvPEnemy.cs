@@ -165,7 +165,9 @@ public class PuzzlePvPEnemy : PuzzleEnemy
 	public void AtkPet()
 	{
 		int aAtk = 0 ;
+		bool aAllAtk = mAtkData.AllAtk ;
 		mAtkData = new TAtkData(true);
+		mAtkData.AllAtk = aAllAtk ;
 		aAtk = PuzzleConst.GetPvPAtk(mAtk,mElementNum);
 		if(mAtkData.AllAtk)
 		{
