@@ -576,7 +576,7 @@ public class GMessageBoxUI
 		if( aLabel == null ) yield break;
 		aLabel.font = GGameEngine.GameMgr.mSysFontObj.GetComponent< UIFont >();
 		aLabel.text = "";
-		if( iRewardKind != 4 )
+		if( iRewardKind > 0 && iRewardKind != 4 )
 			aLabel.text = GLoadFileMgr.pStringsFile.GetTextByID( aItemKindName[ iRewardKind - 1 ] ) + ":" + iPrizeNumber;
 
 		Bounds aBound = NGUIMath.CalculateRelativeWidgetBounds( aLabel.transform );
