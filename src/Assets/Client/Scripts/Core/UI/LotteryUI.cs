@@ -520,7 +520,7 @@ public static class GLotteryUI
             mLotteryPostLabel.text = string.Empty;
 
             if (mNowNewsIdx - 10 >= 0)
-                aBeginIdx = (ushort)(mNowNewsIdx - 10);
+                aBeginIdx = (ushort)(((mNowNewsIdx - 1) / 5) * 5 - 5);
             else
                 aBeginIdx = 0;
             
@@ -543,6 +543,7 @@ public static class GLotteryUI
                     break;
             }
             mNowNewsIdx++;
+            mChangePageBtn[1].SetActive(true);
 
             if (mNowNewsIdx - 5 <= 0)
             {
