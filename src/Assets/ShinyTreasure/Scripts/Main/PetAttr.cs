@@ -344,7 +344,6 @@ public class PetAttr : MonoBehaviour
 
         while (ePetShowKind.Lv == mKind)
         {
-            //BUG FIX_797
             if ((mAtkEgg + mHPEgg + mRecEgg) == 0)
                 break;
 
