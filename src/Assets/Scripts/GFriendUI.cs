@@ -97,15 +97,15 @@ public static class GFriendUI {
         GGameEngine.Mono.StartCoroutine(Init(iUIActor));
     }
     public static void SetMainPanelAct(bool iBool) {
-        ((UnityEngine.Component)mFriendClipPanel).gameObject.SetActive(iBool);
+        mFriendClipPanel.gameObject.SetActive(iBool);
     }
     public static System.Collections.IEnumerator Init(TActor iUIActor) {
         mUI = GGUIController.FindMenu("FriendUI").m_GameObject;
         mUIActor = iUIActor;
-        mMainPanelObj = ((UnityEngine.Component)Extension.FindChild(mUI, mObjName[1][0])).gameObject;
+        mMainPanelObj = Extension.FindChild(mUI, mObjName[1][0]).gameObject;
         UnityEngine.GameObject aObj = new UnityEngine.GameObject();
         aObj.AddComponent<UIPanel>();
-        ((UnityEngine.Object)aObj).name = "ClipPanel";
+        aObj.name = "ClipPanel";
         aObj.AddComponent<UIDraggablePanel>();
         mFriendDragPanel = aObj.GetComponent<UIDraggablePanel>();
         mFriendDragPanel.scale = new UnityEngine.Vector3(0f, 1f, 0f);
@@ -117,30 +117,30 @@ public static class GFriendUI {
         mFriendClipPanel = aObj.GetComponent<UIPanel>();
         mFriendClipPanel.clipping = UIDrawCall.Clipping.AlphaClip;
         mFriendClipPanel.clipRange = new UnityEngine.Vector4(0f, -47f, 640f, 560f);
-        mTitleObj = ((UnityEngine.Component)Extension.FindChild(mUI, mObjName[0][0])).gameObject;
+        mTitleObj = Extension.FindChild(mUI, mObjName[0][0]).gameObject;
         mTitleObj.transform.localPosition = new UnityEngine.Vector3(-1000f, -10.58736f, -2f);
-        ((UnityEngine.Component)Extension.FindChild(mTitleObj, "title")).GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mBtnTitle[4][0]);
+        Extension.FindChild(mTitleObj, "title").GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mBtnTitle[4][0]);
         mTitleObj.SetActive(true);
         CreateFightBtn(GNewMainUI.mBtnTitleNum[3]);
-        mFriendHelpObj = ((UnityEngine.Component)Extension.FindChild(mUI, mObjName[0][2])).gameObject;
-        mFriendTitleObj = ((UnityEngine.Component)Extension.FindChild(mUI, mObjName[0][3])).gameObject;
+        mFriendHelpObj = Extension.FindChild(mUI, mObjName[0][2]).gameObject;
+        mFriendTitleObj = Extension.FindChild(mUI, mObjName[0][3]).gameObject;
         Extension.LocalPostion(mFriendTitleObj, new UnityEngine.Vector3(-1000f, -10.5873f, 0f));
         mFriendTitleObj.SetActive(true);
-        mFriendRuleObj = ((UnityEngine.Component)Extension.FindChild(mFriendHelpObj, "rule_btn")).gameObject;
+        mFriendRuleObj = Extension.FindChild(mFriendHelpObj, "rule_btn").gameObject;
         Extension.LocalPostion(mFriendRuleObj, new UnityEngine.Vector3(1262f, 270f, 0f));
-        mRuleLabel = ((UnityEngine.Component)Extension.FindChild(mFriendTitleObj, "word_List_hp")).GetComponent<UILabel>();
-        mRuleBtnObj = ((UnityEngine.Component)Extension.FindChild(mUI, mObjName[1][2])).gameObject;
+        mRuleLabel = Extension.FindChild(mFriendTitleObj, "word_List_hp").GetComponent<UILabel>();
+        mRuleBtnObj = Extension.FindChild(mUI, mObjName[1][2]).gameObject;
         mRuleBtnObj.transform.localPosition = new UnityEngine.Vector3(1262f, 270f, 0f);
         aObj = new UnityEngine.GameObject();
         aObj.AddComponent<UIPanel>();
-        ((UnityEngine.Object)aObj).name = "ClipPanel";
+        aObj.name = "ClipPanel";
         aObj.AddComponent<UIDraggablePanel>();
         mHelpDragPanel = aObj.GetComponent<UIDraggablePanel>();
         mHelpDragPanel.scale = new UnityEngine.Vector3(0f, 1f, 0f);
         mHelpDragPanel.restrictWithinPanel = false;
         mHelpDragPanel.momentumAmount = 100f;
         Extension.AddChild(Extension.FindChild(mUI, "FriendHelp"), aObj);
-        mWord_prize = ((UnityEngine.Component)Extension.FindChild(mFriendTitleObj, "word_prize")).GetComponent<UILabel>();
+        mWord_prize = Extension.FindChild(mFriendTitleObj, "word_prize").GetComponent<UILabel>();
         mWord_prize.text = string.Empty;
         aObj.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
         aObj.transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
@@ -148,10 +148,10 @@ public static class GFriendUI {
         mHelpClipPanel.clipping = UIDrawCall.Clipping.AlphaClip;
         mHelpClipPanel.clipRange = new UnityEngine.Vector4(0f, -76f, 640f, System.Math.Abs(-500f) + 4f);
         Extension.LocalScale((UnityEngine.MonoBehaviour)mHelpClipPanel, new UnityEngine.Vector3(1f, 1f, 1f));
-        mFriendSerachObj = ((UnityEngine.Component)Extension.FindChild(mUI, mObjName[1][1])).gameObject;
+        mFriendSerachObj = Extension.FindChild(mUI, mObjName[1][1]).gameObject;
         aObj = new UnityEngine.GameObject();
         aObj.AddComponent<UIPanel>();
-        ((UnityEngine.Object)aObj).name = "ClipPanel";
+        aObj.name = "ClipPanel";
         aObj.AddComponent<UIDraggablePanel>();
         mFriendSerachDragPanel = aObj.GetComponent<UIDraggablePanel>();
         mFriendSerachDragPanel.scale = new UnityEngine.Vector3(0f, 1f, 0f);
@@ -164,52 +164,52 @@ public static class GFriendUI {
         mSerachClipPanel.clipping = UIDrawCall.Clipping.AlphaClip;
         mSerachClipPanel.clipRange = new UnityEngine.Vector4(0f, -47f, 640f, 560f);
         Extension.LocalScale((UnityEngine.MonoBehaviour)mSerachClipPanel, new UnityEngine.Vector3(1f, 1f, 1f));
-        mFriendSerachTitleObj = ((UnityEngine.Component)Extension.FindChild(mUI, mObjName[1][3])).gameObject;
+        mFriendSerachTitleObj = Extension.FindChild(mUI, mObjName[1][3]).gameObject;
         Extension.LocalPostion(mFriendSerachTitleObj, new UnityEngine.Vector3(-1000f, -10.5873f, 0f));
         mFriendSerachTitleObj.SetActive(true);
-        mSearchMoveObj = ((UnityEngine.Component)Extension.FindChild(mFriendSerachObj, "Search")).gameObject;
+        mSearchMoveObj = Extension.FindChild(mFriendSerachObj, "Search").gameObject;
         Extension.LocalPostion(mSearchMoveObj, new UnityEngine.Vector3(1000f, -60f, 0f));
-        ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "But_AddFriend/word_AddFriend")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-        ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "But_Cancel/word_Cancel")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-        ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "word_ID")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-        ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "word_ID2")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-        ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "word_IdDrass")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-        ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "word_IdDrass2")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-        ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "word_Player")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-        mSerachBtnObj = ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, mObjName[1][4])).gameObject;
-        mNoBtnObj = ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "But_Cancel")).gameObject;
+        Extension.FindChild(mSearchMoveObj, "But_AddFriend/word_AddFriend").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+        Extension.FindChild(mSearchMoveObj, "But_Cancel/word_Cancel").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+        Extension.FindChild(mSearchMoveObj, "word_ID").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+        Extension.FindChild(mSearchMoveObj, "word_ID2").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+        Extension.FindChild(mSearchMoveObj, "word_IdDrass").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+        Extension.FindChild(mSearchMoveObj, "word_IdDrass2").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+        Extension.FindChild(mSearchMoveObj, "word_Player").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+        mSerachBtnObj = Extension.FindChild(mSearchMoveObj, mObjName[1][4]).gameObject;
+        mNoBtnObj = Extension.FindChild(mSearchMoveObj, "But_Cancel").gameObject;
         mNoBtnObj.SetActive(false);
-        mYesBtnObj = ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "But_AddFriend")).gameObject;
+        mYesBtnObj = Extension.FindChild(mSearchMoveObj, "But_AddFriend").gameObject;
         mYesBtnObj.SetActive(false);
-        mKeyInIDObj = ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "word_IdDrass")).gameObject;
+        mKeyInIDObj = Extension.FindChild(mSearchMoveObj, "word_IdDrass").gameObject;
         mKeyInIDObj.AddComponent<UIInput>();
         mKeyInIDObj.GetComponent<UIInput>().maxChars = 9;
         mKeyInIDObj.AddComponent<UnityEngine.BoxCollider>();
-        ((UnityEngine.Collider)mKeyInIDObj.GetComponent<UnityEngine.BoxCollider>()).isTrigger = true;
+        mKeyInIDObj.GetComponent<UnityEngine.BoxCollider>().isTrigger = true;
         mKeyInIDObj.GetComponent<UnityEngine.BoxCollider>().size = new UnityEngine.Vector3(15f, 2f, 0f);
         mKeyInIDObj.GetComponent<UnityEngine.BoxCollider>().center = new UnityEngine.Vector3(5f, 0f, 0f);
         mKeyInIDInput = mKeyInIDObj.GetComponent<UILabel>();
         mKeyInIDInput.text = string.Empty;
-        mPlayerIDObj = ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "word_IdDrass2")).gameObject;
+        mPlayerIDObj = Extension.FindChild(mSearchMoveObj, "word_IdDrass2").gameObject;
         mPlayerIDObj.GetComponent<UILabel>().text = GGameEngine.GameMgr.mBaseType.ManID.ToString();
-        mFriendInfoObj = ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "word_Player")).gameObject;
-        UnityEngine.GameObject bObj = (object)UnityEngine.Object.Instantiate((UnityEngine.Object)GNewMainUI.mPetBtnObj) as UnityEngine.GameObject;
-        ((UnityEngine.Object)bObj).name = "PetBtn";
+        mFriendInfoObj = Extension.FindChild(mSearchMoveObj, "word_Player").gameObject;
+        UnityEngine.GameObject bObj = UnityEngine.Object.Instantiate(GNewMainUI.mPetBtnObj) as UnityEngine.GameObject;
+        bObj.name = "PetBtn";
         Extension.AddChild(mSearchMoveObj, bObj);
         Extension.LocalPostion(bObj, new UnityEngine.Vector3(-231f, 22f, 0f));
         Extension.LocalScale(bObj, new UnityEngine.Vector3(1f, 1f, 1f));
         bObj.SetActive(false);
-        mManagementObj = ((UnityEngine.Component)Extension.FindChild(mUI, "Management")).gameObject;
+        mManagementObj = Extension.FindChild(mUI, "Management").gameObject;
         aObj = new UnityEngine.GameObject();
         aObj.AddComponent<UIPanel>();
-        ((UnityEngine.Object)aObj).name = "ClipPanel";
+        aObj.name = "ClipPanel";
         aObj.AddComponent<UIDraggablePanel>();
         mManagementDragPanel = aObj.GetComponent<UIDraggablePanel>();
         mManagementDragPanel.scale = new UnityEngine.Vector3(0f, 1f, 0f);
         mManagementDragPanel.restrictWithinPanel = false;
         mManagementDragPanel.momentumAmount = 100f;
         Extension.AddChild(mManagementObj, aObj);
-        mManagementTitleObj = ((UnityEngine.Component)Extension.FindChild(mManagementObj, "Title")).gameObject;
+        mManagementTitleObj = Extension.FindChild(mManagementObj, "Title").gameObject;
         Extension.LocalPostion(mManagementTitleObj, new UnityEngine.Vector3(-1000f, -10.5873f, 0f));
         mManagementTitleObj.SetActive(true);
         aObj.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
@@ -218,15 +218,15 @@ public static class GFriendUI {
         mManagementClipPanel.clipping = UIDrawCall.Clipping.AlphaClip;
         mManagementClipPanel.clipRange = new UnityEngine.Vector4(0f, -76f, 640f, System.Math.Abs(-500f) + 4f);
         Extension.LocalScale((UnityEngine.MonoBehaviour)mManagementClipPanel, new UnityEngine.Vector3(1f, 1f, 1f));
-        mSendReadLetterObj = ((UnityEngine.Component)Extension.FindChild(mUI, "Send")).gameObject;
+        mSendReadLetterObj = Extension.FindChild(mUI, "Send").gameObject;
         Extension.LocalPostion(mSendReadLetterObj, new UnityEngine.Vector3(0f, 0f, 0f));
-        mSendLetterObj = ((UnityEngine.Component)Extension.FindChild(mUI, "Send/Send")).gameObject;
+        mSendLetterObj = Extension.FindChild(mUI, "Send/Send").gameObject;
         Extension.LocalPostion(mSendLetterObj, new UnityEngine.Vector3(1000f, -150f, 0f));
-        ((UnityEngine.Component)Extension.FindChild(mSendLetterObj, "word_Letterword")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-        ((UnityEngine.Component)Extension.FindChild(mSendLetterObj, "word_player")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+        Extension.FindChild(mSendLetterObj, "word_Letterword").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+        Extension.FindChild(mSendLetterObj, "word_player").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
         aObj = new UnityEngine.GameObject();
         aObj.AddComponent<UIPanel>();
-        ((UnityEngine.Object)aObj).name = "ClipPanel";
+        aObj.name = "ClipPanel";
         aObj.AddComponent<UIDraggablePanel>();
         mLetterDragPanel = aObj.GetComponent<UIDraggablePanel>();
         mLetterDragPanel.scale = new UnityEngine.Vector3(0f, 1f, 0f);
@@ -239,27 +239,27 @@ public static class GFriendUI {
         mLetterClipPanel.clipping = UIDrawCall.Clipping.AlphaClip;
         mLetterClipPanel.clipRange = new UnityEngine.Vector4(0f, -47f, 640f, 560f);
         Extension.LocalScale((UnityEngine.MonoBehaviour)mLetterClipPanel, new UnityEngine.Vector3(1f, 1f, 1f));
-        mSendBtnObj = ((UnityEngine.Component)Extension.FindChild(mSendLetterObj, "send_btn")).gameObject;
-        mBackBtnObj = ((UnityEngine.Component)Extension.FindChild(mSendReadLetterObj, "But_title")).gameObject;
+        mSendBtnObj = Extension.FindChild(mSendLetterObj, "send_btn").gameObject;
+        mBackBtnObj = Extension.FindChild(mSendReadLetterObj, "But_title").gameObject;
         Extension.LocalPostion(mBackBtnObj, new UnityEngine.Vector3(-1000f, 0f, 0f));
         mUIActor.OnUIClick("Send/Send/send_btn", new OnUIButtonEvent(SendBtnClick), null);
         mUIActor.OnUIClick("Send/But_title/Btn_back", new OnUIButtonEvent(NoSendBtnClick), null);
         Extension.AddComponent<UIInput>(Extension.FindChild(mSendLetterObj, "word_Letterword"));
-        ((UnityEngine.Component)Extension.FindChild(mSendLetterObj, "word_Letterword")).GetComponent<UIInput>().maxChars = 120;
-        ((UnityEngine.Component)Extension.FindChild(mSendLetterObj, "word_Letterword")).GetComponent<UIInput>().activeColor = GNewMainUI.mFriendColor[2];
+        Extension.FindChild(mSendLetterObj, "word_Letterword").GetComponent<UIInput>().maxChars = 120;
+        Extension.FindChild(mSendLetterObj, "word_Letterword").GetComponent<UIInput>().activeColor = GNewMainUI.mFriendColor[2];
         Extension.AddComponent<UnityEngine.BoxCollider>(Extension.FindChild(mSendLetterObj, "word_Letterword"));
-        ((UnityEngine.Collider)((UnityEngine.Component)Extension.FindChild(mSendLetterObj, "word_Letterword")).GetComponent<UnityEngine.BoxCollider>()).isTrigger = true;
-        ((UnityEngine.Component)Extension.FindChild(mSendLetterObj, "word_Letterword")).GetComponent<UnityEngine.BoxCollider>().size = new UnityEngine.Vector3(18f, 10f, 1f);
-        ((UnityEngine.Component)Extension.FindChild(mSendLetterObj, "word_Letterword")).GetComponent<UnityEngine.BoxCollider>().center = new UnityEngine.Vector3(9f, -4f, 1f);
-        mLetterIDInput = ((UnityEngine.Component)Extension.FindChild(mSendLetterObj, "word_Letterword")).GetComponent<UILabel>();
+        Extension.FindChild(mSendLetterObj, "word_Letterword").GetComponent<UnityEngine.BoxCollider>().isTrigger = true;
+        Extension.FindChild(mSendLetterObj, "word_Letterword").GetComponent<UnityEngine.BoxCollider>().size = new UnityEngine.Vector3(18f, 10f, 1f);
+        Extension.FindChild(mSendLetterObj, "word_Letterword").GetComponent<UnityEngine.BoxCollider>().center = new UnityEngine.Vector3(9f, -4f, 1f);
+        mLetterIDInput = Extension.FindChild(mSendLetterObj, "word_Letterword").GetComponent<UILabel>();
         mLetterIDInput.lineWidth = 570;
         mLetterIDInput.pivot = UIWidget.Pivot.TopLeft;
         mLetterIDInput.text = string.Empty;
-        mReadLetterObj = ((UnityEngine.Component)Extension.FindChild(mUI, "Read")).gameObject;
+        mReadLetterObj = Extension.FindChild(mUI, "Read").gameObject;
         Extension.LocalPostion(mReadLetterObj, new UnityEngine.Vector3(0f, 0f, 0f));
         aObj = new UnityEngine.GameObject();
         aObj.AddComponent<UIPanel>();
-        ((UnityEngine.Object)aObj).name = "ClipPanel";
+        aObj.name = "ClipPanel";
         aObj.AddComponent<UIDraggablePanel>();
         mReadDragPanel = aObj.GetComponent<UIDraggablePanel>();
         mReadDragPanel.scale = new UnityEngine.Vector3(0f, 1f, 0f);
@@ -272,22 +272,22 @@ public static class GFriendUI {
         mReadClipPanel.clipping = UIDrawCall.Clipping.AlphaClip;
         mReadClipPanel.clipRange = new UnityEngine.Vector4(0f, -47f, 640f, 560f);
         Extension.LocalScale((UnityEngine.MonoBehaviour)mReadClipPanel, new UnityEngine.Vector3(1f, 1f, 1f));
-        mDeleteLetterBtnObj = ((UnityEngine.Component)Extension.FindChild(mReadLetterObj, "Read/btn_delete")).gameObject;
-        mBackLetterBtnObj = ((UnityEngine.Component)Extension.FindChild(mReadLetterObj, "But_title")).gameObject;
+        mDeleteLetterBtnObj = Extension.FindChild(mReadLetterObj, "Read/btn_delete").gameObject;
+        mBackLetterBtnObj = Extension.FindChild(mReadLetterObj, "But_title").gameObject;
         Extension.LocalPostion(mBackLetterBtnObj, new UnityEngine.Vector3(-1000f, 0f, 0f));
         mBackLetterBtnObj.SetActive(true);
-        mReplyLetterBtnObj = ((UnityEngine.Component)Extension.FindChild(mReadLetterObj, "Read/btn_reply")).gameObject;
-        mReadMoveIbj = ((UnityEngine.Component)Extension.FindChild(mReadLetterObj, "Read")).gameObject;
+        mReplyLetterBtnObj = Extension.FindChild(mReadLetterObj, "Read/btn_reply").gameObject;
+        mReadMoveIbj = Extension.FindChild(mReadLetterObj, "Read").gameObject;
         mReadMoveIbj.transform.localPosition = UnityEngine.Vector3.zero;
-        ((UnityEngine.Component)Extension.FindChild(mReadMoveIbj, "word_Letterword")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-        ((UnityEngine.Component)Extension.FindChild(mReadMoveIbj, "word_Name")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+        Extension.FindChild(mReadMoveIbj, "word_Letterword").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+        Extension.FindChild(mReadMoveIbj, "word_Name").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
         InitReadLetterUI();
         mScrollPic = MonoSingleton<RMS>.Inst.ResLoad("ScrollPic");
-        ((UnityEngine.Object)mScrollPic).name = "ScrollPic";
+        mScrollPic.name = "ScrollPic";
         mScrollPic.SetActive(false);
         yield return new UnityEngine.WaitForEndOfFrame();
         mScrollBg = MonoSingleton<RMS>.Inst.ResLoad("ScrollBg");
-        ((UnityEngine.Object)mScrollBg).name = "ScrollBg";
+        mScrollBg.name = "ScrollBg";
         mScrollBg.SetActive(false);
         yield return new UnityEngine.WaitForEndOfFrame();
         Extension.AddChild(Extension.FindChild(mUI, "FriendMainPanel"), mScrollPic);
@@ -295,11 +295,11 @@ public static class GFriendUI {
         mScrollBg.transform.localPosition = new UnityEngine.Vector3(309f, -50f, 0f);
         mScrollBg.transform.localScale = new UnityEngine.Vector3(14f, 560f, 0f);
         mHelpScrollPic = MonoSingleton<RMS>.Inst.ResLoad("ScrollPic");
-        ((UnityEngine.Object)mHelpScrollPic).name = "ScrollPic";
+        mHelpScrollPic.name = "ScrollPic";
         mHelpScrollPic.SetActive(false);
         yield return new UnityEngine.WaitForEndOfFrame();
         mHelpScrollBg = MonoSingleton<RMS>.Inst.ResLoad("ScrollBg");
-        ((UnityEngine.Object)mHelpScrollBg).name = "ScrollBg";
+        mHelpScrollBg.name = "ScrollBg";
         mHelpScrollBg.SetActive(false);
         yield return new UnityEngine.WaitForEndOfFrame();
         Extension.AddChild(Extension.FindChild(mUI, "FriendHelp"), mHelpScrollPic);
@@ -307,20 +307,20 @@ public static class GFriendUI {
         mHelpScrollBg.transform.localPosition = new UnityEngine.Vector3(309f, -50f, 0f);
         mHelpScrollBg.transform.localScale = new UnityEngine.Vector3(14f, 540f, 0f);
         mMsgScrollPic = MonoSingleton<RMS>.Inst.ResLoad("ScrollPic");
-        ((UnityEngine.Object)mMsgScrollPic).name = "ScrollPic";
+        mMsgScrollPic.name = "ScrollPic";
         mMsgScrollPic.SetActive(false);
         yield return new UnityEngine.WaitForEndOfFrame();
         mMsgScrollBg = MonoSingleton<RMS>.Inst.ResLoad("ScrollBg");
-        ((UnityEngine.Object)mMsgScrollBg).name = "ScrollBg";
+        mMsgScrollBg.name = "ScrollBg";
         mMsgScrollBg.SetActive(false);
         yield return new UnityEngine.WaitForEndOfFrame();
         Extension.AddChild(Extension.FindChild(mUI, "Management"), mMsgScrollPic);
         Extension.AddChild(Extension.FindChild(mUI, "Management"), mMsgScrollBg);
         mMsgScrollBg.transform.localPosition = new UnityEngine.Vector3(309f, -50f, 0f);
         mMsgScrollBg.transform.localScale = new UnityEngine.Vector3(14f, 540f, 0f);
-        mUIActor.OnUIClick("Management/Title/Btn_back", new OnUIButtonEvent(BackBtnClick), (object)1);
-        mUIActor.OnUIClick(mObjName[0][2] + "/title/Btn_back", new OnUIButtonEvent(BackBtnClick), (object)1);
-        mUIActor.OnUIClick(mObjName[1][8] + "/Btn_back", new OnUIButtonEvent(BackBtnClick), (object)1);
+        mUIActor.OnUIClick("Management/Title/Btn_back", new OnUIButtonEvent(BackBtnClick), 1);
+        mUIActor.OnUIClick(mObjName[0][2] + "/title/Btn_back", new OnUIButtonEvent(BackBtnClick), 1);
+        mUIActor.OnUIClick(mObjName[1][8] + "/Btn_back", new OnUIButtonEvent(BackBtnClick), 1);
         mUIActor.OnUIClick(mObjName[1][1] + "/Search/search_btn", new OnUIButtonEvent(SearchBtnClick), null);
         mUIActor.OnUIClick("Search/Search/But_AddFriend", new OnUIButtonEvent(AddFriendBtnClick), null);
         mUIActor.OnUIClick("Search/Search/But_Cancel", new OnUIButtonEvent(NoAddFriendBtnClick), null);
@@ -338,7 +338,7 @@ public static class GFriendUI {
         rMailInfo aMailInfo;
         rMsgLeaderInfoType aAskInfo = default(rMsgLeaderInfoType);
         for (int i = 0; i < mManagementNum; i++) {
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)mManagementBtnObj[i]);
+            UnityEngine.Object.DestroyImmediate(mManagementBtnObj[i]);
         }
         Extension.RemoveAllChild((UnityEngine.MonoBehaviour)mManagementClipPanel);
         mManagementNum = iNum;
@@ -352,19 +352,19 @@ public static class GFriendUI {
         int aTime = 0;
         for (int i = 0; i < mManagementNum; i++) {
             if (i < aMailNum) {
-                aBtnObj = (object)UnityEngine.Object.Instantiate((UnityEngine.Object)GNewMainUI.mLetterObj) as UnityEngine.GameObject;
-                ((UnityEngine.Object)aBtnObj).name = "Letter" + (i + 1);
+                aBtnObj = UnityEngine.Object.Instantiate(GNewMainUI.mLetterObj) as UnityEngine.GameObject;
+                aBtnObj.name = "Letter" + (i + 1);
                 Extension.AddChild((UnityEngine.MonoBehaviour)mManagementClipPanel, aBtnObj);
                 mManagementBtnObj[i] = aBtnObj;
-                ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base")).transform.localScale = UnityEngine.Vector3.one;
-                ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base")).transform.localPosition = new UnityEngine.Vector3(0f, 177f, 0f);
+                Extension.FindChild(mManagementBtnObj[i], "fh_base").transform.localScale = UnityEngine.Vector3.one;
+                Extension.FindChild(mManagementBtnObj[i], "fh_base").transform.localPosition = new UnityEngine.Vector3(0f, 177f, 0f);
                 aMailInfo = GLoadFileMgr.pMailSaveFile.GetRecordByIndex((ushort)(aMailNum - 1 - i)).MailMsg;
-                mUIActor.OnUIClick("Management/ClipPanel/Letter" + (i + 1) + "/fh_base", new OnUIButtonEvent(ReadLetter), (object)(byte)i);
-                mUIActor.OnUIClick("Management/ClipPanel/Letter" + (i + 1) + "/fh_base/Button_read", new OnUIButtonEvent(ReadLetter), (object)(byte)i);
-                mUIActor.OnUIClick("Management/ClipPanel/Letter" + (i + 1) + "/fh_base/Button_readok", new OnUIButtonEvent(ReadLetter), (object)(byte)i);
-                ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base/word_gamer")).GetComponent<UILabel>().text = "[fff799]" + (string)aMailInfo.Name + "[-]";
-                mNewLetterObj = ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base/Button_read")).gameObject;
-                mOldLetterObj = ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base/Button_readok")).gameObject;
+                mUIActor.OnUIClick("Management/ClipPanel/Letter" + (i + 1) + "/fh_base", new OnUIButtonEvent(ReadLetter), (byte)i);
+                mUIActor.OnUIClick("Management/ClipPanel/Letter" + (i + 1) + "/fh_base/Button_read", new OnUIButtonEvent(ReadLetter), (byte)i);
+                mUIActor.OnUIClick("Management/ClipPanel/Letter" + (i + 1) + "/fh_base/Button_readok", new OnUIButtonEvent(ReadLetter), (byte)i);
+                Extension.FindChild(mManagementBtnObj[i], "fh_base/word_gamer").GetComponent<UILabel>().text = "[fff799]" + (string)aMailInfo.Name + "[-]";
+                mNewLetterObj = Extension.FindChild(mManagementBtnObj[i], "fh_base/Button_read").gameObject;
+                mOldLetterObj = Extension.FindChild(mManagementBtnObj[i], "fh_base/Button_readok").gameObject;
                 if (aMailInfo.NewLetter == 1) {
                     mNewLetterObj.SetActive(true);
                     mOldLetterObj.SetActive(false);
@@ -374,33 +374,33 @@ public static class GFriendUI {
                 }
                 string aPreview = string.Empty;
                 for (int j = 0; j < aMailInfo.Context.Text.Length; j++) {
-                    aPreview += (object)aMailInfo.Context.Text[j];
+                    aPreview += aMailInfo.Context.Text[j];
                     if (j == 9) {
                         break;
                     }
                 }
-                ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base/word_message")).GetComponent<UILabel>().text = "[ffffff]" + aPreview + "[-]";
+                Extension.FindChild(mManagementBtnObj[i], "fh_base/word_message").GetComponent<UILabel>().text = "[ffffff]" + aPreview + "[-]";
                 aTime = CheckTime(aMailInfo.SendDate);
             } else {
-                aBtnObj = (object)UnityEngine.Object.Instantiate((UnityEngine.Object)GNewMainUI.mAddFriendObj) as UnityEngine.GameObject;
-                ((UnityEngine.Object)aBtnObj).name = "AddFriend" + (i + 1);
+                aBtnObj = UnityEngine.Object.Instantiate(GNewMainUI.mAddFriendObj) as UnityEngine.GameObject;
+                aBtnObj.name = "AddFriend" + (i + 1);
                 Extension.AddChild((UnityEngine.MonoBehaviour)mManagementClipPanel, aBtnObj);
                 mManagementBtnObj[i] = aBtnObj;
-                ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base")).transform.localScale = UnityEngine.Vector3.one;
-                ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base")).transform.localPosition = new UnityEngine.Vector3(0f, 177f, 0f);
-                mUIActor.OnUIClick("Management/ClipPanel/AddFriend" + (i + 1) + "/fh_base/Button_ok", new OnUIButtonEvent(Addmit), (object)(byte)i);
-                mUIActor.OnUIClick("Management/ClipPanel/AddFriend" + (i + 1) + "/fh_base/Button_no", new OnUIButtonEvent(NOAddmit), (object)(byte)i);
-                ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base/word_Player")).GetComponent<UILabel>().text = (string)mAskFriendData[i - aMailNum].Name;
+                Extension.FindChild(mManagementBtnObj[i], "fh_base").transform.localScale = UnityEngine.Vector3.one;
+                Extension.FindChild(mManagementBtnObj[i], "fh_base").transform.localPosition = new UnityEngine.Vector3(0f, 177f, 0f);
+                mUIActor.OnUIClick("Management/ClipPanel/AddFriend" + (i + 1) + "/fh_base/Button_ok", new OnUIButtonEvent(Addmit), (byte)i);
+                mUIActor.OnUIClick("Management/ClipPanel/AddFriend" + (i + 1) + "/fh_base/Button_no", new OnUIButtonEvent(NOAddmit), (byte)i);
+                Extension.FindChild(mManagementBtnObj[i], "fh_base/word_Player").GetComponent<UILabel>().text = (string)mAskFriendData[i - aMailNum].Name;
                 aTime = 0;
             }
-            ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base/word_time")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+            Extension.FindChild(mManagementBtnObj[i], "fh_base/word_time").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
             if (aTime != 0) {
-                ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base/word_time")).GetComponent<UILabel>().text = string.Concat(new object[]{"[e88ff5]", aTime, GLoadFileMgr.pStringsFile.GetTextByID(mPlayTime[GetLetterString]), "[-]"});
+                Extension.FindChild(mManagementBtnObj[i], "fh_base/word_time").GetComponent<UILabel>().text = string.Concat(new object[]{"[e88ff5]", aTime, GLoadFileMgr.pStringsFile.GetTextByID(mPlayTime[GetLetterString]), "[-]"});
             } else {
-                ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base/word_time")).GetComponent<UILabel>().text = string.Empty;
+                Extension.FindChild(mManagementBtnObj[i], "fh_base/word_time").GetComponent<UILabel>().text = string.Empty;
             }
-            UnityEngine.GameObject aPetBtn = (object)UnityEngine.Object.Instantiate((UnityEngine.Object)GNewMainUI.mPetBtnObj) as UnityEngine.GameObject;
-            ((UnityEngine.Object)aPetBtn).name = "PetBtn";
+            UnityEngine.GameObject aPetBtn = UnityEngine.Object.Instantiate(GNewMainUI.mPetBtnObj) as UnityEngine.GameObject;
+            aPetBtn.name = "PetBtn";
             Extension.AddChild(aBtnObj, aPetBtn);
             Extension.LocalPostion(aPetBtn, new UnityEngine.Vector3(-229f, 177.6763f, 0f));
             Extension.LocalScale(aPetBtn, new UnityEngine.Vector3(1f, 1f, 1f));
@@ -414,7 +414,7 @@ public static class GFriendUI {
                 aPetBtn.GetComponent<PetAttr>().SetNpcAttr(aPetBtn.transform.localPosition.x, aPetBtn.transform.localPosition.y, aAskInfo.LeaderInfo.ItemID, (byte)aAskInfo.LeaderInfo.ItemLV, aAskInfo.LeaderInfo.HP_PlusValue, aAskInfo.LeaderInfo.ATK_PlusValue, aAskInfo.LeaderInfo.REV_PlusValue, (UIAtlas)null);
                 aPetBtn.GetComponent<PetAttr>().SetPlusAttr(aAskInfo.LeaderInfo.HP_AttrPlusValue, aAskInfo.LeaderInfo.ATK_AttrPlusValue, aAskInfo.LeaderInfo.REV_AttrPlusValue);
             }
-            TActor aPetActor = new TActor(((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "PetBtn")).gameObject);
+            TActor aPetActor = new TActor(Extension.FindChild(mManagementBtnObj[i], "PetBtn").gameObject);
             aPetActor.m_GameObject.SetActive(true);
             if (i < 4 && !mIsReFresh) {
                 mManagementBtnObj[i].transform.localPosition = new UnityEngine.Vector3(1000f, -50f + i * mFriendSpacingY, 0f);
@@ -422,28 +422,28 @@ public static class GFriendUI {
                 mManagementBtnObj[i].transform.localPosition = new UnityEngine.Vector3(0f, -50f + i * mFriendSpacingY, 0f);
             }
             mManagementBtnObj[i].transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
-            aPetActor.OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(OpenFriendInfo2), (object)(byte)(i + 1));
+            aPetActor.OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(OpenFriendInfo2), (byte)(i + 1));
         }
         mIsReFresh = false;
         for (int i = 0; i < mManagementNum; i++) {
             Extension.AddComponent<UIDragPanelContents>(Extension.FindChild(mManagementBtnObj[i], "fh_base"));
-            ((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base")).GetComponent<UIDragPanelContents>().draggablePanel = mManagementDragPanel;
+            Extension.FindChild(mManagementBtnObj[i], "fh_base").GetComponent<UIDragPanelContents>().draggablePanel = mManagementDragPanel;
             if (mManagementNum <= 4) {
-                ((UnityEngine.Behaviour)((UnityEngine.Component)Extension.FindChild(mManagementBtnObj[i], "fh_base")).GetComponent<UIDragPanelContents>()).enabled = false;
+                ((UnityEngine.Behaviour)Extension.FindChild(mManagementBtnObj[i], "fh_base").GetComponent<UIDragPanelContents>()).enabled = false;
             }
             mManagementBtnObj[i].SetActive(true);
         }
         if (mManagementNum > 4) {
             mScaleY = 540f / mManagementNum;
-            if ((UnityEngine.Object)mMsgScrollPic != (UnityEngine.Object)null) {
+            if (mMsgScrollPic != null) {
                 mMsgScrollPic.transform.localScale = new UnityEngine.Vector3(12f, mScaleY * 4f, 0f);
             }
             mScrollPosY = -50f + (540f - mScaleY * 4f) / 2f;
-            if ((UnityEngine.Object)mMsgScrollPic != (UnityEngine.Object)null) {
+            if (mMsgScrollPic != null) {
                 mMsgScrollPic.transform.localPosition = new UnityEngine.Vector3(310f, mScrollPosY, 0f);
                 mMsgScrollPic.SetActive(true);
             }
-            if ((UnityEngine.Object)mMsgScrollBg != (UnityEngine.Object)null) {
+            if (mMsgScrollBg != null) {
                 mMsgScrollBg.SetActive(true);
             }
         }
@@ -453,13 +453,13 @@ public static class GFriendUI {
         System.DateTime aLetterDate = Extension.ToDateTime(LetterTime);
         int aResult = 0;
         System.TimeSpan aSpan = aNow - aLetterDate;
-        UnityEngine.Debug.Log((object)aSpan.TotalSeconds);
+        UnityEngine.Debug.Log(aSpan.TotalSeconds);
         int aSeconds = (int)aSpan.TotalSeconds % 60;
-        UnityEngine.Debug.Log((object)aSeconds);
+        UnityEngine.Debug.Log(aSeconds);
         int aMinutes = (int)(aSpan.TotalSeconds / 60d) % 60;
-        UnityEngine.Debug.Log((object)aMinutes);
+        UnityEngine.Debug.Log(aMinutes);
         long aHours = (long)(aSpan.TotalSeconds / 60d / 60d);
-        UnityEngine.Debug.Log((object)aHours);
+        UnityEngine.Debug.Log(aHours);
         if (aHours != 0L) {
             long aDays = 0L;
             aDays = aHours / 24L;
@@ -489,7 +489,7 @@ public static class GFriendUI {
     public static void OpenSearchData(rMsgLeaderInfoType iType) {
         mFriendInfoObj.GetComponent<UILabel>().text = string.Concat(new object[]{GLoadFileMgr.pStringsFile.GetTextByID(201), " :", (string)iType.Name, "\n", GLoadFileMgr.pStringsFile.GetTextByID(159), " :[a5ff74]", iType.LV, "[-]\n", GLoadFileMgr.pStringsFile.GetTextByID(249), " :[a5ff74]", iType.CurrFrdNums, "/", iType.MaxFrdNums, "[-]"});
         mSearchID = mInSearchID;
-        UnityEngine.GameObject aPetBtn = ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "PetBtn")).gameObject;
+        UnityEngine.GameObject aPetBtn = Extension.FindChild(mSearchMoveObj, "PetBtn").gameObject;
         aPetBtn.SetActive(false);
         aPetBtn.GetComponent<PetAttr>().SetNpcAttr(aPetBtn.transform.localPosition.x, aPetBtn.transform.localPosition.y, iType.LeaderInfo.ItemID, (byte)iType.LeaderInfo.ItemLV, iType.LeaderInfo.HP_PlusValue, iType.LeaderInfo.ATK_PlusValue, iType.LeaderInfo.REV_PlusValue, (UIAtlas)null);
         aPetBtn.GetComponent<PetAttr>().SetPlusAttr(iType.LeaderInfo.HP_AttrPlusValue, iType.LeaderInfo.ATK_AttrPlusValue, iType.LeaderInfo.REV_AttrPlusValue);
@@ -510,8 +510,8 @@ public static class GFriendUI {
         if (mSearchID != 0) {
             mFriendInfoObj.GetComponent<UILabel>().text = string.Empty;
             mSearchID = 0;
-            if (((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "PetBtn")).gameObject.activeSelf) {
-                ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "PetBtn")).gameObject.SetActive(false);
+            if (Extension.FindChild(mSearchMoveObj, "PetBtn").gameObject.activeSelf) {
+                Extension.FindChild(mSearchMoveObj, "PetBtn").gameObject.SetActive(false);
             }
         }
         mNoBtnObj.SetActive(false);
@@ -597,11 +597,11 @@ public static class GFriendUI {
         UnityEngine.Vector3 aLabelPos;
         aLabelPos = new UnityEngine.Vector3();
         for (int i = 0; i < mFightBtnNum; i++) {
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)mFightBtnObj[i]);
+            UnityEngine.Object.DestroyImmediate(mFightBtnObj[i]);
         }
         for (int i = 0; i < mFightBtnNum - 2; i++) {
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)mNewNumLabel[i]);
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)mNewNumSprite[i]);
+            UnityEngine.Object.DestroyImmediate(mNewNumLabel[i]);
+            UnityEngine.Object.DestroyImmediate(mNewNumSprite[i]);
         }
         Extension.RemoveAllChild((UnityEngine.MonoBehaviour)mFriendClipPanel);
         mFightBtnNum = iNum;
@@ -609,8 +609,8 @@ public static class GFriendUI {
         mNewNumLabel = new UILabel[2];
         mNewNumSprite = new UnityEngine.GameObject[2];
         for (int i = 0; i < mFightBtnNum; i++) {
-            aBtnObj = (object)UnityEngine.Object.Instantiate((UnityEngine.Object)GNewMainUI.mObj) as UnityEngine.GameObject;
-            ((UnityEngine.Object)aBtnObj).name = "FightBtn" + (i + 1);
+            aBtnObj = UnityEngine.Object.Instantiate(GNewMainUI.mObj) as UnityEngine.GameObject;
+            aBtnObj.name = "FightBtn" + (i + 1);
             Extension.AddChild((UnityEngine.MonoBehaviour)mFriendClipPanel, aBtnObj);
             mFightBtnObj[i] = aBtnObj;
             if (i < 5) {
@@ -619,19 +619,19 @@ public static class GFriendUI {
                 mFightBtnObj[i].transform.localPosition = new UnityEngine.Vector3(0f, -25f + i * -100f, 0f);
             }
             mFightBtnObj[i].transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
-            ((UnityEngine.Component)Extension.FindChild(mFightBtnObj[i], "event/word_event")).GetComponent<UILabel>().font = GNewMainUI.mFontObj.GetComponent<UIFont>();
-            ((UnityEngine.Component)Extension.FindChild(mFightBtnObj[i], "event/word_event")).GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mBtnTitle[4][i + 1]);
-            aLabelPos = ((UnityEngine.Component)((UnityEngine.Component)Extension.FindChild(mFightBtnObj[i], "event/word_event")).GetComponent<UILabel>()).transform.localPosition;
+            Extension.FindChild(mFightBtnObj[i], "event/word_event").GetComponent<UILabel>().font = GNewMainUI.mFontObj.GetComponent<UIFont>();
+            Extension.FindChild(mFightBtnObj[i], "event/word_event").GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mBtnTitle[4][i + 1]);
+            aLabelPos = Extension.FindChild(mFightBtnObj[i], "event/word_event").GetComponent<UILabel>().transform.localPosition;
             aLabelPos.z = -1f;
-            Extension.LocalPostion((UnityEngine.MonoBehaviour)((UnityEngine.Component)Extension.FindChild(mFightBtnObj[i], "event/word_event")).GetComponent<UILabel>(), aLabelPos);
+            Extension.LocalPostion((UnityEngine.MonoBehaviour)Extension.FindChild(mFightBtnObj[i], "event/word_event").GetComponent<UILabel>(), aLabelPos);
         }
-        mNewNumLabel[0] = ((UnityEngine.Component)Extension.FindChild(mFightBtnObj[0], "event/notify_nb")).GetComponent<UILabel>();
-        mNewNumSprite[0] = ((UnityEngine.Component)Extension.FindChild(mFightBtnObj[0], "event/notify_01a")).gameObject;
-        mNewNumLabel[1] = ((UnityEngine.Component)Extension.FindChild(mFightBtnObj[2], "event/notify_nb")).GetComponent<UILabel>();
-        mNewNumSprite[1] = ((UnityEngine.Component)Extension.FindChild(mFightBtnObj[2], "event/notify_01a")).gameObject;
+        mNewNumLabel[0] = Extension.FindChild(mFightBtnObj[0], "event/notify_nb").GetComponent<UILabel>();
+        mNewNumSprite[0] = Extension.FindChild(mFightBtnObj[0], "event/notify_01a").gameObject;
+        mNewNumLabel[1] = Extension.FindChild(mFightBtnObj[2], "event/notify_nb").GetComponent<UILabel>();
+        mNewNumSprite[1] = Extension.FindChild(mFightBtnObj[2], "event/notify_01a").gameObject;
         for (int i = 0; i < mFightBtnNum; i++) {
             if (i == 2) {
-                ((UnityEngine.Component)Extension.FindChild(mFightBtnObj[i], "event/Sprite (friend_icon_02a)")).gameObject.SetActive(true);
+                Extension.FindChild(mFightBtnObj[i], "event/Sprite (friend_icon_02a)").gameObject.SetActive(true);
             }
             UIDragPanelContents aDragContents = Extension.AddComponent<UIDragPanelContents>(Extension.FindChild(mFightBtnObj[i], "event"));
             aDragContents.draggablePanel = mFriendDragPanel;
@@ -639,7 +639,7 @@ public static class GFriendUI {
                 ((UnityEngine.Behaviour)aDragContents).enabled = false;
             }
             mFightBtnObj[i].SetActive(true);
-            mUIActor.OnUIClick(mObjName[0][1] + (i + 1) + "/event", new OnUIButtonEvent(FightBtnClick), (object)(byte)(mFightBtnNum - i));
+            mUIActor.OnUIClick(mObjName[0][1] + (i + 1) + "/event", new OnUIButtonEvent(FightBtnClick), (byte)(mFightBtnNum - i));
         }
     }
     public static void BackTopStage() {
@@ -722,7 +722,7 @@ public static class GFriendUI {
         if (iKind != 1) {
             aTargetY = (mFriendBtnNum - 4) * 125f;
         }
-        float aStartY = ((UnityEngine.Component)mHelpClipPanel).transform.localPosition.y;
+        float aStartY = mHelpClipPanel.transform.localPosition.y;
         float aDistance = aTargetY - aStartY;
         while (aTime < aDuration) {
             aTime = aTime + UnityEngine.Time.deltaTime;
@@ -730,7 +730,7 @@ public static class GFriendUI {
                 aTime = aDuration;
             }
             UnityEngine.Vector3 aPos = new UnityEngine.Vector3(0f, aStartY + aDistance * aTime / aDuration, 30f);
-            ((UnityEngine.Component)mHelpClipPanel).transform.localPosition = aPos;
+            mHelpClipPanel.transform.localPosition = aPos;
             yield return aPos;
         }
     }
@@ -738,8 +738,8 @@ public static class GFriendUI {
         mKeyInIDInput.text = string.Empty;
         mFriendInfoObj.GetComponent<UILabel>().text = string.Empty;
         mSearchID = 0;
-        if (((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "PetBtn")).gameObject.activeSelf) {
-            ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "PetBtn")).gameObject.SetActive(false);
+        if (Extension.FindChild(mSearchMoveObj, "PetBtn").gameObject.activeSelf) {
+            Extension.FindChild(mSearchMoveObj, "PetBtn").gameObject.SetActive(false);
         }
         mNoBtnObj.SetActive(false);
         mYesBtnObj.SetActive(false);
@@ -770,17 +770,17 @@ public static class GFriendUI {
                     }
                 }
                 if (mFriendBtnNum > 4) {
-                    if ((UnityEngine.Object)mScrollPic != (UnityEngine.Object)null) {
+                    if (mScrollPic != null) {
                         mScrollPic.SetActive(false);
                     }
-                    if ((UnityEngine.Object)mScrollBg != (UnityEngine.Object)null) {
+                    if (mScrollBg != null) {
                         mScrollBg.SetActive(false);
                     }
                 }
-                if ((UnityEngine.Object)mHelpScrollPic != (UnityEngine.Object)null) {
+                if (mHelpScrollPic != null) {
                     mHelpScrollPic.SetActive(false);
                 }
-                if ((UnityEngine.Object)mHelpScrollBg != (UnityEngine.Object)null) {
+                if (mHelpScrollBg != null) {
                     mHelpScrollBg.SetActive(false);
                 }
                 break;
@@ -800,10 +800,10 @@ public static class GFriendUI {
                     }
                 }
                 TweenPosition.Begin(mManagementTitleObj, 0.2f, new UnityEngine.Vector3(-1000f, -10.5873f, 0f));
-                if ((UnityEngine.Object)mMsgScrollPic != (UnityEngine.Object)null) {
+                if (mMsgScrollPic != null) {
                     mMsgScrollPic.SetActive(false);
                 }
-                if ((UnityEngine.Object)mMsgScrollBg != (UnityEngine.Object)null) {
+                if (mMsgScrollBg != null) {
                     mMsgScrollBg.SetActive(false);
                 }
                 break;
@@ -839,7 +839,7 @@ public static class GFriendUI {
             mSendReadLetterObj.SetActive(false);
             mReadLetterObj.SetActive(false);
             TweenPosition.Begin(mTitleObj, 0.2f, new UnityEngine.Vector3(0f, -10.58736f, 0f));
-            ((UnityEngine.Component)mFriendClipPanel).transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
+            mFriendClipPanel.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
             mFriendClipPanel.clipRange = new UnityEngine.Vector4(0f, -47f, 640f, 560f);
             for (int i = 0; i < mFightBtnNum; i++) {
                 if (i < 6) {
@@ -854,10 +854,10 @@ public static class GFriendUI {
                 } else {
                     mNewNumLabel[0].text = "N";
                 }
-                ((UnityEngine.Component)mNewNumLabel[0]).gameObject.SetActive(true);
+                mNewNumLabel[0].gameObject.SetActive(true);
                 mNewNumSprite[0].SetActive(true);
             } else {
-                ((UnityEngine.Component)mNewNumLabel[0]).gameObject.SetActive(false);
+                mNewNumLabel[0].gameObject.SetActive(false);
                 mNewNumSprite[0].SetActive(false);
             }
             if (GNewMainUI.GetNewMsgNum() - mNewFriendNum > 0) {
@@ -866,10 +866,10 @@ public static class GFriendUI {
                 } else {
                     mNewNumLabel[1].text = "N";
                 }
-                ((UnityEngine.Component)mNewNumLabel[1]).gameObject.SetActive(true);
+                mNewNumLabel[1].gameObject.SetActive(true);
                 mNewNumSprite[1].SetActive(true);
             } else {
-                ((UnityEngine.Component)mNewNumLabel[1]).gameObject.SetActive(false);
+                mNewNumLabel[1].gameObject.SetActive(false);
                 mNewNumSprite[1].SetActive(false);
             }
             break;
@@ -885,9 +885,9 @@ public static class GFriendUI {
                 }
                 if (mFightIdx == 1) {
                     mSendReadLetterObj.SetActive(false);
-                    ((UnityEngine.Component)Extension.FindChild(mFriendHelpObj, "title/word_title")).GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mBtnTitle[4][4]);
+                    Extension.FindChild(mFriendHelpObj, "title/word_title").GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mBtnTitle[4][4]);
                 } else {
-                    ((UnityEngine.Component)Extension.FindChild(mFriendHelpObj, "title/word_title")).GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mBtnTitle[4][1]);
+                    Extension.FindChild(mFriendHelpObj, "title/word_title").GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mBtnTitle[4][1]);
                 }
                 byte aFriendNum = 0;
                 for (int i = 0; i < FriendListData.Length; i++) {
@@ -914,7 +914,7 @@ public static class GFriendUI {
                 TweenPosition.Begin(mFriendTitleObj, 0.2f, new UnityEngine.Vector3(0f, -10.5873f, 0f));
                 TweenPosition.Begin(mFriendRuleObj, 0.2f, new UnityEngine.Vector3(262f, 270f, 0f));
                 mRuleBtnObj.transform.localPosition = new UnityEngine.Vector3(262f, 270f, 0f);
-                ((UnityEngine.Component)mHelpClipPanel).transform.localPosition = new UnityEngine.Vector3(0f, 0f, 53f);
+                mHelpClipPanel.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 53f);
                 mHelpClipPanel.clipRange = new UnityEngine.Vector4(0f, -76f, 640f, System.Math.Abs(-500f) + 4f);
                 for (int i = 0; i < mFriendBtnNum; i++) {
                     if (i < 4) {
@@ -927,14 +927,14 @@ public static class GFriendUI {
             case 3:
                 mFriendSerachObj.SetActive(true);
                 TweenPosition.Begin(mFriendSerachTitleObj, 0.2f, new UnityEngine.Vector3(0f, -10.5873f, 0f));
-                ((UnityEngine.Component)mSerachClipPanel).transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
+                mSerachClipPanel.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
                 mSerachClipPanel.clipRange = new UnityEngine.Vector4(0f, -47f, 640f, 560f);
                 TweenPosition.Begin(mSearchMoveObj, 0.1f, new UnityEngine.Vector3(0f, -60f, 0f));
                 mKeyInIDInput.text = string.Empty;
                 mFriendInfoObj.GetComponent<UILabel>().text = string.Empty;
                 mSearchID = 0;
-                if (((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "PetBtn")).gameObject.activeSelf) {
-                    ((UnityEngine.Component)Extension.FindChild(mSearchMoveObj, "PetBtn")).gameObject.SetActive(false);
+                if (Extension.FindChild(mSearchMoveObj, "PetBtn").gameObject.activeSelf) {
+                    Extension.FindChild(mSearchMoveObj, "PetBtn").gameObject.SetActive(false);
                 }
                 mNoBtnObj.SetActive(false);
                 mYesBtnObj.SetActive(false);
@@ -944,7 +944,7 @@ public static class GFriendUI {
                 mReadLetterObj.SetActive(false);
                 mSendReadLetterObj.SetActive(false);
                 CreateManagementBtn(mMsgNum);
-                ((UnityEngine.Component)mManagementClipPanel).transform.localPosition = new UnityEngine.Vector3(0f, 0f, 53f);
+                mManagementClipPanel.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 53f);
                 mManagementClipPanel.clipRange = new UnityEngine.Vector4(0f, -76f, 640f, System.Math.Abs(-500f) + 4f);
                 TweenPosition.Begin(mManagementTitleObj, 0.2f, new UnityEngine.Vector3(0f, -10.5873f, 0f));
                 for (int i = 0; i < mManagementNum; i++) {
@@ -960,7 +960,7 @@ public static class GFriendUI {
         case 9:
             mManagementObj.SetActive(false);
             mReadLetterObj.SetActive(true);
-            ((UnityEngine.Component)mManagementClipPanel).transform.localPosition = new UnityEngine.Vector3(0f, 0f, 53f);
+            mManagementClipPanel.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 53f);
             mManagementClipPanel.clipRange = new UnityEngine.Vector4(0f, -47f, 640f, 560f);
             TweenPosition.Begin(mReadMoveIbj, 0.1f, new UnityEngine.Vector3(0f, 0f, 0f));
             TweenPosition.Begin(mBackLetterBtnObj, 0.1f, new UnityEngine.Vector3(0f, 0f, 0f));
@@ -970,21 +970,21 @@ public static class GFriendUI {
             mSendReadLetterObj.SetActive(true);
             TweenPosition.Begin(mSendLetterObj, 0.2f, new UnityEngine.Vector3(0f, -150f, 0f));
             TweenPosition.Begin(mBackBtnObj, 0.2f, new UnityEngine.Vector3(0f, 0f, 0f));
-            ((UnityEngine.Component)mLetterClipPanel).transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
+            mLetterClipPanel.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
             mLetterClipPanel.clipRange = new UnityEngine.Vector4(0f, 190f, 640f, 560f);
             if (mSelectFriendIdx > 0) {
                 mStrangeData = FriendListData[mSelectFriendIdx - 1];
             }
-            ((UnityEngine.Component)Extension.FindChild(mSendLetterObj, "word_player")).GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(250) + " :" + (string)mStrangeData.Name;
+            Extension.FindChild(mSendLetterObj, "word_player").GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(250) + " :" + (string)mStrangeData.Name;
             break;
         case 11:
             mReadLetterObj.SetActive(false);
             mSendReadLetterObj.SetActive(true);
             TweenPosition.Begin(mSendLetterObj, 0.2f, new UnityEngine.Vector3(0f, -150f, 0f));
             TweenPosition.Begin(mBackBtnObj, 0.2f, new UnityEngine.Vector3(0f, 0f, 0f));
-            ((UnityEngine.Component)mLetterClipPanel).transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
+            mLetterClipPanel.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 0f);
             mLetterClipPanel.clipRange = new UnityEngine.Vector4(0f, 190f, 640f, 560f);
-            ((UnityEngine.Component)Extension.FindChild(mSendLetterObj, "word_player")).GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(250) + " :" + (string)mStrangeData.Name;
+            Extension.FindChild(mSendLetterObj, "word_player").GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(250) + " :" + (string)mStrangeData.Name;
             break;
         case 98:
             mStage = 2;
@@ -1011,8 +1011,8 @@ public static class GFriendUI {
     public static void CreateFriendBtn(int iNum) {
         UnityEngine.GameObject aBtnObj = null;
         for (int i = 0; i < mFriendBtnNum; i++) {
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)mFriendBtnObj[i]);
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)mFriendIconObj[i].m_GameObject);
+            UnityEngine.Object.DestroyImmediate(mFriendBtnObj[i]);
+            UnityEngine.Object.DestroyImmediate(mFriendIconObj[i].m_GameObject);
         }
         Extension.RemoveAllChild((UnityEngine.MonoBehaviour)mHelpClipPanel);
         mFriendBtnNum = iNum;
@@ -1031,10 +1031,10 @@ public static class GFriendUI {
         }
         ushort aMaxFriendNum = 0;
         aMaxFriendNum = GLoadFileMgr.pPersonalFile.GetTotalFriendNumByLV(GGameEngine.GameMgr.mBaseType.LV);
-        mWord_prize.text = string.Format(GLoadFileMgr.pStringsFile.GetTextByID(314), (object)aFriendCount, (object)aMaxFriendNum);
+        mWord_prize.text = string.Format(GLoadFileMgr.pStringsFile.GetTextByID(314), aFriendCount, aMaxFriendNum);
         for (int i = 0; i < mFriendBtnNum; i++) {
-            aBtnObj = (object)UnityEngine.Object.Instantiate((UnityEngine.Object)GNewMainUI.mFriendList) as UnityEngine.GameObject;
-            ((UnityEngine.Object)aBtnObj).name = "FriendBtn" + (i + 1);
+            aBtnObj = UnityEngine.Object.Instantiate(GNewMainUI.mFriendList) as UnityEngine.GameObject;
+            aBtnObj.name = "FriendBtn" + (i + 1);
             aBtnObj.transform.localPosition = new UnityEngine.Vector3(-15f, 12f, 0f);
             Extension.AddChild((UnityEngine.MonoBehaviour)mHelpClipPanel, aBtnObj);
             mFriendBtnObj[i] = aBtnObj;
@@ -1042,23 +1042,23 @@ public static class GFriendUI {
             aManID = FriendListData[i].FriendManID.ToString();
             string aManIDText = string.Empty;
             for (int j = 0; j < aManID.Length; j++) {
-                aManIDText += (object)aManID[j];
+                aManIDText += aManID[j];
                 if (j == 2 || j == 5) {
                     aManIDText += ",";
                 }
             }
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Name")).GetComponent<UILabel>().text = (string)FriendListData[i].Name;
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Name")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Name")).GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_LV")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_LV")).GetComponent<UILabel>().text = "[fff799]" + FriendListData[i].FriendLv + "[-][a5ff74]   ID:" + aManIDText + "[-]";
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_LV")).GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
+            Extension.FindChild(aBtnObj, "Button_01/word_Name").GetComponent<UILabel>().text = (string)FriendListData[i].Name;
+            Extension.FindChild(aBtnObj, "Button_01/word_Name").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+            Extension.FindChild(aBtnObj, "Button_01/word_Name").GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
+            Extension.FindChild(aBtnObj, "Button_01/word_LV").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+            Extension.FindChild(aBtnObj, "Button_01/word_LV").GetComponent<UILabel>().text = "[fff799]" + FriendListData[i].FriendLv + "[-][a5ff74]   ID:" + aManIDText + "[-]";
+            Extension.FindChild(aBtnObj, "Button_01/word_LV").GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
             System.DateTime aLoginTime = GConverDateTime.ConverDateTime(FriendListData[i].LoginTime);
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Time")).GetComponent<UILabel>().text = string.Concat((object)"[5bb1d8]", (object)aLoginTime, (object)"[-]");
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Time")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Time")).GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
-            UnityEngine.GameObject aPetBtn = (object)UnityEngine.Object.Instantiate((UnityEngine.Object)GNewMainUI.mPetBtnObj) as UnityEngine.GameObject;
-            ((UnityEngine.Object)aPetBtn).name = "PetBtn";
+            Extension.FindChild(aBtnObj, "Button_01/word_Time").GetComponent<UILabel>().text = string.Concat("[5bb1d8]", aLoginTime, "[-]");
+            Extension.FindChild(aBtnObj, "Button_01/word_Time").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+            Extension.FindChild(aBtnObj, "Button_01/word_Time").GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
+            UnityEngine.GameObject aPetBtn = UnityEngine.Object.Instantiate(GNewMainUI.mPetBtnObj) as UnityEngine.GameObject;
+            aPetBtn.name = "PetBtn";
             Extension.AddChild(aBtnObj, aPetBtn);
             Extension.LocalPostion(aPetBtn, new UnityEngine.Vector3(-225f, 155f, 0f));
             Extension.LocalScale(aPetBtn, new UnityEngine.Vector3(1f, 1f, 1f));
@@ -1068,7 +1068,7 @@ public static class GFriendUI {
             UnityEngine.Vector3 aPetPos = aPetBtn.transform.localPosition;
             aPetPos.z = -5f;
             Extension.LocalPostion(aPetBtn, aPetPos);
-            mFriendIconObj[i] = new TActor(((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[i], "PetBtn")).gameObject);
+            mFriendIconObj[i] = new TActor(Extension.FindChild(mFriendBtnObj[i], "PetBtn").gameObject);
             mFriendIconObj[i].m_GameObject.SetActive(true);
             rTSocietySaveType aSocietyData = GLoadFileMgr.pSocietySaveFile.GetRecordByID(FriendListData[i].FriendManID.ToString());
             if (aSocietyData != null) {
@@ -1084,29 +1084,29 @@ public static class GFriendUI {
                 mFriendBtnObj[i].transform.localPosition = new UnityEngine.Vector3(-15f, -50f + i * mFriendSpacingY, 0f);
             }
             aBtnObj.transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
-            mFriendIconObj[i].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(OpenFriendInfo), (object)(byte)(i + 1));
+            mFriendIconObj[i].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(OpenFriendInfo), (byte)(i + 1));
         }
         mIsChangeKind = false;
         for (int i = 0; i < mFriendBtnNum; i++) {
             Extension.AddComponent<UIDragPanelContents>(Extension.FindChild(mFriendBtnObj[i], "Button_01"));
-            ((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[i], "Button_01")).GetComponent<UIDragPanelContents>().draggablePanel = mHelpDragPanel;
+            Extension.FindChild(mFriendBtnObj[i], "Button_01").GetComponent<UIDragPanelContents>().draggablePanel = mHelpDragPanel;
             if (mFriendBtnNum <= 4) {
-                ((UnityEngine.Behaviour)((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[i], "Button_01")).GetComponent<UIDragPanelContents>()).enabled = false;
+                ((UnityEngine.Behaviour)Extension.FindChild(mFriendBtnObj[i], "Button_01").GetComponent<UIDragPanelContents>()).enabled = false;
             }
             mFriendBtnObj[i].SetActive(true);
-            mUIActor.OnUIClick(mObjName[0][4] + (i + 1) + "/Button_01", new OnUIButtonEvent(FriendBtnClick), (object)(byte)(i + 1));
+            mUIActor.OnUIClick(mObjName[0][4] + (i + 1) + "/Button_01", new OnUIButtonEvent(FriendBtnClick), (byte)(i + 1));
         }
         if (mFriendBtnNum > 4) {
             mScaleY = 540f / mFriendBtnNum;
-            if ((UnityEngine.Object)mHelpScrollPic != (UnityEngine.Object)null) {
+            if (mHelpScrollPic != null) {
                 mHelpScrollPic.transform.localScale = new UnityEngine.Vector3(12f, mScaleY * 4f, 0f);
             }
             mScrollPosY = -50f + (540f - mScaleY * 4f) / 2f;
-            if ((UnityEngine.Object)mHelpScrollPic != (UnityEngine.Object)null) {
+            if (mHelpScrollPic != null) {
                 mHelpScrollPic.transform.localPosition = new UnityEngine.Vector3(310f, mScrollPosY, 0f);
                 mHelpScrollPic.SetActive(true);
             }
-            if ((UnityEngine.Object)mHelpScrollBg != (UnityEngine.Object)null) {
+            if (mHelpScrollBg != null) {
                 mHelpScrollBg.SetActive(true);
             }
         }
@@ -1114,7 +1114,7 @@ public static class GFriendUI {
     public static void DelFriendBtn() {
         if (mFriendBtnObj != null) {
             for (int i = 0; i < mFriendBtnObj.Length; i++) {
-                UnityEngine.Object.Destroy((UnityEngine.Object)mFriendBtnObj[i]);
+                UnityEngine.Object.Destroy(mFriendBtnObj[i]);
                 mFriendBtnObj[i] = null;
             }
         }
@@ -1193,7 +1193,7 @@ public static class GFriendUI {
                     continue;
                 }
                 if ((long)(ulong)FriendListData[i].FriendManID == mTempSelectIdx) {
-                    ((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[i], "PetBtn/Protection_Sprite")).gameObject.SetActive(true);
+                    Extension.FindChild(mFriendBtnObj[i], "PetBtn/Protection_Sprite").gameObject.SetActive(true);
                     break;
                 }
             }
@@ -1204,7 +1204,7 @@ public static class GFriendUI {
                     continue;
                 }
                 if ((long)(ulong)FriendListData[i].FriendManID == mTempSelectIdx) {
-                    ((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[i], "PetBtn/Protection_Sprite")).gameObject.SetActive(false);
+                    Extension.FindChild(mFriendBtnObj[i], "PetBtn/Protection_Sprite").gameObject.SetActive(false);
                     break;
                 }
             }
@@ -1225,8 +1225,8 @@ public static class GFriendUI {
     public static void CreateFriendForMessageBtn(int iNum) {
         UnityEngine.GameObject aBtnObj = null;
         for (int i = 0; i < mFriendBtnNum; i++) {
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)mFriendBtnObj[i]);
-            UnityEngine.Object.DestroyImmediate((UnityEngine.Object)mFriendIconObj[i].m_GameObject);
+            UnityEngine.Object.DestroyImmediate(mFriendBtnObj[i]);
+            UnityEngine.Object.DestroyImmediate(mFriendIconObj[i].m_GameObject);
         }
         Extension.RemoveAllChild((UnityEngine.MonoBehaviour)mHelpClipPanel);
         mFriendBtnNum = iNum;
@@ -1238,23 +1238,23 @@ public static class GFriendUI {
         mFriendBtnObj = new UnityEngine.GameObject[mFriendBtnNum];
         mFriendIconObj = new TActor[mFriendBtnNum];
         for (int i = 0; i < mFriendBtnNum; i++) {
-            aBtnObj = (object)UnityEngine.Object.Instantiate((UnityEngine.Object)GNewMainUI.mFriendList) as UnityEngine.GameObject;
-            ((UnityEngine.Object)aBtnObj).name = "SendMessageBtn" + (i + 1);
+            aBtnObj = UnityEngine.Object.Instantiate(GNewMainUI.mFriendList) as UnityEngine.GameObject;
+            aBtnObj.name = "SendMessageBtn" + (i + 1);
             aBtnObj.transform.localPosition = new UnityEngine.Vector3(-15f, 12f, 0f);
             Extension.AddChild((UnityEngine.MonoBehaviour)mHelpClipPanel, aBtnObj);
             mFriendBtnObj[i] = aBtnObj;
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Name")).GetComponent<UILabel>().text = (string)FriendListData[i].Name;
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Name")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Name")).GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_LV")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_LV")).GetComponent<UILabel>().text = "[fff799]" + FriendListData[i].FriendLv + "[-]";
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_LV")).GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
+            Extension.FindChild(aBtnObj, "Button_01/word_Name").GetComponent<UILabel>().text = (string)FriendListData[i].Name;
+            Extension.FindChild(aBtnObj, "Button_01/word_Name").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+            Extension.FindChild(aBtnObj, "Button_01/word_Name").GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
+            Extension.FindChild(aBtnObj, "Button_01/word_LV").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+            Extension.FindChild(aBtnObj, "Button_01/word_LV").GetComponent<UILabel>().text = "[fff799]" + FriendListData[i].FriendLv + "[-]";
+            Extension.FindChild(aBtnObj, "Button_01/word_LV").GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
             System.DateTime aLoginTime = GConverDateTime.ConverDateTime(FriendListData[i].LoginTime);
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Time")).GetComponent<UILabel>().text = string.Concat((object)"[5bb1d8]", (object)aLoginTime, (object)"[-]");
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Time")).GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
-            ((UnityEngine.Component)Extension.FindChild(aBtnObj, "Button_01/word_Time")).GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
-            UnityEngine.GameObject aPetBtn = (object)UnityEngine.Object.Instantiate((UnityEngine.Object)GNewMainUI.mPetBtnObj) as UnityEngine.GameObject;
-            ((UnityEngine.Object)aPetBtn).name = "PetBtn";
+            Extension.FindChild(aBtnObj, "Button_01/word_Time").GetComponent<UILabel>().text = string.Concat("[5bb1d8]", aLoginTime, "[-]");
+            Extension.FindChild(aBtnObj, "Button_01/word_Time").GetComponent<UILabel>().font = GGameEngine.GameMgr.mSysFontObj.GetComponent<UIFont>();
+            Extension.FindChild(aBtnObj, "Button_01/word_Time").GetComponent<UILabel>().pivot = UIWidget.Pivot.Left;
+            UnityEngine.GameObject aPetBtn = UnityEngine.Object.Instantiate(GNewMainUI.mPetBtnObj) as UnityEngine.GameObject;
+            aPetBtn.name = "PetBtn";
             Extension.AddChild(aBtnObj, aPetBtn);
             Extension.LocalPostion(aPetBtn, new UnityEngine.Vector3(-225f, 155f, 0f));
             Extension.LocalScale(aPetBtn, new UnityEngine.Vector3(1f, 1f, 1f));
@@ -1264,7 +1264,7 @@ public static class GFriendUI {
             UnityEngine.Vector3 aPetPos = aPetBtn.transform.localPosition;
             aPetPos.z = -12f;
             Extension.LocalPostion(aPetBtn, aPetPos);
-            mFriendIconObj[i] = new TActor(((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[i], "PetBtn")).gameObject);
+            mFriendIconObj[i] = new TActor(Extension.FindChild(mFriendBtnObj[i], "PetBtn").gameObject);
             mFriendIconObj[i].m_GameObject.SetActive(true);
             rTSocietySaveType aSocietyData = GLoadFileMgr.pSocietySaveFile.GetRecordByID(FriendListData[i].FriendManID.ToString());
             if (aSocietyData != null) {
@@ -1276,29 +1276,29 @@ public static class GFriendUI {
                 mFriendBtnObj[i].transform.localPosition = new UnityEngine.Vector3(-15f, -50f + i * mFriendSpacingY, 0f);
             }
             aBtnObj.transform.localScale = new UnityEngine.Vector3(1f, 1f, 1f);
-            mFriendIconObj[i].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(OpenFriendInfo), (object)(byte)(i + 1));
+            mFriendIconObj[i].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(OpenFriendInfo), (byte)(i + 1));
         }
         mIsChangeKind = false;
         for (int i = 0; i < mFriendBtnNum; i++) {
             Extension.AddComponent<UIDragPanelContents>(Extension.FindChild(mFriendBtnObj[i], "Button_01"));
-            ((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[i], "Button_01")).GetComponent<UIDragPanelContents>().draggablePanel = mHelpDragPanel;
+            Extension.FindChild(mFriendBtnObj[i], "Button_01").GetComponent<UIDragPanelContents>().draggablePanel = mHelpDragPanel;
             if (mFriendBtnNum <= 4) {
-                ((UnityEngine.Behaviour)((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[i], "Button_01")).GetComponent<UIDragPanelContents>()).enabled = false;
+                ((UnityEngine.Behaviour)Extension.FindChild(mFriendBtnObj[i], "Button_01").GetComponent<UIDragPanelContents>()).enabled = false;
             }
             mFriendBtnObj[i].SetActive(true);
-            mUIActor.OnUIClick("FriendHelp/ClipPanel/SendMessageBtn" + (i + 1) + "/Button_01", new OnUIButtonEvent(MessageBtnClick), (object)(byte)(i + 1));
+            mUIActor.OnUIClick("FriendHelp/ClipPanel/SendMessageBtn" + (i + 1) + "/Button_01", new OnUIButtonEvent(MessageBtnClick), (byte)(i + 1));
         }
         if (mFriendBtnNum > 4) {
             mScaleY = 540f / mFriendBtnNum;
-            if ((UnityEngine.Object)mHelpScrollPic != (UnityEngine.Object)null) {
+            if (mHelpScrollPic != null) {
                 mHelpScrollPic.transform.localScale = new UnityEngine.Vector3(12f, mScaleY * 4f, 0f);
             }
             mScrollPosY = -50f + (540f - mScaleY * 4f) / 2f;
-            if ((UnityEngine.Object)mHelpScrollPic != (UnityEngine.Object)null) {
+            if (mHelpScrollPic != null) {
                 mHelpScrollPic.transform.localPosition = new UnityEngine.Vector3(310f, mScrollPosY, 0f);
                 mHelpScrollPic.SetActive(true);
             }
-            if ((UnityEngine.Object)mHelpScrollBg != (UnityEngine.Object)null) {
+            if (mHelpScrollBg != null) {
                 mHelpScrollBg.SetActive(true);
             }
         }
@@ -1312,8 +1312,8 @@ public static class GFriendUI {
         GGameEngine.Mono.StartCoroutine(UIMove(10));
     }
     public static void InitReadLetterUI() {
-        ((UnityEngine.Component)Extension.FindChild(mReadLetterObj, "Read/word_Letterword")).GetComponent<UILabel>().text = string.Empty;
-        ((UnityEngine.Component)Extension.FindChild(mReadLetterObj, "Read/word_Name")).GetComponent<UILabel>().text = string.Empty;
+        Extension.FindChild(mReadLetterObj, "Read/word_Letterword").GetComponent<UILabel>().text = string.Empty;
+        Extension.FindChild(mReadLetterObj, "Read/word_Name").GetComponent<UILabel>().text = string.Empty;
     }
     public static void ReadLetterBackClick(object iObject) {
         GGameEngine.Mono.StartCoroutine(GGameEngine.GameMgr.pSoundMgr.PlaySound(1, false, null));
@@ -1386,12 +1386,12 @@ public static class GFriendUI {
             GLoadFileMgr.pMailSaveFile.AddData(aMailSave.ID, aMailSave);
             GNewMainUI.UpdateFriendLetterNewNum(-1);
         }
-        mUIActor.OnUIClick("Read/Read/btn_reply", new OnUIButtonEvent(ReadLetterReplyClick), (object)aMailInfo.FromID);
+        mUIActor.OnUIClick("Read/Read/btn_reply", new OnUIButtonEvent(ReadLetterReplyClick), aMailInfo.FromID);
         mUIActor.OnUIClick("Read/But_title/Btn_back", new OnUIButtonEvent(ReadLetterBackClick), null);
-        mUIActor.OnUIClick("Read/Read/btn_delete", new OnUIButtonEvent(ReadLetterDeleteClick), (object)(byte)aMailID);
-        ((UnityEngine.Component)Extension.FindChild(mReadLetterObj, "Read/word_Letterword")).GetComponent<UILabel>().text = (string)aMailInfo.Context;
-        ((UnityEngine.Component)Extension.FindChild(mReadLetterObj, "Read/word_Letterword")).GetComponent<UILabel>().lineWidth = 570;
-        ((UnityEngine.Component)Extension.FindChild(mReadLetterObj, "Read/word_Name")).GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(251) + " :" + (string)aMailInfo.Name;
+        mUIActor.OnUIClick("Read/Read/btn_delete", new OnUIButtonEvent(ReadLetterDeleteClick), (byte)aMailID);
+        Extension.FindChild(mReadLetterObj, "Read/word_Letterword").GetComponent<UILabel>().text = (string)aMailInfo.Context;
+        Extension.FindChild(mReadLetterObj, "Read/word_Letterword").GetComponent<UILabel>().lineWidth = 570;
+        Extension.FindChild(mReadLetterObj, "Read/word_Name").GetComponent<UILabel>().text = GLoadFileMgr.pStringsFile.GetTextByID(251) + " :" + (string)aMailInfo.Name;
         GGameEngine.Mono.StartCoroutine(UIMove(9));
     }
     public static void GetAddFriendInfo(rMsgLeaderInfoType InfoType) {
@@ -1446,7 +1446,7 @@ public static class GFriendUI {
         for (; i < GGameEngine.GameMgr.mHelpFriendData.Length; i++) {
             if (GGameEngine.GameMgr.mHelpFriendData[i].FriendManID > 0u) {
                 if (aCount >= 150) {
-                    UnityEngine.Debug.Log((object)"爆陣列了");
+                    UnityEngine.Debug.Log("爆陣列了");
                 }
                 FriendListData[aCount] = GGameEngine.GameMgr.mHelpFriendData[i];
                 aCount++;
@@ -1510,7 +1510,7 @@ public static class GFriendUI {
         case GFriendUI.OrderKind.ATK:
             for (int i = 0; i < aFriendNum; i++) {
                 for (int j = aFriendNum - 1; j >= i; j--) {
-                    if (((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[i], "PetBtn")).GetComponent<PetAttr>().GetAtk() < ((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[j], "PetBtn")).GetComponent<PetAttr>().GetAtk()) {
+                    if (Extension.FindChild(mFriendBtnObj[i], "PetBtn").GetComponent<PetAttr>().GetAtk() < Extension.FindChild(mFriendBtnObj[j], "PetBtn").GetComponent<PetAttr>().GetAtk()) {
                         rHelpFriendData aTemp = FriendListData[i];
                         FriendListData[i] = FriendListData[j];
                         FriendListData[j] = aTemp;
@@ -1524,7 +1524,7 @@ public static class GFriendUI {
         case GFriendUI.OrderKind.HP:
             for (int i = 0; i < aFriendNum; i++) {
                 for (int j = aFriendNum - 1; j >= i; j--) {
-                    if (((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[i], "PetBtn")).GetComponent<PetAttr>().GetHP() < ((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[j], "PetBtn")).GetComponent<PetAttr>().GetHP()) {
+                    if (Extension.FindChild(mFriendBtnObj[i], "PetBtn").GetComponent<PetAttr>().GetHP() < Extension.FindChild(mFriendBtnObj[j], "PetBtn").GetComponent<PetAttr>().GetHP()) {
                         rHelpFriendData aTemp = FriendListData[i];
                         FriendListData[i] = FriendListData[j];
                         FriendListData[j] = aTemp;
@@ -1549,7 +1549,7 @@ public static class GFriendUI {
         case GFriendUI.OrderKind.REC:
             for (int i = 0; i < aFriendNum; i++) {
                 for (int j = aFriendNum - 1; j >= i; j--) {
-                    if (((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[i], "PetBtn")).GetComponent<PetAttr>().GetRcv() < ((UnityEngine.Component)Extension.FindChild(mFriendBtnObj[j], "PetBtn")).GetComponent<PetAttr>().GetRcv()) {
+                    if (Extension.FindChild(mFriendBtnObj[i], "PetBtn").GetComponent<PetAttr>().GetRcv() < Extension.FindChild(mFriendBtnObj[j], "PetBtn").GetComponent<PetAttr>().GetRcv()) {
                         rHelpFriendData aTemp = FriendListData[i];
                         FriendListData[i] = FriendListData[j];
                         FriendListData[j] = aTemp;
@@ -1571,33 +1571,33 @@ public static class GFriendUI {
             switch (mFightIdx) {
             case 1:
             case 4:
-                if ((UnityEngine.Object)mHelpClipPanel == (UnityEngine.Object)null) {
+                if (mHelpClipPanel == null) {
                     return;
                 }
-                if (!((UnityEngine.Component)mHelpClipPanel).gameObject.activeSelf) {
+                if (!mHelpClipPanel.gameObject.activeSelf) {
                     return;
                 }
                 aBtnNum = mFriendBtnNum;
-                if (((UnityEngine.Component)mHelpClipPanel).transform.localPosition.y < 0f) {
-                    ((UnityEngine.Component)mHelpClipPanel).transform.localPosition = new UnityEngine.Vector3(0f, 0f, 53f);
+                if (mHelpClipPanel.transform.localPosition.y < 0f) {
+                    mHelpClipPanel.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 53f);
                     mHelpClipPanel.clipRange = new UnityEngine.Vector4(0f, -76f, 640f, System.Math.Abs(-500f) + 4f);
                 }
-                if (((UnityEngine.Component)mHelpClipPanel).transform.localPosition.y > 4f + (aBtnNum - PageCount) * 125f) {
-                    ((UnityEngine.Component)mHelpClipPanel).transform.localPosition = new UnityEngine.Vector3(0f, (aBtnNum - PageCount) * 125f, 53f);
+                if (mHelpClipPanel.transform.localPosition.y > 4f + (aBtnNum - PageCount) * 125f) {
+                    mHelpClipPanel.transform.localPosition = new UnityEngine.Vector3(0f, (aBtnNum - PageCount) * 125f, 53f);
                     mHelpClipPanel.clipRange = new UnityEngine.Vector4(0f, -76f - (aBtnNum - PageCount) * 125f, 640f, System.Math.Abs(-500f) + 4f);
                 }
-                if ((UnityEngine.Object)mHelpScrollPic != (UnityEngine.Object)null) {
-                    mHelpScrollPic.transform.localPosition = new UnityEngine.Vector3(310f, mScrollPosY - ((UnityEngine.Component)mHelpClipPanel).transform.localPosition.y / 125f * mScaleY, 0f);
+                if (mHelpScrollPic != null) {
+                    mHelpScrollPic.transform.localPosition = new UnityEngine.Vector3(310f, mScrollPosY - mHelpClipPanel.transform.localPosition.y / 125f * mScaleY, 0f);
                 }
                 for (int i = 0; i < mFriendBtnNum; i++) {
-                    if (((UnityEngine.Component)mHelpClipPanel).transform.localPosition.y - 137f >= (i + 1) * 125f || ((UnityEngine.Component)mHelpClipPanel).transform.localPosition.y + mHelpClipPanel.clipRange.w <= -46f + System.Math.Abs(mFriendBtnObj[i].transform.localPosition.y)) {
+                    if (mHelpClipPanel.transform.localPosition.y - 137f >= (i + 1) * 125f || mHelpClipPanel.transform.localPosition.y + mHelpClipPanel.clipRange.w <= -46f + System.Math.Abs(mFriendBtnObj[i].transform.localPosition.y)) {
                         if (mFriendBtnObj[i].activeSelf) {
                             mFriendBtnObj[i].SetActive(false);
                             continue;
                         }
                     }
-                    if (((UnityEngine.Component)mHelpClipPanel).transform.localPosition.y - 137f < (i + 1) * 125f) {
-                        if (((UnityEngine.Component)mHelpClipPanel).transform.localPosition.y + mHelpClipPanel.clipRange.w > -46f + System.Math.Abs(mFriendBtnObj[i].transform.localPosition.y) && !mFriendBtnObj[i].activeSelf) {
+                    if (mHelpClipPanel.transform.localPosition.y - 137f < (i + 1) * 125f) {
+                        if (mHelpClipPanel.transform.localPosition.y + mHelpClipPanel.clipRange.w > -46f + System.Math.Abs(mFriendBtnObj[i].transform.localPosition.y) && !mFriendBtnObj[i].activeSelf) {
                             TweenPosition.Begin(mFriendBtnObj[i], 0f, new UnityEngine.Vector3(-15f, -50f + i * mFriendSpacingY, 0f));
                             mFriendBtnObj[i].SetActive(true);
                         }
@@ -1605,33 +1605,33 @@ public static class GFriendUI {
                 }
                 break;
             case 2:
-                if ((UnityEngine.Object)mManagementClipPanel == (UnityEngine.Object)null) {
+                if (mManagementClipPanel == null) {
                     return;
                 }
-                if (!((UnityEngine.Component)mManagementClipPanel).gameObject.activeSelf) {
+                if (!mManagementClipPanel.gameObject.activeSelf) {
                     return;
                 }
                 aBtnNum = mManagementNum;
-                if (((UnityEngine.Component)mManagementClipPanel).transform.localPosition.y < 0f) {
-                    ((UnityEngine.Component)mManagementClipPanel).transform.localPosition = new UnityEngine.Vector3(0f, 0f, 53f);
+                if (mManagementClipPanel.transform.localPosition.y < 0f) {
+                    mManagementClipPanel.transform.localPosition = new UnityEngine.Vector3(0f, 0f, 53f);
                     mManagementClipPanel.clipRange = new UnityEngine.Vector4(0f, -76f, 640f, System.Math.Abs(-500f) + 4f);
                 }
-                if (((UnityEngine.Component)mManagementClipPanel).transform.localPosition.y > 4f + (aBtnNum - PageCount) * 125f) {
-                    ((UnityEngine.Component)mManagementClipPanel).transform.localPosition = new UnityEngine.Vector3(0f, (aBtnNum - PageCount) * 125f, 53f);
+                if (mManagementClipPanel.transform.localPosition.y > 4f + (aBtnNum - PageCount) * 125f) {
+                    mManagementClipPanel.transform.localPosition = new UnityEngine.Vector3(0f, (aBtnNum - PageCount) * 125f, 53f);
                     mManagementClipPanel.clipRange = new UnityEngine.Vector4(0f, -76f - (aBtnNum - PageCount) * 125f, 640f, System.Math.Abs(-500f) + 4f);
                 }
-                if ((UnityEngine.Object)mMsgScrollPic != (UnityEngine.Object)null) {
-                    mMsgScrollPic.transform.localPosition = new UnityEngine.Vector3(310f, mScrollPosY - ((UnityEngine.Component)mManagementClipPanel).transform.localPosition.y / 125f * mScaleY, 0f);
+                if (mMsgScrollPic != null) {
+                    mMsgScrollPic.transform.localPosition = new UnityEngine.Vector3(310f, mScrollPosY - mManagementClipPanel.transform.localPosition.y / 125f * mScaleY, 0f);
                 }
                 for (int i = 0; i < aBtnNum; i++) {
-                    if (((UnityEngine.Component)mManagementClipPanel).transform.localPosition.y - 137f >= (i + 1) * 125f || ((UnityEngine.Component)mManagementClipPanel).transform.localPosition.y + mManagementClipPanel.clipRange.w <= -46f + System.Math.Abs(mManagementBtnObj[i].transform.localPosition.y)) {
+                    if (mManagementClipPanel.transform.localPosition.y - 137f >= (i + 1) * 125f || mManagementClipPanel.transform.localPosition.y + mManagementClipPanel.clipRange.w <= -46f + System.Math.Abs(mManagementBtnObj[i].transform.localPosition.y)) {
                         if (mManagementBtnObj[i].activeSelf) {
                             mManagementBtnObj[i].SetActive(false);
                             continue;
                         }
                     }
-                    if (((UnityEngine.Component)mManagementClipPanel).transform.localPosition.y - 137f < (i + 1) * 125f) {
-                        if (((UnityEngine.Component)mManagementClipPanel).transform.localPosition.y + mManagementClipPanel.clipRange.w > -46f + System.Math.Abs(mManagementBtnObj[i].transform.localPosition.y) && !mManagementBtnObj[i].activeSelf) {
+                    if (mManagementClipPanel.transform.localPosition.y - 137f < (i + 1) * 125f) {
+                        if (mManagementClipPanel.transform.localPosition.y + mManagementClipPanel.clipRange.w > -46f + System.Math.Abs(mManagementBtnObj[i].transform.localPosition.y) && !mManagementBtnObj[i].activeSelf) {
                             TweenPosition.Begin(mManagementBtnObj[i], 0f, new UnityEngine.Vector3(0f, -50f + i * mFriendSpacingY, 0f));
                             mManagementBtnObj[i].SetActive(true);
                         }
@@ -1653,154 +1653,154 @@ public static class GFriendUI {
         mScaleY = 0f;
         PageCount = 0;
         mStrangeidx = 1;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mMainPanelObj);
+        UnityEngine.Object.Destroy(mMainPanelObj);
         mMainPanelObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mUI);
+        UnityEngine.Object.Destroy(mUI);
         mUI = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mFriendDragPanel);
+        UnityEngine.Object.Destroy(mFriendDragPanel);
         mFriendDragPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)mFriendClipPanel).gameObject);
+        UnityEngine.Object.Destroy(mFriendClipPanel.gameObject);
         mFriendClipPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mTitleObj);
+        UnityEngine.Object.Destroy(mTitleObj);
         mTitleObj = null;
         if (mFightBtnObj != null) {
             for (int i = 0; i < mFightBtnObj.Length; i++) {
-                UnityEngine.Object.Destroy((UnityEngine.Object)mFightBtnObj[i]);
+                UnityEngine.Object.Destroy(mFightBtnObj[i]);
                 mFightBtnObj[i] = null;
             }
             mFightBtnObj = null;
         }
-        UnityEngine.Object.Destroy((UnityEngine.Object)mUIActor.m_GameObject);
+        UnityEngine.Object.Destroy(mUIActor.m_GameObject);
         mUIActor = null;
         if (mNewNumLabel != null) {
             for (int i = 0; i < mNewNumLabel.Length; i++) {
-                UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)mNewNumLabel[i]).gameObject);
+                UnityEngine.Object.Destroy(mNewNumLabel[i].gameObject);
                 mNewNumLabel[i] = null;
             }
             mNewNumLabel = null;
         }
         if (mNewNumSprite != null) {
             for (int i = 0; i < mNewNumSprite.Length; i++) {
-                UnityEngine.Object.Destroy((UnityEngine.Object)mNewNumSprite[i].gameObject);
+                UnityEngine.Object.Destroy(mNewNumSprite[i].gameObject);
                 mNewNumSprite[i] = null;
             }
             mNewNumSprite = null;
         }
-        UnityEngine.Object.Destroy((UnityEngine.Object)mFriendHelpObj);
+        UnityEngine.Object.Destroy(mFriendHelpObj);
         mFriendHelpObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mFriendTitleObj);
+        UnityEngine.Object.Destroy(mFriendTitleObj);
         mFriendTitleObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)mHelpClipPanel).gameObject);
+        UnityEngine.Object.Destroy(mHelpClipPanel.gameObject);
         mHelpClipPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mHelpDragPanel);
+        UnityEngine.Object.Destroy(mHelpDragPanel);
         mHelpDragPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mRuleBtnObj);
+        UnityEngine.Object.Destroy(mRuleBtnObj);
         mRuleBtnObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)((UnityEngine.Component)mRuleLabel).gameObject);
+        UnityEngine.Object.Destroy(mRuleLabel.gameObject);
         mRuleLabel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mFriendRuleObj);
+        UnityEngine.Object.Destroy(mFriendRuleObj);
         mFriendRuleObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mHelpScrollPic);
+        UnityEngine.Object.Destroy(mHelpScrollPic);
         mHelpScrollPic = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mHelpScrollBg);
+        UnityEngine.Object.Destroy(mHelpScrollBg);
         mHelpScrollBg = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mScrollPic);
+        UnityEngine.Object.Destroy(mScrollPic);
         mScrollPic = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mScrollBg);
+        UnityEngine.Object.Destroy(mScrollBg);
         mScrollBg = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mMsgScrollPic);
+        UnityEngine.Object.Destroy(mMsgScrollPic);
         mMsgScrollPic = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mMsgScrollBg);
+        UnityEngine.Object.Destroy(mMsgScrollBg);
         mMsgScrollBg = null;
         if (mFriendIconObj != null) {
             for (int i = 0; i < mFriendIconObj.Length; i++) {
-                UnityEngine.Object.Destroy((UnityEngine.Object)mFriendIconObj[i].m_GameObject);
+                UnityEngine.Object.Destroy(mFriendIconObj[i].m_GameObject);
                 mFriendIconObj[i] = null;
             }
             mFriendIconObj = null;
         }
         if (mFriendBtnObj != null) {
             for (int i = 0; i < mFriendBtnObj.Length; i++) {
-                UnityEngine.Object.Destroy((UnityEngine.Object)mFriendBtnObj[i]);
+                UnityEngine.Object.Destroy(mFriendBtnObj[i]);
                 mFriendBtnObj[i] = null;
             }
             mFriendBtnObj = null;
         }
-        UnityEngine.Object.Destroy((UnityEngine.Object)mFriendSerachObj);
+        UnityEngine.Object.Destroy(mFriendSerachObj);
         mFriendSerachObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mFriendSerachTitleObj);
+        UnityEngine.Object.Destroy(mFriendSerachTitleObj);
         mFriendSerachTitleObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mSerachBtnObj);
+        UnityEngine.Object.Destroy(mSerachBtnObj);
         mSerachBtnObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mSearchMoveObj);
+        UnityEngine.Object.Destroy(mSearchMoveObj);
         mSearchMoveObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mFriendSerachDragPanel);
+        UnityEngine.Object.Destroy(mFriendSerachDragPanel);
         mFriendSerachDragPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mSerachClipPanel);
+        UnityEngine.Object.Destroy(mSerachClipPanel);
         mSerachClipPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mKeyInIDObj);
+        UnityEngine.Object.Destroy(mKeyInIDObj);
         mKeyInIDObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mKeyInIDInput);
+        UnityEngine.Object.Destroy(mKeyInIDInput);
         mKeyInIDInput = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mPlayerIDObj);
+        UnityEngine.Object.Destroy(mPlayerIDObj);
         mPlayerIDObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mYesBtnObj);
+        UnityEngine.Object.Destroy(mYesBtnObj);
         mYesBtnObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mNoBtnObj);
+        UnityEngine.Object.Destroy(mNoBtnObj);
         mNoBtnObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mFriendInfoObj);
+        UnityEngine.Object.Destroy(mFriendInfoObj);
         mFriendInfoObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mManagementObj);
+        UnityEngine.Object.Destroy(mManagementObj);
         mManagementObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mNewLetterObj);
+        UnityEngine.Object.Destroy(mNewLetterObj);
         mNewLetterObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mOldLetterObj);
+        UnityEngine.Object.Destroy(mOldLetterObj);
         mOldLetterObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mManagementTitleObj);
+        UnityEngine.Object.Destroy(mManagementTitleObj);
         mManagementTitleObj = null;
         if (mManagementBtnObj != null) {
             for (int i = 0; i < mManagementBtnObj.Length; i++) {
-                UnityEngine.Object.Destroy((UnityEngine.Object)mManagementBtnObj[i]);
+                UnityEngine.Object.Destroy(mManagementBtnObj[i]);
                 mManagementBtnObj[i] = null;
             }
             mManagementBtnObj = null;
         }
         mManagementNum = 0;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mManagementClipPanel);
+        UnityEngine.Object.Destroy(mManagementClipPanel);
         mManagementClipPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mManagementDragPanel);
+        UnityEngine.Object.Destroy(mManagementDragPanel);
         mManagementDragPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mSendReadLetterObj);
+        UnityEngine.Object.Destroy(mSendReadLetterObj);
         mSendReadLetterObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mSendLetterObj);
+        UnityEngine.Object.Destroy(mSendLetterObj);
         mSendLetterObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mSendBtnObj);
+        UnityEngine.Object.Destroy(mSendBtnObj);
         mSendBtnObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mBackBtnObj);
+        UnityEngine.Object.Destroy(mBackBtnObj);
         mBackBtnObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mLetterIDInput);
+        UnityEngine.Object.Destroy(mLetterIDInput);
         mLetterIDInput = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mLetterDragPanel);
+        UnityEngine.Object.Destroy(mLetterDragPanel);
         mLetterDragPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mLetterClipPanel);
+        UnityEngine.Object.Destroy(mLetterClipPanel);
         mLetterClipPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mReadClipPanel);
+        UnityEngine.Object.Destroy(mReadClipPanel);
         mReadClipPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mReadDragPanel);
+        UnityEngine.Object.Destroy(mReadDragPanel);
         mReadDragPanel = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mReadLetterObj);
+        UnityEngine.Object.Destroy(mReadLetterObj);
         mReadLetterObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mReadMoveIbj);
+        UnityEngine.Object.Destroy(mReadMoveIbj);
         mReadMoveIbj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mReplyLetterBtnObj);
+        UnityEngine.Object.Destroy(mReplyLetterBtnObj);
         mReplyLetterBtnObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mBackLetterBtnObj);
+        UnityEngine.Object.Destroy(mBackLetterBtnObj);
         mBackLetterBtnObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mDeleteLetterBtnObj);
+        UnityEngine.Object.Destroy(mDeleteLetterBtnObj);
         mDeleteLetterBtnObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mSortObj);
+        UnityEngine.Object.Destroy(mSortObj);
         mSortObj = null;
-        UnityEngine.Object.Destroy((UnityEngine.Object)mWord_prize);
+        UnityEngine.Object.Destroy(mWord_prize);
         mWord_prize = null;
         mOrderKind = GFriendUI.OrderKind.Property;
     }

@@ -633,7 +633,7 @@ public static class GNewMainUI
 
         #region	Confirm UI 初始化
 		//以下為Confirm的區域------------------------------------------
-		((UnityEngine.Object)mConfirmObj).name = "Confirm";
+		mConfirmObj.name = "Confirm";
 		Extension.AddChild(mUI, mConfirmObj );
 		mConfirmObj.AddComponent<BoxCollider>();
 		mConfirmObj.GetComponent<BoxCollider>().center= new Vector3(0,-85,-0.25f);
@@ -1364,7 +1364,7 @@ public static class GNewMainUI
 		switch( mFuncKind )
 		{
 		case GNewMainUI.FuncKind.Fight:
-			GFightStageUI.OpenSelectPetInfo( (object)0 );
+			GFightStageUI.OpenSelectPetInfo( 0 );
 			break;
 		case GNewMainUI.FuncKind.Hero:
 			GHeroUI.OpenSelectPetInfo( );
@@ -1374,7 +1374,7 @@ public static class GNewMainUI
 		case GNewMainUI.FuncKind.Lottery:
 			break;
 		case GNewMainUI.FuncKind.Friend:
-			GFriendUI.OpenSelectPetInfo( (object)0);
+			GFriendUI.OpenSelectPetInfo( 0);
 			break;
 		case GNewMainUI.FuncKind.Other:
 			break;
@@ -3077,37 +3077,37 @@ public static class GNewMainUI
 		case GNewMainUI.FuncKind.Fight:
 			if( GGUIController.FindMenu( "FightStageUI" ) != null )
 			{
-				GFightStageUI.BackBtnClick( (object)1 );
+				GFightStageUI.BackBtnClick( 1 );
 			}
 			break;
 		case GNewMainUI.FuncKind.Hero:
 			if( GGUIController.FindMenu( "HeroUI" ) != null )
 			{
-				GHeroUI.BackBtnClick( (object)1 );
+				GHeroUI.BackBtnClick( 1 );
 			}
 			break;
 		case GNewMainUI.FuncKind.Store:
 			if( GGUIController.FindMenu( "StoreUI" ) != null )
 			{
-				GStoreUI.BackBtnClick( (object)1 );
+				GStoreUI.BackBtnClick( 1 );
 			}
 			break;
 		case GNewMainUI.FuncKind.Lottery:
 			if( GGUIController.FindMenu( "LotteryUI" ) != null )
 			{
-				GLotteryUI.BackBtnClick( (object)1 );
+				GLotteryUI.BackBtnClick( 1 );
 			}
 			break;
 		case GNewMainUI.FuncKind.Friend:
 			if( GGUIController.FindMenu( "FriendUI" ) != null )
 			{
-				GFriendUI.BackBtnClick( (object)1 );
+				GFriendUI.BackBtnClick( 1 );
 			}
 			break;
 		case GNewMainUI.FuncKind.Other:
 			if( GGUIController.FindMenu( "OtherUI" ) != null )
 			{
-				GOtherUI.BackBtnClick( (object)1 );
+				GOtherUI.BackBtnClick( 1 );
 			}
 			break;
 		}
@@ -3545,7 +3545,7 @@ public static class GNewMainUI
 	{
 		if( GGUIController.FindMenu( "LoginUI" ) != null )
 		{
-			GLoginUI.LoginBtnClick( (object)(byte)2 );
+			GLoginUI.LoginBtnClick( (byte)2 );
 			UnityEngine.Debug.Log( "Run LoginBtnClick" );
 			return ;
 		}
