@@ -6,46 +6,46 @@ public static partial class GHeroUI
 {
 	public static void SetPetMixActText()
 	{
-		byte b = 0;
-		byte b2 = 0;
-		string text = string.Empty;
+		byte aActCount = 0;
+		byte aLastKind = 0;
+		string aActText = string.Empty;
 		GHeroUI.mPetMixActLabel.text = string.Empty;
 		GHeroUI.mPetMixActLabel.gameObject.SetActive(false);
 		for (int i = 0; i < GLoadFileMgr.pPetUpCALFile.GetRecordAmount(); i++)
 		{
-			rPetUpCALType recordByIndex = GLoadFileMgr.pPetUpCALFile.GetRecordByIndex(i);
-			if (recordByIndex == null)
+			rPetUpCALType aActRec = GLoadFileMgr.pPetUpCALFile.GetRecordByIndex(i);
+			if (aActRec == null)
 				continue;
-			if (recordByIndex.version != DefineProgram.mLanguageID && recordByIndex.version != 100)
+			if (aActRec.version != DefineProgram.mLanguageID && aActRec.version != 100)
 				continue;
-			if (recordByIndex.StartDate <= 0 || recordByIndex.EndDate <= 0 || GGameEngine.GameMgr.pServerTime < (double)recordByIndex.StartDate || GGameEngine.GameMgr.pServerTime >= (double)recordByIndex.EndDate)
+			if (aActRec.StartDate <= 0 || aActRec.EndDate <= 0 || GGameEngine.GameMgr.pServerTime < (double)aActRec.StartDate || GGameEngine.GameMgr.pServerTime >= (double)aActRec.EndDate)
 				continue;
-			if ((int)b2 == (int)recordByIndex.Kind)
+			if ((int)aLastKind == (int)aActRec.Kind)
 				continue;
-			if (b >= 2)
+			if (aActCount >= 2)
 				break;
-			b2 = recordByIndex.Kind;
-			switch (b2)
+			aLastKind = aActRec.Kind;
+			switch (aLastKind)
 			{
 			case 1:
-				if (string.Empty == text)
-					text = GLoadFileMgr.pStringsFile.GetTextByID(345);
+				if (string.Empty == aActText)
+					aActText = GLoadFileMgr.pStringsFile.GetTextByID(345);
 				else
-					text = text + "\n" + GLoadFileMgr.pStringsFile.GetTextByID(345);
-				b += 1;
+					aActText = aActText + "\n" + GLoadFileMgr.pStringsFile.GetTextByID(345);
+				aActCount += 1;
 				break;
 			case 2:
-				if (string.Empty == text)
-					text = GLoadFileMgr.pStringsFile.GetTextByID(346);
+				if (string.Empty == aActText)
+					aActText = GLoadFileMgr.pStringsFile.GetTextByID(346);
 				else
-					text = text + "\n" + GLoadFileMgr.pStringsFile.GetTextByID(346);
-				b += 1;
+					aActText = aActText + "\n" + GLoadFileMgr.pStringsFile.GetTextByID(346);
+				aActCount += 1;
 				break;
 			}
 		}
-		if (string.Empty != text)
+		if (string.Empty != aActText)
 		{
-			GHeroUI.mPetMixActLabel.text = text;
+			GHeroUI.mPetMixActLabel.text = aActText;
 			GHeroUI.mPetMixActLabel.gameObject.SetActive(true);
 		}
 	}
@@ -73,17 +73,17 @@ public static partial class GHeroUI
 				}
 				else
 				{
-					bool flag = false;
+					bool aCanMix = false;
 					if (GHeroUI.mPetIdxdata[i - GHeroUI.mBuckleIdx] != (ushort)0)
 					{
-						flag = true;
+						aCanMix = true;
 						for (int j = 0; j < GHeroUI.mTempSlelectIdxData.Length; j++)
 						{
 							if (GHeroUI.mTempSlelectIdxData[j] != (ushort)0)
 							{
 								if ((int)GHeroUI.mTempSlelectIdxData[j] == (int)GHeroUI.mPetIdxdata[i - GHeroUI.mBuckleIdx])
 								{
-									flag = false;
+									aCanMix = false;
 									break;
 								}
 							}
@@ -92,22 +92,22 @@ public static partial class GHeroUI
 						{
 							if (GHeroUI.mMixPetIdxData[0] == GHeroUI.mPetIdxdata[i - GHeroUI.mBuckleIdx])
 							{
-								flag = false;
+								aCanMix = false;
 							}
 							if (GLoadFileMgr.pPetBookSaveFile.GetRecordByID((int)GHeroUI.mPetIdxdata[i - GHeroUI.mBuckleIdx]) != null)
 							{
-								flag = false;
+								aCanMix = false;
 							}
 							for (int k = 0; k < GHeroUI.mTempTeamIdxData.Length; k++)
 							{
 								if ((int)GHeroUI.mTempTeamIdxData[k] > 0 && (int)GHeroUI.mPetIdxdata[i - GHeroUI.mBuckleIdx] == (int)GHeroUI.mTempTeamIdxData[k])
 								{
-									flag = false;
+									aCanMix = false;
 									break;
 								}
 							}
 						}
-						if (flag)
+						if (aCanMix)
 						{
 							GHeroUI.mPetSelectAttr[i % GHeroUI.mMaxIconNum].SetBlack(false, 0f);
 						}
@@ -129,34 +129,34 @@ public static partial class GHeroUI
 				}
 				else
 				{
-					bool flag2 = false;
+					bool aCanSell = false;
 					if (GHeroUI.mPetIdxdata[i - GHeroUI.mBuckleIdx] != (ushort)0)
 					{
-						flag2 = true;
+						aCanSell = true;
 						for (int l = 0; l < GHeroUI.mTempSellPetIdx.Length; l++)
 						{
 							if (GHeroUI.mTempSellPetIdx[l] != (ushort)0)
 							{
 								if ((int)GHeroUI.mTempSellPetIdx[l] == (int)GHeroUI.mPetIdxdata[i - GHeroUI.mBuckleIdx])
 								{
-									flag2 = false;
+									aCanSell = false;
 									break;
 								}
 							}
 						}
 						if (GLoadFileMgr.pPetBookSaveFile.GetRecordByID((int)GHeroUI.mPetIdxdata[i - GHeroUI.mBuckleIdx]) != null)
 						{
-							flag2 = false;
+							aCanSell = false;
 						}
 						for (int m = 0; m < GHeroUI.mTempTeamIdxData.Length; m++)
 						{
 							if ((int)GHeroUI.mTempTeamIdxData[m] > 0 && (int)GHeroUI.mPetIdxdata[i - GHeroUI.mBuckleIdx] == (int)GHeroUI.mTempTeamIdxData[m])
 							{
-								flag2 = false;
+								aCanSell = false;
 								break;
 							}
 						}
-						if (flag2)
+						if (aCanSell)
 						{
 							GHeroUI.mPetSelectAttr[i % GHeroUI.mMaxIconNum].SetBlack(false, 0f);
 						}
@@ -172,69 +172,69 @@ public static partial class GHeroUI
 
 	public static void GetPetOpenConfirm(object iObject)
 	{
-		ushort num = (ushort)iObject;
+		ushort aPetNo = (ushort)iObject;
 		GGameEngine.Mono.StartCoroutine(GGameEngine.GameMgr.pSoundMgr.PlaySound(1, false, null));
-		if (num > (ushort)0 && num != (ushort)9999)
+		if (aPetNo > (ushort)0 && aPetNo != (ushort)9999)
 		{
 			switch (GHeroUI.mFightIdx)
 			{
 			case 1:
 			{
-				if (GHeroUI.mPetIdxdata[num - 1] == (ushort)0)
+				if (GHeroUI.mPetIdxdata[aPetNo - 1] == (ushort)0)
 					return;
-				byte b = GHeroUI.mNowTeamNo;
+				byte aTeamNo = GHeroUI.mNowTeamNo;
 				if (GNewMainUI.GetFunKind() == GNewMainUI.FuncKind.PvP)
-					b = 1;
+					aTeamNo = 1;
 				for (int i = 0; i < 5; i++)
 				{
-					if ((int)GHeroUI.mTempTeamIdxData[(int)((b - 1) * 5) + i] == (int)GHeroUI.mPetIdxdata[num - 1])
+					if ((int)GHeroUI.mTempTeamIdxData[(int)((aTeamNo - 1) * 5) + i] == (int)GHeroUI.mPetIdxdata[aPetNo - 1])
 					{
-						OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1]);
+						OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1]);
 						return;
 					}
 				}
-				rItemType rItemType = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1];
-				rPetType recordByID = GLoadFileMgr.pPetFile.GetRecordByID((int)rItemType.ItemID);
-				if (recordByID == null)
+				rItemType aPetData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1];
+				rPetType aPetRec = GLoadFileMgr.pPetFile.GetRecordByID((int)aPetData.ItemID);
+				if (aPetRec == null)
 					return;
-				byte cost = recordByID.Cost;
-				byte b2 = 0;
+				byte aNewCost = aPetRec.Cost;
+				byte aOldCost = 0;
 				if (GHeroUI.mTempTeamIdxData[GHeroUI.mChangePetIdx - 1] > (ushort)0)
 				{
-					rItemType = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mTempTeamIdxData[GHeroUI.mChangePetIdx - 1] - 1];
-					recordByID = GLoadFileMgr.pPetFile.GetRecordByID((int)rItemType.ItemID);
-					if (recordByID == null)
+					aPetData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mTempTeamIdxData[GHeroUI.mChangePetIdx - 1] - 1];
+					aPetRec = GLoadFileMgr.pPetFile.GetRecordByID((int)aPetData.ItemID);
+					if (aPetRec == null)
 						return;
-					b2 = recordByID.Cost;
+					aOldCost = aPetRec.Cost;
 				}
-				rPersonalType recordByID2 = GLoadFileMgr.pPersonalFile.GetRecordByID((int)GGameEngine.GameMgr.mBaseType.LV);
-				if (recordByID2 == null)
+				rPersonalType aLvRec = GLoadFileMgr.pPersonalFile.GetRecordByID((int)GGameEngine.GameMgr.mBaseType.LV);
+				if (aLvRec == null)
 					return;
-				int num2 = (int)GHeroUI.mTeamNowUseCost[b - 1] - (int)b2;
-				if (num2 + (int)cost > (int)recordByID2.CurrCost)
+				int aUsedCost = (int)GHeroUI.mTeamNowUseCost[aTeamNo - 1] - (int)aOldCost;
+				if (aUsedCost + (int)aNewCost > (int)aLvRec.CurrCost)
 				{
-					OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1]);
+					OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1]);
 					return;
 				}
 				break;
 			}
 			case 2:
-				if (GHeroUI.mPetIdxdata[num - 1] == (ushort)0)
+				if (GHeroUI.mPetIdxdata[aPetNo - 1] == (ushort)0)
 					return;
 				if (GHeroUI.mMixPetStage > (byte)1)
 				{
-					if (GLoadFileMgr.pPetBookSaveFile.GetRecordByID((int)GHeroUI.mPetIdxdata[num - 1]) != null)
+					if (GLoadFileMgr.pPetBookSaveFile.GetRecordByID((int)GHeroUI.mPetIdxdata[aPetNo - 1]) != null)
 					{
-						OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1]);
+						OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1]);
 						return;
 					}
 					for (int j = 0; j < 5 + GGameEngine.GameMgr.mBaseType.BuyTeamTimes; j++)
 					{
 						for (int k = 0; k < 5; k++)
 						{
-							if ((int)GGameEngine.GameMgr.mBaseType.TeamMemIdxAy[j].MemberIdxAy[k] == (int)GHeroUI.mPetIdxdata[num - 1])
+							if ((int)GGameEngine.GameMgr.mBaseType.TeamMemIdxAy[j].MemberIdxAy[k] == (int)GHeroUI.mPetIdxdata[aPetNo - 1])
 							{
-								OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1]);
+								OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1]);
 								return;
 							}
 						}
@@ -243,36 +243,36 @@ public static partial class GHeroUI
 					{
 						for (int l = 0; l < 6; l++)
 						{
-							if ((int)GHeroUI.mMixPetIdxData[l] == (int)GHeroUI.mPetIdxdata[num - 1])
+							if ((int)GHeroUI.mMixPetIdxData[l] == (int)GHeroUI.mPetIdxdata[aPetNo - 1])
 							{
-								OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1]);
+								OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1]);
 								return;
 							}
 						}
 					}
-					if (GHeroUI.mMixPetStage == 3 && (int)GHeroUI.mMixPetIdxData[0] == (int)GHeroUI.mPetIdxdata[num - 1])
+					if (GHeroUI.mMixPetStage == 3 && (int)GHeroUI.mMixPetIdxData[0] == (int)GHeroUI.mPetIdxdata[aPetNo - 1])
 					{
-						OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1]);
+						OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1]);
 						return;
 					}
 					if (!GMark.Is(GGameEngine.GameMgr.mBaseType.CommonSF, 3997))
 					{
-						rPlayerTeachSaveType recordByID3 = GLoadFileMgr.pPlayerTeachSaveFile.GetRecordByID(1);
-						if (recordByID3 != null && recordByID3.Stage == 53)
+						rPlayerTeachSaveType aTeachRec = GLoadFileMgr.pPlayerTeachSaveFile.GetRecordByID(1);
+						if (aTeachRec != null && aTeachRec.Stage == 53)
 							return;
 					}
 				}
 				if (GHeroUI.mMixPetStage == 1)
 				{
-					GHeroUI.mMainMixPetData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1];
-					rPetType recordByID4 = GLoadFileMgr.pPetFile.GetRecordByID((int)GHeroUI.mMainMixPetData.ItemID);
-					byte b3 = 0;
-					ushort num3 = (ushort)((int)GHeroUI.mMainMixPetData.ATK_PlusValue + (int)GHeroUI.mMainMixPetData.REV_PlusValue + (int)GHeroUI.mMainMixPetData.HP_PlusValue);
-					if (recordByID4 != null)
+					GHeroUI.mMainMixPetData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1];
+					rPetType aMainPetRec = GLoadFileMgr.pPetFile.GetRecordByID((int)GHeroUI.mMainMixPetData.ItemID);
+					byte aSkillMaxLv = 0;
+					ushort aPlusTotal = (ushort)((int)GHeroUI.mMainMixPetData.ATK_PlusValue + (int)GHeroUI.mMainMixPetData.REV_PlusValue + (int)GHeroUI.mMainMixPetData.HP_PlusValue);
+					if (aMainPetRec != null)
 					{
-						if ((int)recordByID4.Skill_ID > 0)
-							b3 = GLoadFileMgr.pPetSkillFile.GetSkillMaxLvByID(recordByID4.Skill_ID);
-						if (recordByID4.HeroType == (byte)7 || (recordByID4.HeroType == (byte)8 && recordByID4.MaxLV == (byte)1) || ((int)GHeroUI.mMainMixPetData.ItemLV >= (int)recordByID4.MaxLV && (int)recordByID4.Skill_ID == 0 && num3 >= (ushort)297) || ((int)GHeroUI.mMainMixPetData.ItemLV >= (int)recordByID4.MaxLV && (int)recordByID4.Skill_ID > 0 && (int)GHeroUI.mMainMixPetData.SkillLV >= (int)b3 && num3 >= (ushort)297))
+						if ((int)aMainPetRec.Skill_ID > 0)
+							aSkillMaxLv = GLoadFileMgr.pPetSkillFile.GetSkillMaxLvByID(aMainPetRec.Skill_ID);
+						if (aMainPetRec.HeroType == (byte)7 || (aMainPetRec.HeroType == (byte)8 && aMainPetRec.MaxLV == (byte)1) || ((int)GHeroUI.mMainMixPetData.ItemLV >= (int)aMainPetRec.MaxLV && (int)aMainPetRec.Skill_ID == 0 && aPlusTotal >= (ushort)297) || ((int)GHeroUI.mMainMixPetData.ItemLV >= (int)aMainPetRec.MaxLV && (int)aMainPetRec.Skill_ID > 0 && (int)GHeroUI.mMainMixPetData.SkillLV >= (int)aSkillMaxLv && aPlusTotal >= (ushort)297))
 						{
 							OpenSelectPetInfo(GHeroUI.mMainMixPetData);
 							return;
@@ -280,7 +280,7 @@ public static partial class GHeroUI
 					}
 					for (int m = 0; m < GHeroUI.mTempSlelectIdxData.Length; m++)
 					{
-						if ((int)GHeroUI.mTempSlelectIdxData[m] == (int)GHeroUI.mPetIdxdata[num - 1])
+						if ((int)GHeroUI.mTempSlelectIdxData[m] == (int)GHeroUI.mPetIdxdata[aPetNo - 1])
 						{
 							OpenSelectPetInfo(GHeroUI.mMainMixPetData);
 							return;
@@ -289,27 +289,27 @@ public static partial class GHeroUI
 				}
 				if (GHeroUI.mMixPetStage == 3)
 				{
-					byte index = 0;
-					bool flag = false;
+					byte aRemoveIdx = 0;
+					bool aFound = false;
 					for (int n = 0; n < GHeroUI.mTempSlelectIdxData.Length; n++)
 					{
-						if ((int)GHeroUI.mTempSlelectIdxData[n] == (int)GHeroUI.mPetIdxdata[num - 1])
+						if ((int)GHeroUI.mTempSlelectIdxData[n] == (int)GHeroUI.mPetIdxdata[aPetNo - 1])
 						{
 							GHeroUI.mTempSlelectIdxData[n] = (ushort)0;
-							flag = true;
+							aFound = true;
 							GHeroUI.mNowSelectMixNum -= 1;
 							if (GHeroUI.mNowSelectMixNum == (byte)4)
 								GHeroUI.SetBlackAlpha(1);
-							index = (byte)n;
-							GHeroUI.mPetSelectAttr[(num - 1 + GHeroUI.mStartIdx) % GHeroUI.mMaxIconNum].SetNumber((byte)0);
+							aRemoveIdx = (byte)n;
+							GHeroUI.mPetSelectAttr[(aPetNo - 1 + GHeroUI.mStartIdx) % GHeroUI.mMaxIconNum].SetNumber((byte)0);
 							break;
 						}
 					}
-					if (flag)
+					if (aFound)
 					{
-						for (int num4 = (int)index; num4 < GHeroUI.mTempSlelectIdxData.Length - 1; num4++)
+						for (int aSlot = (int)aRemoveIdx; aSlot < GHeroUI.mTempSlelectIdxData.Length - 1; aSlot++)
 						{
-							GHeroUI.mTempSlelectIdxData[num4] = GHeroUI.mTempSlelectIdxData[num4 + 1];
+							GHeroUI.mTempSlelectIdxData[aSlot] = GHeroUI.mTempSlelectIdxData[aSlot + 1];
 						}
 						GHeroUI.mTempSlelectIdxData[GHeroUI.mTempSlelectIdxData.Length - 1] = (ushort)0;
 					}
@@ -317,21 +317,21 @@ public static partial class GHeroUI
 					{
 						if (GHeroUI.mNowSelectMixNum == (byte)5)
 						{
-							OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1]);
+							OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1]);
 							return;
 						}
-						GHeroUI.mTempSlelectIdxData[(int)GHeroUI.mNowSelectMixNum] = GHeroUI.mPetIdxdata[num - 1];
+						GHeroUI.mTempSlelectIdxData[(int)GHeroUI.mNowSelectMixNum] = GHeroUI.mPetIdxdata[aPetNo - 1];
 						GHeroUI.mNowSelectMixNum += 1;
 					}
-					for (int num5 = 0; num5 < GHeroUI.mTempSlelectIdxData.Length; num5++)
+					for (int aSelIdx = 0; aSelIdx < GHeroUI.mTempSlelectIdxData.Length; aSelIdx++)
 					{
-						if ((int)GHeroUI.mTempSlelectIdxData[num5] != 0)
+						if ((int)GHeroUI.mTempSlelectIdxData[aSelIdx] != 0)
 						{
-							for (int num6 = GHeroUI.mStartIdx + GHeroUI.mNowPage * GHeroUI.mPageOfIconNum; num6 < GHeroUI.mStartIdx + GHeroUI.mNowPage * GHeroUI.mPageOfIconNum + GHeroUI.mMaxIconNum; num6++)
+							for (int aIconIdx = GHeroUI.mStartIdx + GHeroUI.mNowPage * GHeroUI.mPageOfIconNum; aIconIdx < GHeroUI.mStartIdx + GHeroUI.mNowPage * GHeroUI.mPageOfIconNum + GHeroUI.mMaxIconNum; aIconIdx++)
 							{
-								if ((int)GHeroUI.mTempSlelectIdxData[num5] == (int)GHeroUI.mPetIdxdata[num6 - GHeroUI.mBuckleIdx] && num6 - GHeroUI.mBuckleIdx < (int)GHeroUI.mPetSelectNum)
+								if ((int)GHeroUI.mTempSlelectIdxData[aSelIdx] == (int)GHeroUI.mPetIdxdata[aIconIdx - GHeroUI.mBuckleIdx] && aIconIdx - GHeroUI.mBuckleIdx < (int)GHeroUI.mPetSelectNum)
 								{
-									GHeroUI.mPetSelectAttr[num6 % GHeroUI.mMaxIconNum].SetNumber((byte)(num5 + 1));
+									GHeroUI.mPetSelectAttr[aIconIdx % GHeroUI.mMaxIconNum].SetNumber((byte)(aSelIdx + 1));
 									break;
 								}
 							}
@@ -347,56 +347,56 @@ public static partial class GHeroUI
 				}
 				break;
 			case 3:
-				if (GHeroUI.mPetIdxdata[num - 1] == (ushort)0)
+				if (GHeroUI.mPetIdxdata[aPetNo - 1] == (ushort)0)
 					return;
 				if (GHeroUI.mMixPetStage == 1)
 				{
-					rPetType recordByID5 = GLoadFileMgr.pPetFile.GetRecordByID((int)GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1].ItemID);
-					if (recordByID5 != null && recordByID5.EvolveToID == (ushort)0)
+					rPetType aPetRec = GLoadFileMgr.pPetFile.GetRecordByID((int)GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1].ItemID);
+					if (aPetRec != null && aPetRec.EvolveToID == (ushort)0)
 					{
-						OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1]);
+						OpenSelectPetInfo(GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1]);
 						return;
 					}
 				}
 				break;
 			case 4:
 			{
-				int num7 = 0;
-				if (GHeroUI.mPetIdxdata[num - 1] == (ushort)0)
+				int aTotalMoney = 0;
+				if (GHeroUI.mPetIdxdata[aPetNo - 1] == (ushort)0)
 					return;
-				if (GLoadFileMgr.pPetBookSaveFile.GetRecordByID((int)GHeroUI.mPetIdxdata[num - 1]) != null)
+				if (GLoadFileMgr.pPetBookSaveFile.GetRecordByID((int)GHeroUI.mPetIdxdata[aPetNo - 1]) != null)
 					return;
-				for (int num8 = 0; num8 < 5 + GGameEngine.GameMgr.mBaseType.BuyTeamTimes; num8++)
+				for (int aTeamIdx = 0; aTeamIdx < 5 + GGameEngine.GameMgr.mBaseType.BuyTeamTimes; aTeamIdx++)
 				{
-					for (int num9 = 0; num9 < 5; num9++)
+					for (int aMemIdx = 0; aMemIdx < 5; aMemIdx++)
 					{
-						if ((int)GGameEngine.GameMgr.mBaseType.TeamMemIdxAy[num8].MemberIdxAy[num9] == (int)GHeroUI.mPetIdxdata[num - 1])
+						if ((int)GGameEngine.GameMgr.mBaseType.TeamMemIdxAy[aTeamIdx].MemberIdxAy[aMemIdx] == (int)GHeroUI.mPetIdxdata[aPetNo - 1])
 						{
 							return;
 						}
 					}
 				}
-				bool flag2 = false;
-				byte index2 = 0;
-				for (int num10 = 0; num10 < GHeroUI.mTempSellPetIdx.Length; num10++)
+				bool aFound = false;
+				byte aRemoveIdx = 0;
+				for (int aSellIdx = 0; aSellIdx < GHeroUI.mTempSellPetIdx.Length; aSellIdx++)
 				{
-					if ((int)GHeroUI.mTempSellPetIdx[num10] == (int)GHeroUI.mPetIdxdata[num - 1])
+					if ((int)GHeroUI.mTempSellPetIdx[aSellIdx] == (int)GHeroUI.mPetIdxdata[aPetNo - 1])
 					{
-						GHeroUI.mTempSellPetIdx[num10] = (ushort)0;
-						flag2 = true;
+						GHeroUI.mTempSellPetIdx[aSellIdx] = (ushort)0;
+						aFound = true;
 						GHeroUI.mNowSelectSellNum -= 1;
 						if (GHeroUI.mNowSelectSellNum == (byte)9)
 							GHeroUI.SetBlackAlpha(2);
-						index2 = (byte)num10;
-						GHeroUI.mPetSelectAttr[(num - 1 + GHeroUI.mStartIdx) % GHeroUI.mMaxIconNum].SetNumber((byte)0);
+						aRemoveIdx = (byte)aSellIdx;
+						GHeroUI.mPetSelectAttr[(aPetNo - 1 + GHeroUI.mStartIdx) % GHeroUI.mMaxIconNum].SetNumber((byte)0);
 						break;
 					}
 				}
-				if (flag2)
+				if (aFound)
 				{
-					for (int num11 = (int)index2; num11 < GHeroUI.mTempSellPetIdx.Length - 1; num11++)
+					for (int aSlot = (int)aRemoveIdx; aSlot < GHeroUI.mTempSellPetIdx.Length - 1; aSlot++)
 					{
-						GHeroUI.mTempSellPetIdx[num11] = GHeroUI.mTempSellPetIdx[num11 + 1];
+						GHeroUI.mTempSellPetIdx[aSlot] = GHeroUI.mTempSellPetIdx[aSlot + 1];
 					}
 					GHeroUI.mTempSellPetIdx[GHeroUI.mTempSellPetIdx.Length - 1] = (ushort)0;
 				}
@@ -404,36 +404,36 @@ public static partial class GHeroUI
 				{
 					if (GHeroUI.mNowSelectSellNum == (byte)10)
 						return;
-					GHeroUI.mTempSellPetIdx[(int)GHeroUI.mNowSelectSellNum] = GHeroUI.mPetIdxdata[num - 1];
+					GHeroUI.mTempSellPetIdx[(int)GHeroUI.mNowSelectSellNum] = GHeroUI.mPetIdxdata[aPetNo - 1];
 					GHeroUI.mNowSelectSellNum += 1;
 				}
-				ushort num12 = 0;
-				for (int num13 = 0; num13 < GHeroUI.mTempSellPetIdx.Length; num13++)
+				ushort aPlusTotal = 0;
+				for (int aSellIdx = 0; aSellIdx < GHeroUI.mTempSellPetIdx.Length; aSellIdx++)
 				{
-					if ((int)GHeroUI.mTempSellPetIdx[num13] != 0)
+					if ((int)GHeroUI.mTempSellPetIdx[aSellIdx] != 0)
 					{
-						rPetType recordByID6 = GLoadFileMgr.pPetFile.GetRecordByID((int)GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mTempSellPetIdx[num13] - 1].ItemID);
-						rItemType rItemType2 = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mTempSellPetIdx[num13] - 1];
-						num12 = (ushort)((int)rItemType2.ATK_PlusValue + (int)rItemType2.HP_PlusValue + (int)rItemType2.REV_PlusValue);
-						if (recordByID6 != null)
+						rPetType aSellPetRec = GLoadFileMgr.pPetFile.GetRecordByID((int)GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mTempSellPetIdx[aSellIdx] - 1].ItemID);
+						rItemType aSellPetData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mTempSellPetIdx[aSellIdx] - 1];
+						aPlusTotal = (ushort)((int)aSellPetData.ATK_PlusValue + (int)aSellPetData.HP_PlusValue + (int)aSellPetData.REV_PlusValue);
+						if (aSellPetRec != null)
 						{
-							num7 += (int)recordByID6.SellingUnit * (int)rItemType2.ItemLV + (int)num12 * 10000;
+							aTotalMoney += (int)aSellPetRec.SellingUnit * (int)aSellPetData.ItemLV + (int)aPlusTotal * 10000;
 						}
-						for (int num14 = GHeroUI.mStartIdx + GHeroUI.mNowPage * GHeroUI.mPageOfIconNum; num14 < GHeroUI.mStartIdx + GHeroUI.mNowPage * GHeroUI.mPageOfIconNum + GHeroUI.mMaxIconNum; num14++)
+						for (int aIconIdx = GHeroUI.mStartIdx + GHeroUI.mNowPage * GHeroUI.mPageOfIconNum; aIconIdx < GHeroUI.mStartIdx + GHeroUI.mNowPage * GHeroUI.mPageOfIconNum + GHeroUI.mMaxIconNum; aIconIdx++)
 						{
-							if ((int)GHeroUI.mTempSellPetIdx[num13] == (int)GHeroUI.mPetIdxdata[num14 - GHeroUI.mBuckleIdx] && num14 - GHeroUI.mBuckleIdx < (int)GHeroUI.mPetSelectNum)
+							if ((int)GHeroUI.mTempSellPetIdx[aSellIdx] == (int)GHeroUI.mPetIdxdata[aIconIdx - GHeroUI.mBuckleIdx] && aIconIdx - GHeroUI.mBuckleIdx < (int)GHeroUI.mPetSelectNum)
 							{
-								GHeroUI.mPetSelectAttr[num14 % GHeroUI.mMaxIconNum].SetNumber((byte)(num13 + 1));
+								GHeroUI.mPetSelectAttr[aIconIdx % GHeroUI.mMaxIconNum].SetNumber((byte)(aSellIdx + 1));
 								break;
 							}
 						}
 					}
 				}
-				GHeroUI.mSellTotalMoney = num7;
-				GHeroUI.mPetSellLabel1.text = GLoadFileMgr.pStringsFile.GetTextByID(98) + ":" + num7;
-				string str = GLoadFileMgr.pStringsFile.GetTextByID(99) + ":" + GHeroUI.mNowSelectSellNum + "/10\n";
-				str = str + GLoadFileMgr.pStringsFile.GetTextByID(100) + ":" + GHeroUI.mHavePetDataNum + "/" + GHeroUI.mNowBagNum;
-				GHeroUI.mPetSellLabel2.text = str;
+				GHeroUI.mSellTotalMoney = aTotalMoney;
+				GHeroUI.mPetSellLabel1.text = GLoadFileMgr.pStringsFile.GetTextByID(98) + ":" + aTotalMoney;
+				string aSellInfo = GLoadFileMgr.pStringsFile.GetTextByID(99) + ":" + GHeroUI.mNowSelectSellNum + "/10\n";
+				aSellInfo = aSellInfo + GLoadFileMgr.pStringsFile.GetTextByID(100) + ":" + GHeroUI.mHavePetDataNum + "/" + GHeroUI.mNowBagNum;
+				GHeroUI.mPetSellLabel2.text = aSellInfo;
 				if (GHeroUI.mNowSelectSellNum >= (byte)10)
 				{
 					GHeroUI.SetBlackAlpha(2);
@@ -441,38 +441,38 @@ public static partial class GHeroUI
 				return;
 			}
 			case 6:
-				if (GHeroUI.mPetIdxdata[num - 1] == (ushort)0)
+				if (GHeroUI.mPetIdxdata[aPetNo - 1] == (ushort)0)
 					return;
-				GHeroUI.mMainMixPetData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1];
+				GHeroUI.mMainMixPetData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1];
 				break;
 			}
-			if (GHeroUI.mPetIdxdata[num - 1] == (ushort)0)
+			if (GHeroUI.mPetIdxdata[aPetNo - 1] == (ushort)0)
 				return;
 			if (GHeroUI.mNowSelectMixNum == (byte)5 && GHeroUI.mMixPetStage == (byte)3)
 				return;
 			if (GHeroUI.mNowSelectSellNum == (byte)10)
 				return;
-			GHeroUI.mSelectPetData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[num - 1] - 1];
-			GHeroUI.mTempSelectIdx = GHeroUI.mPetIdxdata[num - 1];
+			GHeroUI.mSelectPetData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[aPetNo - 1] - 1];
+			GHeroUI.mTempSelectIdx = GHeroUI.mPetIdxdata[aPetNo - 1];
 			if (GLoadFileMgr.pGetNewPetSavefile.GetRecordByID((int)GHeroUI.mTempSelectIdx) != null)
 			{
 				GLoadFileMgr.pGetNewPetSavefile.DelData(GHeroUI.mTempSelectIdx.ToString());
 				GNewMainUI.UpdateGetNewPetNum((ushort)GLoadFileMgr.pGetNewPetSavefile.GetRecordAmount());
 				GHeroUI.UpdateNewPetNum();
-				if (num < GHeroUI.mPetSelectAttr.Length)
+				if (aPetNo < GHeroUI.mPetSelectAttr.Length)
 				{
-					GHeroUI.mPetSelectAttr[num - 1 + GHeroUI.mStartIdx].SetNew(false);
+					GHeroUI.mPetSelectAttr[aPetNo - 1 + GHeroUI.mStartIdx].SetNew(false);
 				}
 			}
 			GHeroUI.mBeforeStage = GHeroUI.mStage;
 			GHeroUI.mStage = 99;
 			GHeroUI.UIMoveIn();
 		}
-		else if (num == (ushort)0)
+		else if (aPetNo == (ushort)0)
 		{
 			GGameEngine.Mono.StartCoroutine(GMessageBoxUI.OpenMessageBox(string.Empty, GLoadFileMgr.pStringsFile.GetTextByID(210), new OnUIButtonEvent(GHeroUI.YesClearTeam), null, 1f, -100f));
 		}
-		else if (num == (ushort)9999)
+		else if (aPetNo == (ushort)9999)
 		{
 			switch (GHeroUI.mFightIdx)
 			{
@@ -500,12 +500,12 @@ public static partial class GHeroUI
 					GHeroUI.mTempSlelectIdxData[(int)(GHeroUI.mMixPetIdx - 2)] = (ushort)0;
 					break;
 				case 3:
-					for (int num15 = 0; num15 < 5; num15++)
+					for (int aMixIdx = 0; aMixIdx < 5; aMixIdx++)
 					{
-						GHeroUI.mTempSlelectIdxData[num15] = (ushort)0;
-						GHeroUI.mMixPetIdxData[num15 + 1] = GHeroUI.mTempSlelectIdxData[num15];
-						GHeroUI.mTempMixPetIdxData[num15] = GHeroUI.mTempSlelectIdxData[num15];
-						GHeroUI.mOtherMixPetAttr[num15].ClearIconPic();
+						GHeroUI.mTempSlelectIdxData[aMixIdx] = (ushort)0;
+						GHeroUI.mMixPetIdxData[aMixIdx + 1] = GHeroUI.mTempSlelectIdxData[aMixIdx];
+						GHeroUI.mTempMixPetIdxData[aMixIdx] = GHeroUI.mTempSlelectIdxData[aMixIdx];
+						GHeroUI.mOtherMixPetAttr[aMixIdx].ClearIconPic();
 					}
 					GHeroUI.mNowSelectMixNum = 0;
 					break;
@@ -521,28 +521,28 @@ public static partial class GHeroUI
 
 	public static void YesClearTeam(object iObject)
 	{
-		byte b = 0;
-		b = GHeroUI.mNowTeamNo;
+		byte aTeamNo = 0;
+		aTeamNo = GHeroUI.mNowTeamNo;
 		if (GNewMainUI.GetFunKind() == GNewMainUI.FuncKind.PvP)
-			b = 1;
+			aTeamNo = 1;
 		for (int i = 1; i < 5; i++)
 		{
-			GHeroUI.mTempTeamIdxData[(int)((b - 1) * 5) + i] = (ushort)0;
+			GHeroUI.mTempTeamIdxData[(int)((aTeamNo - 1) * 5) + i] = (ushort)0;
 		}
 		for (int j = 0; j < 5; j++)
 		{
-			if (GHeroUI.mTempTeamIdxData[(int)((b - 1) * 5 + j)] > (ushort)0)
+			if (GHeroUI.mTempTeamIdxData[(int)((aTeamNo - 1) * 5 + j)] > (ushort)0)
 			{
-				rItemType rItemType = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mTempTeamIdxData[(int)((b - 1) * 5 + j)] - 1];
-				GHeroUI.mEditTeamPetAttr[(int)((b - 1) * 5 + j)].SetNpcAttr(GHeroUI.mEditTeamIcon[(int)((b - 1) * 5 + j)].m_GameObject.transform.localPosition.x, GHeroUI.mEditTeamIcon[(int)((b - 1) * 5 + j)].m_GameObject.transform.localPosition.y, rItemType.ItemID, (byte)rItemType.ItemLV, rItemType.HP_PlusValue, rItemType.ATK_PlusValue, rItemType.REV_PlusValue, null);
-				GHeroUI.mEditTeamPetAttr[(int)((b - 1) * 5 + j)].SetPlusAttr(rItemType.HP_AttrPlusValue, rItemType.ATK_AttrPlusValue, rItemType.REV_AttrPlusValue);
-				GHeroUI.SetSinglePetValue((ushort)((int)((b - 1) * 5) + j + 1));
+				rItemType aPetData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mTempTeamIdxData[(int)((aTeamNo - 1) * 5 + j)] - 1];
+				GHeroUI.mEditTeamPetAttr[(int)((aTeamNo - 1) * 5 + j)].SetNpcAttr(GHeroUI.mEditTeamIcon[(int)((aTeamNo - 1) * 5 + j)].m_GameObject.transform.localPosition.x, GHeroUI.mEditTeamIcon[(int)((aTeamNo - 1) * 5 + j)].m_GameObject.transform.localPosition.y, aPetData.ItemID, (byte)aPetData.ItemLV, aPetData.HP_PlusValue, aPetData.ATK_PlusValue, aPetData.REV_PlusValue, null);
+				GHeroUI.mEditTeamPetAttr[(int)((aTeamNo - 1) * 5 + j)].SetPlusAttr(aPetData.HP_AttrPlusValue, aPetData.ATK_AttrPlusValue, aPetData.REV_AttrPlusValue);
+				GHeroUI.SetSinglePetValue((ushort)((int)((aTeamNo - 1) * 5) + j + 1));
 				GHeroUI.SetTeamTotalValue();
 			}
 			else
 			{
-				GHeroUI.mEditTeamPetAttr[(int)((b - 1) * 5 + j)].ClearIconPic();
-				GHeroUI.mEditPetValueLabel[(int)((b - 1) * 5 + j)].gameObject.SetActive(false);
+				GHeroUI.mEditTeamPetAttr[(int)((aTeamNo - 1) * 5 + j)].ClearIconPic();
+				GHeroUI.mEditPetValueLabel[(int)((aTeamNo - 1) * 5 + j)].gameObject.SetActive(false);
 			}
 		}
 	}
@@ -581,8 +581,8 @@ public static partial class GHeroUI
 	{
 		if (GHeroUI.mStage == (byte)2)
 		{
-			byte b = GHeroUI.mFightIdx;
-			if (b != 1)
+			byte aFightIdx = GHeroUI.mFightIdx;
+			if (aFightIdx != 1)
 			{
 				return;
 			}
@@ -624,24 +624,24 @@ public static partial class GHeroUI
 
 	public static ushort CalculateStuffNum(ushort iItemID)
 	{
-		ushort num = 0;
+		ushort aStuffNum = 0;
 		for (int i = 0; i < (int)GHeroUI.mHavePetDataNum; i++)
 		{
 			if (GHeroUI.mPetIdxdata[i] > (ushort)0)
 			{
 				if ((int)iItemID == (int)GGameEngine.GameMgr.mBaseType.HeroBag[(int)GHeroUI.mPetIdxdata[i] - 1].ItemID)
 				{
-					num += 1;
+					aStuffNum += 1;
 				}
 			}
 		}
-		return num;
+		return aStuffNum;
 	}
 
 	public static ushort CalculateStuffNum_DeductInTeam(ushort iItemID)
 	{
-		ushort num = 0;
-		bool flag = false;
+		ushort aStuffNum = 0;
+		bool aInTeam = false;
 		for (int i = 0; i < (int)GHeroUI.mHavePetDataNum; i++)
 		{
 			if (GHeroUI.mPetIdxdata[i] > (ushort)0)
@@ -650,60 +650,60 @@ public static partial class GHeroUI
 				{
 					for (int j = 0; j < GGameEngine.GameMgr.mBaseType.TeamMemIdxAy.Length; j++)
 					{
-						flag = false;
+						aInTeam = false;
 						for (int k = 0; k < GGameEngine.GameMgr.mBaseType.TeamMemIdxAy[j].MemberIdxAy.Length; k++)
 						{
 							if ((int)GHeroUI.mPetIdxdata[i] == (int)GGameEngine.GameMgr.mBaseType.TeamMemIdxAy[j].MemberIdxAy[k])
 							{
-								flag = true;
+								aInTeam = true;
 								break;
 							}
 						}
-						if (flag)
+						if (aInTeam)
 						{
 							break;
 						}
 					}
-					if (!flag)
-						num += 1;
+					if (!aInTeam)
+						aStuffNum += 1;
 				}
 			}
 		}
-		return num;
+		return aStuffNum;
 	}
 
 	public static bool CheckMixUPStuffIsEnough(ushort iItemID)
 	{
-		ushort[] array = new ushort[5];
-		ushort num = 0;
-		ushort num2 = 0;
-		byte b = 0;
-		bool result = true;
-		rPetType recordByID = GLoadFileMgr.pPetFile.GetRecordByID((int)iItemID);
-		if (recordByID != null)
+		ushort[] aStuffIDs = new ushort[5];
+		ushort aHaveNum = 0;
+		ushort aStuffID = 0;
+		byte aNeedNum = 0;
+		bool aIsEnough = true;
+		rPetType aPetRec = GLoadFileMgr.pPetFile.GetRecordByID((int)iItemID);
+		if (aPetRec != null)
 		{
-			array[0] = recordByID.EvolutionMaterial_ID1;
-			array[1] = recordByID.EvolutionMaterial_ID2;
-			array[2] = recordByID.EvolutionMaterial_ID3;
-			array[3] = recordByID.EvolutionMaterial_ID4;
-			array[4] = recordByID.EvolutionMaterial_ID5;
+			aStuffIDs[0] = aPetRec.EvolutionMaterial_ID1;
+			aStuffIDs[1] = aPetRec.EvolutionMaterial_ID2;
+			aStuffIDs[2] = aPetRec.EvolutionMaterial_ID3;
+			aStuffIDs[3] = aPetRec.EvolutionMaterial_ID4;
+			aStuffIDs[4] = aPetRec.EvolutionMaterial_ID5;
 			for (int i = 0; i < GHeroUI.mMixUPStuffNumLabel.Length; i++)
 			{
-				if (array[i] > (ushort)0)
+				if (aStuffIDs[i] > (ushort)0)
 				{
-					b = 0;
-					num2 = array[i];
-					num = GHeroUI.CalculateStuffNum(array[i]);
-					if ((int)iItemID == (int)num2)
+					aNeedNum = 0;
+					aStuffID = aStuffIDs[i];
+					aHaveNum = GHeroUI.CalculateStuffNum(aStuffIDs[i]);
+					if ((int)iItemID == (int)aStuffID)
 					{
-						num -= 1;
+						aHaveNum -= 1;
 					}
 					for (int j = i; j < GHeroUI.mMixUPStuffNumLabel.Length; j++)
 					{
-						if ((int)num2 == (int)array[j])
+						if ((int)aStuffID == (int)aStuffIDs[j])
 						{
-							b += 1;
-							if (num < b)
+							aNeedNum += 1;
+							if (aHaveNum < aNeedNum)
 							{
 								return false;
 							}
@@ -712,7 +712,7 @@ public static partial class GHeroUI
 				}
 			}
 		}
-		array = null;
-		return result;
+		aStuffIDs = null;
+		return aIsEnough;
 	}
 }
