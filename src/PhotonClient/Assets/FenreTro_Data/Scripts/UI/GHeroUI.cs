@@ -10,16 +10,16 @@ public static partial class GHeroUI
 
 	public static void CheckPetState(ushort iPetDataIdx, ushort iPetIconIdx)
 	{
-		byte b = GHeroUI.mNowTeamNo;
+		byte aTeamNo = GHeroUI.mNowTeamNo;
 		if (GNewMainUI.GetFunKind() == GNewMainUI.FuncKind.PvP)
 		{
-			b = 1;
+			aTeamNo = 1;
 		}
 		if (GHeroUI.mFightIdx == 1)
 		{
 			for (int i = 0; i < 5; i++)
 			{
-				if (GHeroUI.mTempTeamIdxData[(int)((b - 1) * 5 + i)] > 0 && iPetDataIdx == GHeroUI.mTempTeamIdxData[(int)((b - 1) * 5 + i)])
+				if (GHeroUI.mTempTeamIdxData[(int)((aTeamNo - 1) * 5 + i)] > 0 && iPetDataIdx == GHeroUI.mTempTeamIdxData[(int)((aTeamNo - 1) * 5 + i)])
 				{
 					GHeroUI.mPetSelectAttr[(int)iPetIconIdx].SetUse(true);
 					GHeroUI.mPetSelectAttr[(int)iPetIconIdx].SetBlack(true, 0.65f);
@@ -51,32 +51,32 @@ public static partial class GHeroUI
 		case 1:
 			if (iPetDataIdx != 0)
 			{
-				byte b2 = 0;
-				byte b3 = 0;
-				rItemType rItemType = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(iPetDataIdx - 1)];
-				rPetType recordByID = GLoadFileMgr.pPetFile.GetRecordByID((int)rItemType.ItemID);
-				if (recordByID == null)
+				byte aNewCost = 0;
+				byte aOldCost = 0;
+				rItemType aItemData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(iPetDataIdx - 1)];
+				rPetType aPetData = GLoadFileMgr.pPetFile.GetRecordByID((int)aItemData.ItemID);
+				if (aPetData == null)
 				{
 					return;
 				}
-				b2 = recordByID.Cost;
+				aNewCost = aPetData.Cost;
 				if (GHeroUI.mTempTeamIdxData[(int)(GHeroUI.mChangePetIdx - 1)] > 0)
 				{
-					rItemType = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(GHeroUI.mTempTeamIdxData[(int)(GHeroUI.mChangePetIdx - 1)] - 1)];
-					recordByID = GLoadFileMgr.pPetFile.GetRecordByID((int)rItemType.ItemID);
-					if (recordByID == null)
+					aItemData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(GHeroUI.mTempTeamIdxData[(int)(GHeroUI.mChangePetIdx - 1)] - 1)];
+					aPetData = GLoadFileMgr.pPetFile.GetRecordByID((int)aItemData.ItemID);
+					if (aPetData == null)
 					{
 						return;
 					}
-					b3 = recordByID.Cost;
+					aOldCost = aPetData.Cost;
 				}
-				rPersonalType recordByID2 = GLoadFileMgr.pPersonalFile.GetRecordByID((int)GGameEngine.GameMgr.mBaseType.LV);
-				if (recordByID2 == null)
+				rPersonalType aPersonalData = GLoadFileMgr.pPersonalFile.GetRecordByID((int)GGameEngine.GameMgr.mBaseType.LV);
+				if (aPersonalData == null)
 				{
 					return;
 				}
-				int num = (int)(GHeroUI.mTeamNowUseCost[(int)(b - 1)] - (ushort)b3);
-				if (num + (int)b2 > (int)recordByID2.CurrCost)
+				int aUsedCost = (int)(GHeroUI.mTeamNowUseCost[(int)(aTeamNo - 1)] - (ushort)aOldCost);
+				if (aUsedCost + (int)aNewCost > (int)aPersonalData.CurrCost)
 				{
 					GHeroUI.mPetSelectAttr[(int)iPetIconIdx].SetBlack(true, 0.65f);
 				}
@@ -97,15 +97,15 @@ public static partial class GHeroUI
 			}
 			break;
 		case 4:
-			for (int l = 0; l < GHeroUI.mTempSellPetIdx.Length; l++)
+			for (int i = 0; i < GHeroUI.mTempSellPetIdx.Length; i++)
 			{
-				if (GHeroUI.mTempSellPetIdx[l] == 0)
+				if (GHeroUI.mTempSellPetIdx[i] == 0)
 				{
 					continue;
 				}
-				if (GHeroUI.mTempSellPetIdx[l] == iPetDataIdx)
+				if (GHeroUI.mTempSellPetIdx[i] == iPetDataIdx)
 				{
-					GHeroUI.mPetSelectAttr[(int)iPetIconIdx].SetNumber(l + 1);
+					GHeroUI.mPetSelectAttr[(int)iPetIconIdx].SetNumber(i + 1);
 					break;
 				}
 			}
@@ -122,19 +122,19 @@ public static partial class GHeroUI
 			}
 			else
 			{
-				bool flag = false;
+				bool aCanSelect = false;
 				if (iPetDataIdx != 0)
 				{
-					flag = true;
-					for (int m = 0; m < GHeroUI.mTempSlelectIdxData.Length; m++)
+					aCanSelect = true;
+					for (int i = 0; i < GHeroUI.mTempSlelectIdxData.Length; i++)
 					{
-						if (GHeroUI.mTempSlelectIdxData[m] == 0)
+						if (GHeroUI.mTempSlelectIdxData[i] == 0)
 						{
 							continue;
 						}
-						if (GHeroUI.mTempSlelectIdxData[m] == iPetDataIdx)
+						if (GHeroUI.mTempSlelectIdxData[i] == iPetDataIdx)
 						{
-							flag = false;
+							aCanSelect = false;
 							break;
 						}
 					}
@@ -142,22 +142,22 @@ public static partial class GHeroUI
 					{
 						if (GHeroUI.mMixPetIdxData[0] == iPetDataIdx)
 						{
-							flag = false;
+							aCanSelect = false;
 						}
 						if (GLoadFileMgr.pPetBookSaveFile.GetRecordByID((int)iPetDataIdx) != null)
 						{
-							flag = false;
+							aCanSelect = false;
 						}
-						for (int n = 0; n < GHeroUI.mTempTeamIdxData.Length; n++)
+						for (int i = 0; i < GHeroUI.mTempTeamIdxData.Length; i++)
 						{
-							if (GHeroUI.mTempTeamIdxData[n] > 0 && iPetDataIdx == GHeroUI.mTempTeamIdxData[n])
+							if (GHeroUI.mTempTeamIdxData[i] > 0 && iPetDataIdx == GHeroUI.mTempTeamIdxData[i])
 							{
-								flag = false;
+								aCanSelect = false;
 								break;
 							}
 						}
 					}
-					if (flag)
+					if (aCanSelect)
 					{
 						GHeroUI.mPetSelectAttr[(int)iPetIconIdx].SetBlack(false, 0f);
 					}
@@ -179,35 +179,35 @@ public static partial class GHeroUI
 			}
 			else
 			{
-				bool flag2 = false;
+				bool aCanSell = false;
 				if (iPetDataIdx != 0)
 				{
-					flag2 = true;
-					for (int num2 = 0; num2 < GHeroUI.mTempSellPetIdx.Length; num2++)
+					aCanSell = true;
+					for (int i = 0; i < GHeroUI.mTempSellPetIdx.Length; i++)
 					{
-						if (GHeroUI.mTempSellPetIdx[num2] == 0)
+						if (GHeroUI.mTempSellPetIdx[i] == 0)
 						{
 							continue;
 						}
-						if (GHeroUI.mTempSellPetIdx[num2] == iPetDataIdx)
+						if (GHeroUI.mTempSellPetIdx[i] == iPetDataIdx)
 						{
-							flag2 = false;
+							aCanSell = false;
 							break;
 						}
 					}
 					if (GLoadFileMgr.pPetBookSaveFile.GetRecordByID((int)iPetDataIdx) != null)
 					{
-						flag2 = false;
+						aCanSell = false;
 					}
-					for (int num3 = 0; num3 < GHeroUI.mTempTeamIdxData.Length; num3++)
+					for (int i = 0; i < GHeroUI.mTempTeamIdxData.Length; i++)
 					{
-						if (GHeroUI.mTempTeamIdxData[num3] > 0 && iPetDataIdx == GHeroUI.mTempTeamIdxData[num3])
+						if (GHeroUI.mTempTeamIdxData[i] > 0 && iPetDataIdx == GHeroUI.mTempTeamIdxData[i])
 						{
-							flag2 = false;
+							aCanSell = false;
 							break;
 						}
 					}
-					if (flag2)
+					if (aCanSell)
 					{
 						GHeroUI.mPetSelectAttr[(int)iPetIconIdx].SetBlack(false, 0f);
 					}
@@ -222,31 +222,31 @@ public static partial class GHeroUI
 		{
 			if (GHeroUI.mFightIdx == 3 || (GHeroUI.mFightIdx == 2 && GHeroUI.mMixPetStage == 1))
 			{
-				rItemType rItemType2 = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(iPetDataIdx - 1)];
-				rPetType recordByID3 = GLoadFileMgr.pPetFile.GetRecordByID((int)rItemType2.ItemID);
-				if (recordByID3 == null)
+				rItemType aItemData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(iPetDataIdx - 1)];
+				rPetType aPetData = GLoadFileMgr.pPetFile.GetRecordByID((int)aItemData.ItemID);
+				if (aPetData == null)
 				{
 					return;
 				}
-				byte b2 = 0;
-				ushort num4 = 0;
-				if (recordByID3.Skill_ID > 0)
+				byte aSkillMaxLv = 0;
+				ushort aPlusTotal = 0;
+				if (aPetData.Skill_ID > 0)
 				{
-					b2 = GLoadFileMgr.pPetSkillFile.GetSkillMaxLvByID((int)recordByID3.Skill_ID);
+					aSkillMaxLv = GLoadFileMgr.pPetSkillFile.GetSkillMaxLvByID((int)aPetData.Skill_ID);
 				}
-				num4 = (ushort)(rItemType2.ATK_PlusValue + rItemType2.REV_PlusValue + rItemType2.HP_PlusValue);
+				aPlusTotal = (ushort)(aItemData.ATK_PlusValue + aItemData.REV_PlusValue + aItemData.HP_PlusValue);
 				if (GHeroUI.mFightIdx == 3)
 				{
-					if (recordByID3.EvolveToID == 0)
+					if (aPetData.EvolveToID == 0)
 					{
 						GHeroUI.mPetSelectAttr[(int)iPetIconIdx].SetBlack(true, 0.92f);
 					}
-					else if (!GHeroUI.CheckMixUPStuffIsEnough(recordByID3.ID))
+					else if (!GHeroUI.CheckMixUPStuffIsEnough(aPetData.ID))
 					{
 						GHeroUI.mPetSelectAttr[(int)iPetIconIdx].SetBlack(true, 0.65f);
 					}
 				}
-				else if (GHeroUI.mFightIdx == 2 && GHeroUI.mMixPetStage == 1 && (recordByID3.HeroType == 7 || (recordByID3.HeroType == 8 && recordByID3.MaxLV == 1) || (rItemType2.ItemLV >= recordByID3.MaxLV && recordByID3.Skill_ID == 0 && num4 >= 297) || (rItemType2.ItemLV >= recordByID3.MaxLV && recordByID3.Skill_ID > 0 && rItemType2.SkillLV >= b2 && num4 >= 297)))
+				else if (GHeroUI.mFightIdx == 2 && GHeroUI.mMixPetStage == 1 && (aPetData.HeroType == 7 || (aPetData.HeroType == 8 && aPetData.MaxLV == 1) || (aItemData.ItemLV >= aPetData.MaxLV && aPetData.Skill_ID == 0 && aPlusTotal >= 297) || (aItemData.ItemLV >= aPetData.MaxLV && aPetData.Skill_ID > 0 && aItemData.SkillLV >= aSkillMaxLv && aPlusTotal >= 297)))
 				{
 					GHeroUI.mPetSelectAttr[(int)iPetIconIdx].SetBlack(true, 0.65f);
 				}
@@ -275,25 +275,25 @@ public static partial class GHeroUI
 
 	public static void OnDragFinished()
 	{
-		double num = 0.0;
-		ushort num2 = 0;
-		int num4 = 0;
+		double aPagePos = 0.0;
+		ushort aGetPageNum = 0;
+		int aBuckleIdx = 0;
 		if (GHeroUI.mNowPanelPos < GHeroUI.mPetIconPanel.transform.localPosition.y)
 		{
-			ushort num5 = 0;
+			ushort aPageCount = 0;
 			if (GHeroUI.mShowPetIconNum % GHeroUI.mPageOfIconNum == 0)
 			{
-				num5 = (ushort)(GHeroUI.mShowPetIconNum / GHeroUI.mPageOfIconNum);
+				aPageCount = (ushort)(GHeroUI.mShowPetIconNum / GHeroUI.mPageOfIconNum);
 			}
 			else
 			{
-				num5 = (ushort)(GHeroUI.mShowPetIconNum / GHeroUI.mPageOfIconNum + 1);
+				aPageCount = (ushort)(GHeroUI.mShowPetIconNum / GHeroUI.mPageOfIconNum + 1);
 			}
-			num = Math.Abs((double)GHeroUI.mPetIconPanel.transform.localPosition.y) / 459.0;
-			if (num > 1.5 && num5 > 3)
+			aPagePos = Math.Abs((double)GHeroUI.mPetIconPanel.transform.localPosition.y) / 459.0;
+			if (aPagePos > 1.5 && aPageCount > 3)
 			{
-				num2 = (ushort)Math.Round(num, 0, MidpointRounding.AwayFromZero);
-				for (int i = (int)GHeroUI.mOldPage; i < (int)num2; i++)
+				aGetPageNum = (ushort)Math.Round(aPagePos, 0, MidpointRounding.AwayFromZero);
+				for (int i = (int)GHeroUI.mOldPage; i < (int)aGetPageNum; i++)
 				{
 					if ((int)((GHeroUI.mNowPage + 2) * GHeroUI.mPageOfIconNum) > (int)GHeroUI.mShowPetIconNum)
 					{
@@ -310,75 +310,75 @@ public static partial class GHeroUI
 					{
 						if (j == 0 && GHeroUI.mIsShowCancel)
 						{
-							num4 = GHeroUI.mBuckleIdx;
+							aBuckleIdx = GHeroUI.mBuckleIdx;
 						}
-						ushort num6 = GHeroUI.mPetIdxdata[(int)((GHeroUI.mNowPage + 2) * GHeroUI.mPageOfIconNum + (ushort)j - (ushort)num4)];
-						ushort num7 = (ushort)((GHeroUI.mNowPanelIdx - 1) * GHeroUI.mPageOfIconNum + (ushort)j);
+						ushort aPetIdx = GHeroUI.mPetIdxdata[(int)((GHeroUI.mNowPage + 2) * GHeroUI.mPageOfIconNum + (ushort)j - (ushort)aBuckleIdx)];
+						ushort aIconIdx = (ushort)((GHeroUI.mNowPanelIdx - 1) * GHeroUI.mPageOfIconNum + (ushort)j);
 						if ((int)((GHeroUI.mNowPage + 2) * GHeroUI.mPageOfIconNum + (ushort)j) >= (int)GHeroUI.mShowPetIconNum)
 						{
-							GHeroUI.mPetSelectIcon[(int)num7].m_GameObject.SetActive(false);
+							GHeroUI.mPetSelectIcon[(int)aIconIdx].m_GameObject.SetActive(false);
 						}
-						else if (num6 == 0)
+						else if (aPetIdx == 0)
 						{
-							GHeroUI.mPetSelectAttr[(int)num7].ClearIconPic();
-							if (!GHeroUI.mPetSelectIcon[(int)num7].m_GameObject.activeSelf)
+							GHeroUI.mPetSelectAttr[(int)aIconIdx].ClearIconPic();
+							if (!GHeroUI.mPetSelectIcon[(int)aIconIdx].m_GameObject.activeSelf)
 							{
-								GHeroUI.mPetSelectIcon[(int)num7].m_GameObject.SetActive(true);
+								GHeroUI.mPetSelectIcon[(int)aIconIdx].m_GameObject.SetActive(true);
 							}
-							GHeroUI.mPetSelectIcon[(int)num7].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(GHeroUI.GetPetOpenConfirm), (ushort)((int)((GHeroUI.mNowPage + 2) * GHeroUI.mPageOfIconNum) + j - (int)GHeroUI.mBuckleIdx + 1));
+							GHeroUI.mPetSelectIcon[(int)aIconIdx].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(GHeroUI.GetPetOpenConfirm), (ushort)((int)((GHeroUI.mNowPage + 2) * GHeroUI.mPageOfIconNum) + j - (int)GHeroUI.mBuckleIdx + 1));
 						}
 						else
 						{
-							rItemType rItemType = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(num6 - 1)];
-							if (rItemType.ItemID > 0)
+							rItemType aItemData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(aPetIdx - 1)];
+							if (aItemData.ItemID > 0)
 							{
-								GHeroUI.mPetSelectAttr[(int)num7].SetNpcAttr((float)(-245 + j % (int)GHeroUI.mPageOfIconNum % 5 * GHeroUI.mSpacingPosX), GHeroUI.mIconDefaultPosX - (float)(j % (int)GHeroUI.mPageOfIconNum / 5 * GHeroUI.mSpacingPosY), rItemType.ItemID, (byte)rItemType.ItemLV, rItemType.HP_PlusValue, rItemType.ATK_PlusValue, rItemType.REV_PlusValue, null);
-								GHeroUI.mPetSelectAttr[(int)num7].SetPlusAttr(rItemType.HP_AttrPlusValue, rItemType.ATK_AttrPlusValue, rItemType.REV_AttrPlusValue);
-								GHeroUI.CheckPetState(num6, (ushort)num7);
+								GHeroUI.mPetSelectAttr[(int)aIconIdx].SetNpcAttr((float)(-245 + j % (int)GHeroUI.mPageOfIconNum % 5 * GHeroUI.mSpacingPosX), GHeroUI.mIconDefaultPosX - (float)(j % (int)GHeroUI.mPageOfIconNum / 5 * GHeroUI.mSpacingPosY), aItemData.ItemID, (byte)aItemData.ItemLV, aItemData.HP_PlusValue, aItemData.ATK_PlusValue, aItemData.REV_PlusValue, null);
+								GHeroUI.mPetSelectAttr[(int)aIconIdx].SetPlusAttr(aItemData.HP_AttrPlusValue, aItemData.ATK_AttrPlusValue, aItemData.REV_AttrPlusValue);
+								GHeroUI.CheckPetState(aPetIdx, (ushort)aIconIdx);
 							}
 							else
 							{
-								GHeroUI.mPetSelectAttr[(int)num7].ClearIconPic();
+								GHeroUI.mPetSelectAttr[(int)aIconIdx].ClearIconPic();
 							}
-							if (!GHeroUI.mPetSelectIcon[(int)num7].m_GameObject.activeSelf)
+							if (!GHeroUI.mPetSelectIcon[(int)aIconIdx].m_GameObject.activeSelf)
 							{
-								GHeroUI.mPetSelectIcon[(int)num7].m_GameObject.SetActive(true);
+								GHeroUI.mPetSelectIcon[(int)aIconIdx].m_GameObject.SetActive(true);
 							}
-							GHeroUI.mPetSelectIcon[(int)num7].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(GHeroUI.GetPetOpenConfirm), (ushort)((int)((GHeroUI.mNowPage + 2) * GHeroUI.mPageOfIconNum) + j - (int)GHeroUI.mBuckleIdx + 1));
+							GHeroUI.mPetSelectIcon[(int)aIconIdx].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(GHeroUI.GetPetOpenConfirm), (ushort)((int)((GHeroUI.mNowPage + 2) * GHeroUI.mPageOfIconNum) + j - (int)GHeroUI.mBuckleIdx + 1));
 						}
 					}
 				}
 			}
-			GHeroUI.mOldPage = (ushort)Math.Round(num, 0, MidpointRounding.AwayFromZero);
+			GHeroUI.mOldPage = (ushort)Math.Round(aPagePos, 0, MidpointRounding.AwayFromZero);
 		}
 		else if (GHeroUI.mNowPanelPos > GHeroUI.mPetIconPanel.transform.localPosition.y)
 		{
-			ushort num8 = 0;
+			ushort aPageCount = 0;
 			if (GHeroUI.mShowPetIconNum % GHeroUI.mPageOfIconNum == 0)
 			{
-				num8 = (ushort)(GHeroUI.mShowPetIconNum / GHeroUI.mPageOfIconNum);
+				aPageCount = (ushort)(GHeroUI.mShowPetIconNum / GHeroUI.mPageOfIconNum);
 			}
 			else
 			{
-				num8 = (ushort)(GHeroUI.mShowPetIconNum / GHeroUI.mPageOfIconNum + 1);
+				aPageCount = (ushort)(GHeroUI.mShowPetIconNum / GHeroUI.mPageOfIconNum + 1);
 			}
-			num = Math.Abs((double)GHeroUI.mPetIconPanel.transform.localPosition.y) / 459.0;
-			if (num8 > 3)
+			aPagePos = Math.Abs((double)GHeroUI.mPetIconPanel.transform.localPosition.y) / 459.0;
+			if (aPageCount > 3)
 			{
-				num2 = (ushort)Math.Floor(num);
-				if (num2 == 0)
+				aGetPageNum = (ushort)Math.Floor(aPagePos);
+				if (aGetPageNum == 0)
 				{
-					num2 = 1;
+					aGetPageNum = 1;
 				}
-				for (int k = (int)num2; k < (int)GHeroUI.mOldPage; k++)
+				for (int i = (int)aGetPageNum; i < (int)GHeroUI.mOldPage; i++)
 				{
 					GHeroUI.mNowPage -= 1;
 					GHeroUI.mPagePetIconPanel[(int)(GHeroUI.mNowPanelIdx - 1)].transform.localPosition = new Vector3(0f, (float)(GHeroUI.mNowPage * -460), 0f);
-					for (int l = 0; l < (int)GHeroUI.mPageOfIconNum; l++)
+					for (int j = 0; j < (int)GHeroUI.mPageOfIconNum; j++)
 					{
-						if (l == 0 && GHeroUI.mIsShowCancel)
+						if (j == 0 && GHeroUI.mIsShowCancel)
 						{
-							num4 = GHeroUI.mBuckleIdx;
+							aBuckleIdx = GHeroUI.mBuckleIdx;
 							if (GHeroUI.mNowPage == 0 && GHeroUI.mNowPanelIdx == 1)
 							{
 								GHeroUI.mPetSelectAttr[0].ClearIconPic();
@@ -387,35 +387,35 @@ public static partial class GHeroUI
 								continue;
 							}
 						}
-						ushort num9 = GHeroUI.mPetIdxdata[(int)(GHeroUI.mNowPage * GHeroUI.mPageOfIconNum + (ushort)l - (ushort)num4)];
-						ushort num10 = (ushort)((GHeroUI.mNowPanelIdx - 1) * GHeroUI.mPageOfIconNum + (ushort)l);
-						if (num9 == 0)
+						ushort aPetIdx = GHeroUI.mPetIdxdata[(int)(GHeroUI.mNowPage * GHeroUI.mPageOfIconNum + (ushort)j - (ushort)aBuckleIdx)];
+						ushort aIconIdx = (ushort)((GHeroUI.mNowPanelIdx - 1) * GHeroUI.mPageOfIconNum + (ushort)j);
+						if (aPetIdx == 0)
 						{
-							GHeroUI.mPetSelectAttr[(int)num10].ClearIconPic();
-							if (!GHeroUI.mPetSelectIcon[(int)num10].m_GameObject.activeSelf)
+							GHeroUI.mPetSelectAttr[(int)aIconIdx].ClearIconPic();
+							if (!GHeroUI.mPetSelectIcon[(int)aIconIdx].m_GameObject.activeSelf)
 							{
-								GHeroUI.mPetSelectIcon[(int)num10].m_GameObject.SetActive(true);
+								GHeroUI.mPetSelectIcon[(int)aIconIdx].m_GameObject.SetActive(true);
 							}
-							GHeroUI.mPetSelectIcon[(int)num10].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(GHeroUI.GetPetOpenConfirm), (ushort)(GHeroUI.mNowPage * GHeroUI.mPageOfIconNum + (ushort)l - GHeroUI.mBuckleIdx + 1));
+							GHeroUI.mPetSelectIcon[(int)aIconIdx].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(GHeroUI.GetPetOpenConfirm), (ushort)(GHeroUI.mNowPage * GHeroUI.mPageOfIconNum + (ushort)j - GHeroUI.mBuckleIdx + 1));
 						}
 						else
 						{
-							rItemType rItemType2 = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(num9 - 1)];
-							if (rItemType2.ItemID > 0)
+							rItemType aItemData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(aPetIdx - 1)];
+							if (aItemData.ItemID > 0)
 							{
-								GHeroUI.mPetSelectAttr[(int)num10].SetNpcAttr((float)(-245 + l % (int)GHeroUI.mPageOfIconNum % 5 * GHeroUI.mSpacingPosX), GHeroUI.mIconDefaultPosX - (float)(l % (int)GHeroUI.mPageOfIconNum / 5 * GHeroUI.mSpacingPosY), rItemType2.ItemID, (byte)rItemType2.ItemLV, rItemType2.HP_PlusValue, rItemType2.ATK_PlusValue, rItemType2.REV_PlusValue, null);
-								GHeroUI.mPetSelectAttr[(int)num10].SetPlusAttr(rItemType2.HP_AttrPlusValue, rItemType2.ATK_AttrPlusValue, rItemType2.REV_AttrPlusValue);
-								GHeroUI.CheckPetState(num9, (ushort)num10);
+								GHeroUI.mPetSelectAttr[(int)aIconIdx].SetNpcAttr((float)(-245 + j % (int)GHeroUI.mPageOfIconNum % 5 * GHeroUI.mSpacingPosX), GHeroUI.mIconDefaultPosX - (float)(j % (int)GHeroUI.mPageOfIconNum / 5 * GHeroUI.mSpacingPosY), aItemData.ItemID, (byte)aItemData.ItemLV, aItemData.HP_PlusValue, aItemData.ATK_PlusValue, aItemData.REV_PlusValue, null);
+								GHeroUI.mPetSelectAttr[(int)aIconIdx].SetPlusAttr(aItemData.HP_AttrPlusValue, aItemData.ATK_AttrPlusValue, aItemData.REV_AttrPlusValue);
+								GHeroUI.CheckPetState(aPetIdx, (ushort)aIconIdx);
 							}
 							else
 							{
-								GHeroUI.mPetSelectAttr[(int)num10].ClearIconPic();
+								GHeroUI.mPetSelectAttr[(int)aIconIdx].ClearIconPic();
 							}
-							if (!GHeroUI.mPetSelectIcon[(int)num10].m_GameObject.activeSelf)
+							if (!GHeroUI.mPetSelectIcon[(int)aIconIdx].m_GameObject.activeSelf)
 							{
-								GHeroUI.mPetSelectIcon[(int)num10].m_GameObject.SetActive(true);
+								GHeroUI.mPetSelectIcon[(int)aIconIdx].m_GameObject.SetActive(true);
 							}
-							GHeroUI.mPetSelectIcon[(int)num10].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(GHeroUI.GetPetOpenConfirm), (ushort)(GHeroUI.mNowPage * GHeroUI.mPageOfIconNum + (ushort)l - GHeroUI.mBuckleIdx + 1));
+							GHeroUI.mPetSelectIcon[(int)aIconIdx].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(GHeroUI.GetPetOpenConfirm), (ushort)(GHeroUI.mNowPage * GHeroUI.mPageOfIconNum + (ushort)j - GHeroUI.mBuckleIdx + 1));
 						}
 					}
 					GHeroUI.mNowPanelIdx -= 1;
@@ -425,7 +425,7 @@ public static partial class GHeroUI
 					}
 				}
 			}
-			GHeroUI.mOldPage = (ushort)Math.Floor(num);
+			GHeroUI.mOldPage = (ushort)Math.Floor(aPagePos);
 		}
 		GHeroUI.mNowPanelPos = GHeroUI.mPetIconPanel.transform.localPosition.y;
 	}
@@ -473,16 +473,16 @@ public static partial class GHeroUI
 
 	public static byte BagIsUpperLimit()
 	{
-		byte result = 0;
+		byte aLimitState = 0;
 		if ((int)GHeroUI.mNowBagNum == (int)GHeroUI.mHavePetDataNum)
 		{
-			result = 1;
+			aLimitState = 1;
 		}
 		if ((int)GHeroUI.mNowBagNum < (int)GHeroUI.mHavePetDataNum)
 		{
-			result = 2;
+			aLimitState = 2;
 		}
-		return result;
+		return aLimitState;
 	}
 
 	public static string GetBagNumString()
@@ -507,11 +507,11 @@ public static partial class GHeroUI
 
 	public static void ResetPetSelectIconPos()
 	{
-		byte b = 0;
-		float num = 560f;
-		byte b2 = 0;
-		float num2 = 610f;
-		float y = -98f;
+		byte aRowNum = 0;
+		float aScrollBarLen = 560f;
+		byte aMaxShowNum = 0;
+		float aBoxBaseH = 610f;
+		float aBoxBaseY = -98f;
 		for (int i = 0; i < GHeroUI.mPagePetIconPanel.Length; i++)
 		{
 			GHeroUI.mPagePetIconPanel[i].LocalPostion(new Vector3(0f, (float)i * -460f, 0f));
@@ -551,8 +551,8 @@ public static partial class GHeroUI
 				GHeroUI.mIsShowCancel = false;
 				GHeroUI.mShowPetIconNum = (ushort)(GHeroUI.mPetSelectNum - 1);
 			}
-			b2 = 20;
-			if ((int)GHeroUI.mShowPetIconNum >= (int)b2)
+			aMaxShowNum = 20;
+			if ((int)GHeroUI.mShowPetIconNum >= (int)aMaxShowNum)
 			{
 				GHeroUI.PageCount = 4;
 			}
@@ -560,21 +560,21 @@ public static partial class GHeroUI
 			{
 				GHeroUI.PageCount = (byte)(GHeroUI.mShowPetIconNum / 5);
 			}
-			if ((int)GHeroUI.mShowPetIconNum > (int)b2)
+			if ((int)GHeroUI.mShowPetIconNum > (int)aMaxShowNum)
 			{
 				if (GHeroUI.mShowPetIconNum % 5 == 0)
 				{
-					b = (byte)(GHeroUI.mShowPetIconNum / 5);
+					aRowNum = (byte)(GHeroUI.mShowPetIconNum / 5);
 				}
 				else
 				{
-					b = (byte)(GHeroUI.mShowPetIconNum / 5 + 1);
+					aRowNum = (byte)(GHeroUI.mShowPetIconNum / 5 + 1);
 				}
 			}
 			if (GHeroUI.mBackDragPanelBox != null)
 			{
-				GHeroUI.mBackDragPanelBox.size = new Vector3(GHeroUI.mIconPanelSizeH, num2 + (float)((int)(b - 5) * GHeroUI.mSpacingPosY), 1f);
-				GHeroUI.mBackDragPanelBox.center = new Vector3(0f, y - (float)((int)(b - 5) * GHeroUI.mSpacingPosY) / 2f, 3f);
+				GHeroUI.mBackDragPanelBox.size = new Vector3(GHeroUI.mIconPanelSizeH, aBoxBaseH + (float)((int)(aRowNum - 5) * GHeroUI.mSpacingPosY), 1f);
+				GHeroUI.mBackDragPanelBox.center = new Vector3(0f, aBoxBaseY - (float)((int)(aRowNum - 5) * GHeroUI.mSpacingPosY) / 2f, 3f);
 			}
 			break;
 		case 2:
@@ -595,16 +595,16 @@ public static partial class GHeroUI
 					GHeroUI.mShowPetIconNum = (ushort)(GHeroUI.mPetSelectNum - 1);
 				}
 			}
-			b2 = 20;
-			if ((int)GHeroUI.mShowPetIconNum > (int)b2)
+			aMaxShowNum = 20;
+			if ((int)GHeroUI.mShowPetIconNum > (int)aMaxShowNum)
 			{
 				if (GHeroUI.mShowPetIconNum % 5 == 0)
 				{
-					b = (byte)(GHeroUI.mShowPetIconNum / 5);
+					aRowNum = (byte)(GHeroUI.mShowPetIconNum / 5);
 				}
 				else
 				{
-					b = (byte)(GHeroUI.mShowPetIconNum / 5 + 1);
+					aRowNum = (byte)(GHeroUI.mShowPetIconNum / 5 + 1);
 				}
 			}
 			if (GHeroUI.mBackDragPanelBox != null)
@@ -617,24 +617,24 @@ public static partial class GHeroUI
 				{
 					GHeroUI.PageCount = (byte)(GHeroUI.mShowPetIconNum / 5);
 				}
-				GHeroUI.mBackDragPanelBox.size = new Vector3(GHeroUI.mIconPanelSizeH, num2 + (float)((int)(b - 5) * GHeroUI.mSpacingPosY), 1f);
-				GHeroUI.mBackDragPanelBox.center = new Vector3(0f, y - (float)((int)(b - 5) * GHeroUI.mSpacingPosY) / 2f, 3f);
+				GHeroUI.mBackDragPanelBox.size = new Vector3(GHeroUI.mIconPanelSizeH, aBoxBaseH + (float)((int)(aRowNum - 5) * GHeroUI.mSpacingPosY), 1f);
+				GHeroUI.mBackDragPanelBox.center = new Vector3(0f, aBoxBaseY - (float)((int)(aRowNum - 5) * GHeroUI.mSpacingPosY) / 2f, 3f);
 			}
 			break;
 		default:
 			GHeroUI.mIsShowCancel = false;
 			GHeroUI.mBackDragPanelBox.transform.localPosition = new Vector3(0f, 0f, 0f);
 			GHeroUI.mShowPetIconNum = (ushort)(GHeroUI.mPetSelectNum - 1);
-			b2 = 20;
-			if ((int)GHeroUI.mShowPetIconNum > (int)b2)
+			aMaxShowNum = 20;
+			if ((int)GHeroUI.mShowPetIconNum > (int)aMaxShowNum)
 			{
 				if ((GHeroUI.mPetSelectNum - 1) % 5 == 0)
 				{
-					b = (byte)((int)GHeroUI.mShowPetIconNum / 5);
+					aRowNum = (byte)((int)GHeroUI.mShowPetIconNum / 5);
 				}
 				else
 				{
-					b = (byte)((int)GHeroUI.mShowPetIconNum / 5 + 1);
+					aRowNum = (byte)((int)GHeroUI.mShowPetIconNum / 5 + 1);
 				}
 			}
 			if ((int)GHeroUI.mShowPetIconNum >= 20)
@@ -647,8 +647,8 @@ public static partial class GHeroUI
 			}
 			if (GHeroUI.mBackDragPanelBox != null)
 			{
-				GHeroUI.mBackDragPanelBox.size = new Vector3(GHeroUI.mIconPanelSizeH, num2 + (float)((int)(b - 5) * GHeroUI.mSpacingPosY), 1f);
-				GHeroUI.mBackDragPanelBox.center = new Vector3(0f, y - (float)((int)(b - 5) * GHeroUI.mSpacingPosY) / 2f, 3f);
+				GHeroUI.mBackDragPanelBox.size = new Vector3(GHeroUI.mIconPanelSizeH, aBoxBaseH + (float)((int)(aRowNum - 5) * GHeroUI.mSpacingPosY), 1f);
+				GHeroUI.mBackDragPanelBox.center = new Vector3(0f, aBoxBaseY - (float)((int)(aRowNum - 5) * GHeroUI.mSpacingPosY) / 2f, 3f);
 			}
 			break;
 		}
@@ -656,14 +656,14 @@ public static partial class GHeroUI
 		{
 			GHeroUI.CheckAndSetUsePet();
 		}
-		if ((int)GHeroUI.mShowPetIconNum > (int)b2)
+		if ((int)GHeroUI.mShowPetIconNum > (int)aMaxShowNum)
 		{
-			GHeroUI.mPetScaleY = num / (float)b;
+			GHeroUI.mPetScaleY = aScrollBarLen / (float)aRowNum;
 			if (GHeroUI.mPetScrollPic != null)
 			{
 				GHeroUI.mPetScrollPic.transform.localScale = new Vector3(12f, GHeroUI.mPetScaleY * (float)GHeroUI.PageCount, 0f);
 			}
-			GHeroUI.mPetScrollPosY = -46f + (num - GHeroUI.mPetScaleY * (float)GHeroUI.PageCount) / 2f;
+			GHeroUI.mPetScrollPosY = -46f + (aScrollBarLen - GHeroUI.mPetScaleY * (float)GHeroUI.PageCount) / 2f;
 			if (GHeroUI.mPetScrollPic != null)
 			{
 				GHeroUI.mPetScrollPic.transform.localPosition = new Vector3(309f, GHeroUI.mPetScrollPosY, 0f);
@@ -700,7 +700,7 @@ public static partial class GHeroUI
 			GHeroUI.mIconPanelPosY = GHeroUI.mBackDragPanelBox.size.y - GHeroUI.mPetIconPanel.clipRange.w;
 			GHeroUI.mIconCenterY = -(GHeroUI.mIconPanelPosY - GHeroUI.mIconPanelCenterY);
 		}
-		if (b == 0)
+		if (aRowNum == 0)
 		{
 			GHeroUI.mIconPanelPosY = 0f;
 			GHeroUI.mIconCenterY = -35f;
@@ -728,10 +728,10 @@ public static partial class GHeroUI
 		{
 			if (GHeroUI.mPetIdxdata[i] != 0 && i < GHeroUI.mPetSelectAttr.Length)
 			{
-				rItemType rItemType = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(GHeroUI.mPetIdxdata[i] - 1)];
-				Vector3 localPosition = GHeroUI.mPetSelectIcon[i].m_GameObject.transform.localPosition;
-				GHeroUI.mPetSelectAttr[i].SetNpcAttr(localPosition.x, localPosition.y, rItemType.ItemID, (byte)rItemType.ItemLV, rItemType.HP_PlusValue, rItemType.ATK_PlusValue, rItemType.REV_PlusValue, null);
-				GHeroUI.mPetSelectAttr[i].SetPlusAttr(rItemType.HP_AttrPlusValue, rItemType.ATK_AttrPlusValue, rItemType.REV_AttrPlusValue);
+				rItemType aItemData = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(GHeroUI.mPetIdxdata[i] - 1)];
+				Vector3 aIconPos = GHeroUI.mPetSelectIcon[i].m_GameObject.transform.localPosition;
+				GHeroUI.mPetSelectAttr[i].SetNpcAttr(aIconPos.x, aIconPos.y, aItemData.ItemID, (byte)aItemData.ItemLV, aItemData.HP_PlusValue, aItemData.ATK_PlusValue, aItemData.REV_PlusValue, null);
+				GHeroUI.mPetSelectAttr[i].SetPlusAttr(aItemData.HP_AttrPlusValue, aItemData.ATK_AttrPlusValue, aItemData.REV_AttrPlusValue);
 				GHeroUI.mPetSelectIcon[i].OnUIClick("Head/Head_Sprite", new OnUIButtonEvent(GHeroUI.GetPetOpenConfirm), (ushort)(i + 1 - (int)GHeroUI.mBuckleIdx));
 				switch (GHeroUI.mOrderKind)
 				{
@@ -766,7 +766,7 @@ public static partial class GHeroUI
 
 	public static void CheckMixCondition()
 	{
-		byte b = 0;
+		byte aStuffNum = 0;
 		GHeroUI.mPetMixBtnBox.enabled = false;
 		GHeroUI.mPetMixBtn.UpdateColor(false, true);
 		GHeroUI.mPetMixBtnLabel.text = GLoadFileMgr.pStringsFile.GetTextByID(97);
@@ -778,17 +778,17 @@ public static partial class GHeroUI
 		}
 		else
 		{
-			ushort num = 0;
+			ushort aItemNum = 0;
 			for (int i = 0; i < GGameEngine.GameMgr.mBaseType.ExtraItemBag.Length; i++)
 			{
 				if (GGameEngine.GameMgr.mBaseType.ExtraItemBag[i].ItemID == 20008 && GGameEngine.GameMgr.mBaseType.ExtraItemBag[i].Quant > 0)
 				{
-					num += GGameEngine.GameMgr.mBaseType.ExtraItemBag[i].Quant;
+					aItemNum += GGameEngine.GameMgr.mBaseType.ExtraItemBag[i].Quant;
 				}
 			}
-			if (num > 0)
+			if (aItemNum > 0)
 			{
-				GHeroUI.mPetMoneyMixBtnLabel.text = "(+" + num + ")";
+				GHeroUI.mPetMoneyMixBtnLabel.text = "(+" + aItemNum + ")";
 			}
 			else
 			{
@@ -799,30 +799,30 @@ public static partial class GHeroUI
 		{
 			if (GHeroUI.mMixPetIdxData[j] > 0)
 			{
-				b += 1;
+				aStuffNum += 1;
 			}
 		}
-		if (b == 0)
+		if (aStuffNum == 0)
 		{
 			return;
 		}
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
+		int aMoneyCost = 0;
+		int aMainPlus = 0;
+		int aStuffPlus = 0;
 		for (int k = 1; k < GHeroUI.mMixPetIdxData.Length; k++)
 		{
 			if (GHeroUI.mMixPetIdxData[k] != 0)
 			{
-				rItemType rItemType = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(GHeroUI.mMixPetIdxData[k] - 1)];
-				num4 += (int)rItemType.ATK_PlusValue;
-				num4 += (int)rItemType.HP_PlusValue;
-				num4 += (int)rItemType.REV_PlusValue;
+				rItemType aStuffItem = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(GHeroUI.mMixPetIdxData[k] - 1)];
+				aStuffPlus += (int)aStuffItem.ATK_PlusValue;
+				aStuffPlus += (int)aStuffItem.HP_PlusValue;
+				aStuffPlus += (int)aStuffItem.REV_PlusValue;
 			}
 		}
-		rItemType rItemType2 = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(GHeroUI.mMixPetIdxData[0] - 1)];
-		num3 += (int)(rItemType2.HP_PlusValue + rItemType2.ATK_PlusValue + rItemType2.REV_PlusValue);
-		num2 = (int)rItemType2.ItemLV * 100 * (int)b + (num3 + num4) * 1000;
-		if (num2 > GGameEngine.GameMgr.mBaseType.Money)
+		rItemType aMainItem = GGameEngine.GameMgr.mBaseType.HeroBag[(int)(GHeroUI.mMixPetIdxData[0] - 1)];
+		aMainPlus += (int)(aMainItem.HP_PlusValue + aMainItem.ATK_PlusValue + aMainItem.REV_PlusValue);
+		aMoneyCost = (int)aMainItem.ItemLV * 100 * (int)aStuffNum + (aMainPlus + aStuffPlus) * 1000;
+		if (aMoneyCost > GGameEngine.GameMgr.mBaseType.Money)
 		{
 			GHeroUI.mPetMixBtnLabel.text = GLoadFileMgr.pStringsFile.GetTextByID(300);
 			return;
@@ -844,10 +844,10 @@ public static partial class GHeroUI
 
 	public static void PetMixUIClick(object iObject)
 	{
-		byte b = (byte)iObject;
-		if (b == 1)
+		byte aBtnIdx = (byte)iObject;
+		if (aBtnIdx == 1)
 		{
-			ushort num = GHeroUI.mMixPetIdxData[0];
+			ushort aMainPetIdx = GHeroUI.mMixPetIdxData[0];
 			GHeroUI.ResetDataWithFightIdx();
 			GHeroUI.SetMixEffectActive(true);
 			GHeroUI.mPetMixObjBox.enabled = false;
@@ -858,7 +858,7 @@ public static partial class GHeroUI
 			GNewMainUI.MainPanelActive(true);
 			GHeroUI.mPetMixTitleBtnObj.SetActive(true);
 			GHeroUI.mMixPetPassBtn.SetActive(false);
-			GHeroUI.mMixPetIdxData[0] = num;
+			GHeroUI.mMixPetIdxData[0] = aMainPetIdx;
 			GNewPlayerTeachUI.SetNewPlayerStage();
 		}
 		else
