@@ -438,7 +438,7 @@ public static class GFightStageUI
 	
 	public static void OnDragFinished()
 	{
-		double num = 0;
+		double aPagePos = 0;
 		ushort aGetPageNum = 0;
 		if(mNowPanelPos < mHelpClipPanel.transform.localPosition.y) //往下拉
 		{
@@ -451,10 +451,10 @@ public static class GFightStageUI
 			{
 				aPageCount = (ushort)(mFriendBtnNum / mPageOfFriendNum + 1);
 			}
-			num = Math.Abs(mHelpClipPanel.transform.localPosition.y) / (mFriendPanelDefault_Y - 1);
-			if(num > 1.5f && aPageCount > 3)
+			aPagePos = Math.Abs(mHelpClipPanel.transform.localPosition.y) / (mFriendPanelDefault_Y - 1);
+			if(aPagePos > 1.5f && aPageCount > 3)
 			{
-				aGetPageNum = (ushort) Math.Round(num,0,MidpointRounding.AwayFromZero);
+				aGetPageNum = (ushort) Math.Round(aPagePos,0,MidpointRounding.AwayFromZero);
 				for(int j = mOldPage; j < aGetPageNum;j++)
 				{
 					if((mNowPage + 2) * mPageOfFriendNum <= mFriendBtnNum)
@@ -484,7 +484,7 @@ public static class GFightStageUI
 					}
 				}
 			}
-			mOldPage = (ushort) Math.Round(num,0,MidpointRounding.AwayFromZero);
+			mOldPage = (ushort) Math.Round(aPagePos,0,MidpointRounding.AwayFromZero);
 		}
 		else if(mNowPanelPos > mHelpClipPanel.transform.localPosition.y) //往上拉
 		{
@@ -497,10 +497,10 @@ public static class GFightStageUI
 			{
 				aPageCount = (ushort)(mFriendBtnNum / mPageOfFriendNum +1);
 			}
-			num = Math.Abs(mHelpClipPanel.transform.localPosition.y)/ (mFriendPanelDefault_Y - 1);
+			aPagePos = Math.Abs(mHelpClipPanel.transform.localPosition.y)/ (mFriendPanelDefault_Y - 1);
 			if(aPageCount > 3)
 			{
-				aGetPageNum = (ushort) Math.Floor(num);
+				aGetPageNum = (ushort) Math.Floor(aPagePos);
 				if(aGetPageNum == 0)
 				{
 					aGetPageNum = 1;
@@ -524,7 +524,7 @@ public static class GFightStageUI
 					if(mNowPanelIdx < 1) {mNowPanelIdx = 3;}
 				}
 			}
-			mOldPage = (ushort) Math.Floor(num);
+			mOldPage = (ushort) Math.Floor(aPagePos);
 		}
 		mNowPanelPos = mHelpClipPanel.transform.localPosition.y;
 	}
@@ -3404,8 +3404,8 @@ public static class GFightStageUI
 		TOrderFriendData[] tmpOrderData = new TOrderFriendData[153];
 		string aKind = GLoadFileMgr.pStringsFile.GetTextByID(195);
 		mRuleLabel.text = aKind + ":" + GLoadFileMgr.pStringsFile.GetTextByID(mOrderKindName[(byte)mOrderKind]);
-		GameObject obj = new GameObject();
-		PetAttr pet_attr = obj.AddComponent<PetAttr>();
+		GameObject aTempObj = new GameObject();
+		PetAttr pet_attr = aTempObj.AddComponent<PetAttr>();
 		for(int i = 0;i < GNewMainUI.mFriendDataNum;i++)
 		{
 			ushort aIdx = GGameEngine.GameMgr.mHelpFriendDataIdx[i];
@@ -3470,7 +3470,7 @@ public static class GFightStageUI
 			}
 		}
 		
-		UnityEngine.Object.Destroy(obj);
+		UnityEngine.Object.Destroy(aTempObj);
 		
 		switch(mOrderKind)
 		{
