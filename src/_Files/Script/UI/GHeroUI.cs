@@ -10,12 +10,12 @@ public static partial class GHeroUI
 		{
 			return;
 		}
-		byte b = (byte)iObject;
+		byte aBtnKind = (byte)iObject;
 		GGameEngine.Mono.StartCoroutine(GGameEngine.GameMgr.pSoundMgr.PlaySound(1, false, null));
 		mIsSendData = true;
-		if (b == 1 || b == 3)
+		if (aBtnKind == 1 || aBtnKind == 3)
 		{
-			if (b == 1)
+			if (aBtnKind == 1)
 			{
 				GGameEngine.GameMgr.pSocketMgr.Send_35_2_PetMixData(1, mMixPetIdxData);
 			}
@@ -36,8 +36,8 @@ public static partial class GHeroUI
 				}
 				else
 				{
-					uint num = GGameEngine.GameMgr.mBaseType.GoldMoney.Fake + GGameEngine.GameMgr.mBaseType.GoldMoney.Real;
-					if (num >= 30 || GMark.Is(GGameEngine.GameMgr.mBaseType.CommonSF, 9))
+					uint aGold = GGameEngine.GameMgr.mBaseType.GoldMoney.Fake + GGameEngine.GameMgr.mBaseType.GoldMoney.Real;
+					if (aGold >= 30 || GMark.Is(GGameEngine.GameMgr.mBaseType.CommonSF, 9))
 					{
 						GGameEngine.GameMgr.pSocketMgr.Send_34_9_SendInterFaceBuy(7, 1, mMixPetIdxData[0], mMixPetIdxData[1], mMixPetIdxData[2], mMixPetIdxData[3], mMixPetIdxData[4], mMixPetIdxData[5]);
 					}
@@ -486,8 +486,8 @@ public static partial class GHeroUI
 			return;
 		}
 		mQualityUpObj.SetActive(true);
-		rPetType recordByID = GLoadFileMgr.pPetFile.GetRecordByID(iItemType.ItemID);
-		if (recordByID == null)
+		rPetType aPetData = GLoadFileMgr.pPetFile.GetRecordByID(iItemType.ItemID);
+		if (aPetData == null)
 		{
 			return;
 		}
@@ -496,17 +496,17 @@ public static partial class GHeroUI
 		{
 			return;
 		}
-		iHeroObj.transform.localPosition = new Vector3(0f, recordByID.Height, 10f);
-		UITexture component = iHeroObj.GetComponent<UITexture>();
-		if (component == null)
+		iHeroObj.transform.localPosition = new Vector3(0f, aPetData.Height, 10f);
+		UITexture aTexture = iHeroObj.GetComponent<UITexture>();
+		if (aTexture == null)
 		{
 			return;
 		}
-		component.mainTexture = GGameEngine.GameMgr.GetFigurePic(recordByID.Photo);
+		aTexture.mainTexture = GGameEngine.GameMgr.GetFigurePic(aPetData.Photo);
 		Resources.UnloadUnusedAssets();
-		if (component.mainTexture != null)
+		if (aTexture.mainTexture != null)
 		{
-			iHeroObj.transform.localScale = new Vector3((float)component.mainTexture.width * ((float)recordByID.SizeRate / 100f), (float)component.mainTexture.height * ((float)recordByID.SizeRate / 100f), 0f);
+			iHeroObj.transform.localScale = new Vector3((float)aTexture.mainTexture.width * ((float)aPetData.SizeRate / 100f), (float)aTexture.mainTexture.height * ((float)aPetData.SizeRate / 100f), 0f);
 		}
 		mQualityIconAttrObj.SetNpcAttr(0f, 0f, iItemType.ItemID, (byte)iItemType.ItemLV, iItemType.HP_PlusValue, iItemType.ATK_PlusValue, iItemType.REV_PlusValue, null);
 		mQualityIconAttrObj.SetPlusAttr(iItemType.HP_AttrPlusValue, iItemType.ATK_AttrPlusValue, iItemType.REV_AttrPlusValue);
@@ -537,23 +537,23 @@ public static partial class GHeroUI
 		{
 			mRevSprite.sliderValue = 0f;
 		}
-		if (recordByID != null)
+		if (aPetData != null)
 		{
-			mQualityName_Label.text = recordByID.NAME;
-			mQualityNo_Label.text = "NO." + recordByID.ID;
-			if (recordByID.SubHeroType > 0)
+			mQualityName_Label.text = aPetData.NAME;
+			mQualityNo_Label.text = "NO." + aPetData.ID;
+			if (aPetData.SubHeroType > 0)
 			{
-				string text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mHeroTypeName[recordByID.HeroType]);
-				text = text + "/" + GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mHeroTypeName[recordByID.SubHeroType]);
-				mQualityPetType_Label.text = text;
+				string aTypeText = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mHeroTypeName[aPetData.HeroType]);
+				aTypeText = aTypeText + "/" + GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mHeroTypeName[aPetData.SubHeroType]);
+				mQualityPetType_Label.text = aTypeText;
 			}
 			else
 			{
-				mQualityPetType_Label.text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mHeroTypeName[recordByID.HeroType]);
+				mQualityPetType_Label.text = GLoadFileMgr.pStringsFile.GetTextByID(GNewMainUI.mHeroTypeName[aPetData.HeroType]);
 			}
 			for (int i = 0; i < 7; i++)
 			{
-				if (i < recordByID.Rarity)
+				if (i < aPetData.Rarity)
 				{
 					mQualityStarObj[i].SetActive(true);
 				}
@@ -587,8 +587,8 @@ public static partial class GHeroUI
 
 	public static void SendQuality(object iObject)
 	{
-		uint num = GGameEngine.GameMgr.mBaseType.GoldMoney.Fake + GGameEngine.GameMgr.mBaseType.GoldMoney.Real;
-		if (num < 30)
+		uint aGold = GGameEngine.GameMgr.mBaseType.GoldMoney.Fake + GGameEngine.GameMgr.mBaseType.GoldMoney.Real;
+		if (aGold < 30)
 		{
 			GMessageBoxUI.CloseMessageBox(null);
 			GGameEngine.Mono.StartCoroutine(GMessageBoxUI.OpenMessageBox(string.Empty, GLoadFileMgr.pStringsFile.GetTextByID(90), GNewMainUI.GotoBuyStone));
@@ -603,7 +603,7 @@ public static partial class GHeroUI
 	{
 		GGameEngine.Mono.StartCoroutine(GGameEngine.GameMgr.pSoundMgr.PlaySound(3, false, null));
 		mQualityUpObj.SetActive(false);
-		rPlayerTeachSaveType recordByID = GLoadFileMgr.pPlayerTeachSaveFile.GetRecordByID(1);
+		rPlayerTeachSaveType aTeachData = GLoadFileMgr.pPlayerTeachSaveFile.GetRecordByID(1);
 		InfoBackBtnClick();
 	}
 }
