@@ -31,9 +31,6 @@ public static partial class GHeroUI
         }
 
         //創建
-        if (iNum == 0)
-            yield break;
-
         mTeamNum = iNum;
         mEditTeamPanelObj = new GameObject[mTeamNum];
         mEditTeamPanel = new UIPanel[mTeamNum];
@@ -44,6 +41,8 @@ public static partial class GHeroUI
         mEditLSkillExplain = new UILabel[mTeamNum];
         mEditLSkillName = new UILabel[mTeamNum];
         mTeamNowUseCost = new ushort[mTeamNum];
+        if (iNum == 0)
+            yield break;
 
         for (int i = 0; i < iNum; i++)
         {
